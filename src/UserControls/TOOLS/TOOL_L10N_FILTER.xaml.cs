@@ -1,0 +1,109 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using System.Xml.Linq;
+
+namespace MODManager_v3.UserControls.TOOLS
+{
+    public partial class TOOL_L10N_FILTER : UserControl
+    {
+        public TOOL_L10N_FILTER()
+        {
+            InitializeComponent();
+        }
+        
+        private void Button_Click(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                var dialog = new System.Windows.Forms.FolderBrowserDialog();
+                if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                {
+                    this.TextBox_SavePath.Text = dialog.SelectedPath;
+                    // Only XML files directly in the folder are read; EDIT_ files written here are
+                    // picked up again on a later run.
+                    string[] files = Directory.GetFiles(dialog.SelectedPath, "*.xml", System.IO.SearchOption.TopDirectoryOnly);
+
+                    this.Label_Count.Content = "Files: " + files.Length;
+
+                    this.Get(files);
+                }
+                this.TextBox_Result.Text = "Complete";
+            }
+            catch (Exception exception)
+            {
+                SHARED_FUNCTIONS.TraceMessage(exception.Message, "Button_Click");
+            }
+            
+        }
+
+        private async void Get(string[] list)
+        {
+            // Prefixes are not trimmed, and an empty box or empty item gives an empty prefix that
+            // matches every key, dropping all entries.
+            string[] delList = TextBox_DelList.Text.Split(',');
+
+            foreach (string item in list)
+            {
+                List<XElement> listNew = new List<XElement>();
+                // Per-file try: a file without an elements node or with an e lacking a k attribute
+                // is logged and gets no EDIT_ copy; the other files continue.
+                try
+                {
+                    var xdoc = XDocument.Load(item);
+                    // Nested e elements at any depth are collected, then written flat under the
+                    // new elements node.
+                    IEnumerable<XElement> old_req = xdoc.Root.Element("elements").Descendants("e");
+                    foreach (XElement el in old_req)
+                    {
+                        // Yields so the UI thread can repaint the progress text; the continuation
+                        // resumes on the UI thread, so setting TextBox_Result is allowed.
+                        await Task.Delay(1);
+                        TextBox_Result.Text = item + "> " + el.FirstAttribute.Value;
+                        string str = el.Attribute("k").Value;
+                        if (!IsInDelList()) 
+                        {
+                            listNew.Add(el);
+                        }
+                        
+                        bool IsInDelList()
+                        {
+                            foreach (string d in delList)
+                            {
+                                // Ordinal, case-sensitive prefix test; a prefix longer than the
+                                // key cannot match.
+                                if (d.Length <= str.Length)
+                                {
+                                    if (str.Substring(0, d.Length) == d)
+                                    {
+                                        return true;
+                                    }
+                                }
+                            }
+
+                            return false;
+                        }
+                    }
+
+                    XDocument NewDoc = new XDocument(new XElement("l10n", new XElement("elements")));
+                    foreach (XElement opi in listNew)
+                    {
+                        // Kept elements still have a parent in xdoc, so Add attaches copies of
+                        // them.
+                        NewDoc.Root.Element("elements").Add(opi);
+                    }
+
+                    NewDoc.Save(Path.GetDirectoryName(item) + "\\" + "EDIT_" + Path.GetFileName(item));
+                }
+                catch (Exception exception)
+                {
+                    SHARED_FUNCTIONS.TraceMessage(exception.Message, "Get");
+                }
+            }
+        }
+    }
+}
