@@ -1,6 +1,3 @@
-using MODManager_v3.Data;
-using MODManager_v3.Helpers;
-using MODManager_v3.UI.Processing;
 using System.Windows;
 using System.Windows.Threading;
 using System.IO;

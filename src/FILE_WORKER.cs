@@ -1,5 +1,4 @@
 using Ionic.Zip;
-using MODManager_v3.Helper;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -257,7 +256,7 @@ namespace MODManager_v3
                 long totalsize = 0;
                 // A FILE mod is a single archive, so its length is the size. A folder mod sums
                 // every file under it.
-                if (ModTYPE is TYPE.ModTYPE.FILE)
+                if (ModTYPE is TYPE.ModTYPE.ZIP)
                 {
                     System.IO.FileInfo info = new System.IO.FileInfo(path);
                     totalsize = info.Length;
@@ -383,16 +382,16 @@ namespace MODManager_v3
         /// </summary>
         public static bool CopyFileMod(MOD_MANAGER.MOD_DATA SourseMOD_DATA, MOD_MANAGER.MOD_DATA to_MOD_DATA, string dirInMod, string fileInMod)
         {
-            if (SourseMOD_DATA.ModTYPE is TYPE.ModTYPE.FILE)
+            if (SourseMOD_DATA.ModTYPE is TYPE.ModTYPE.ZIP)
             {
-                if (to_MOD_DATA.ModTYPE is TYPE.ModTYPE.FILE)
+                if (to_MOD_DATA.ModTYPE is TYPE.ModTYPE.ZIP)
                     return ZIP_WORKER.ZipCopyEntry(SourseMOD_DATA.ModPath, to_MOD_DATA.ModPath, dirInMod, fileInMod);
                 else
                     return ZIP_WORKER.ZipFileExtract(SourseMOD_DATA.ModPath, fileInMod, to_MOD_DATA.ModPath + @"\" + string.Empty + dirInMod);
             }
             else
             {
-                if (to_MOD_DATA.ModTYPE is TYPE.ModTYPE.FILE)
+                if (to_MOD_DATA.ModTYPE is TYPE.ModTYPE.ZIP)
                     return ZIP_WORKER.ZipAddFile(SourseMOD_DATA.ModPath + @"\" + fileInMod, to_MOD_DATA.ModPath, string.Empty + dirInMod);
                 else
                     return FileCopy(SourseMOD_DATA.ModPath + @"\" + fileInMod, to_MOD_DATA.ModPath + @"\" + string.Empty + dirInMod + fileInMod);

@@ -197,7 +197,7 @@ namespace MODManager_v3
 
         private List<IMAGE_CONVERTER.MOD_IMAGE_ITEM> LoadAllImages(MOD_MANAGER.MOD_DATA MOD_DATA_)
         {
-            if (MOD_DATA_.ModTYPE == TYPE.ModType.ZIP)
+            if (MOD_DATA_.ModTYPE == TYPE.ModTYPE.ZIP)
                 return ZIP_WORKER.SearhImagesZip(MOD_DATA_);
             else
                 return FILE_WORKER.SearhImagesDirectory(MOD_DATA_);
@@ -264,7 +264,7 @@ namespace MODManager_v3
                     string FileName = Path.GetFileName(NEW_FILE_MAME);
 
                     bool result = false;
-                    if (MOD_DATA.ModTYPE == TYPE.ModType.ZIP) // Zip
+                    if (MOD_DATA.ModTYPE == TYPE.ModTYPE.ZIP) // Zip
                     {
                         MemoryStream memoryStream = FILE_WORKER.GetFileMemoryStream(OpenFileDialog.FileName);
                         result = ZIP_WORKER.ZipAddStreamEntry(MOD_DATA.ModPath, memoryStream, GLOBAL.DirectoryInZip + "/", FileName);

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Xml.Linq;
-using MODManager_v3.Language;
 using MODManager_v3.UserControls;
 using NLog;
 
@@ -134,7 +133,7 @@ namespace MODManager_v3
                 ImageQuality = value;
                 switch (value)
                 {
-                    case TYPE.ImageQuality.High:
+                    case TYPE.ImageQuality.HIGHT:
                         IMAGE_CONVERTER.QalityDouble = 1.5;
                         break;
                     case TYPE.ImageQuality.DEFOULT:

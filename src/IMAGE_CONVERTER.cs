@@ -5,6 +5,7 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Windows;
 using System.Windows.Media.Imaging;
+using Tao.DevIl;
 
 namespace MODManager_v3 {
     public class IMAGE_CONVERTER {

@@ -1,7 +1,6 @@
 using MODManager_v3.MODManager;
 using MODManager_v3.UserControls;
 using MODManager_v3.UserControls.MANAGER_ELEMENTS;
-using MODManager_v3.Windows;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -346,7 +345,7 @@ namespace MODManager_v3
                 var valid_str = SHARED_FUNCTIONS.VALID_NAME.ValidNameReturn(Pinfo2);
                 var UP_String = Path.Combine(Files, valid_str + Extension_);
 
-                if (ModTYPE == TYPE.ModTYPE.FILE)
+                if (ModTYPE == TYPE.ModTYPE.ZIP)
                 {
                     return SHARED_FUNCTIONS.VALID_NAME.AuditNewFileName(UP_String);
                 }
@@ -358,7 +357,7 @@ namespace MODManager_v3
 
             private bool Rename(string filePath, string newPath)
             {
-                if (ModTYPE == TYPE.ModTYPE.FILE)
+                if (ModTYPE == TYPE.ModTYPE.ZIP)
                 {
                     return FILE_WORKER.RenameFile(filePath, newPath);
                 }

@@ -14,12 +14,12 @@ using MODManager_v3.Properties;
 using MODManager_v3.UserControls;
 using MODManager_v3.UserControls.Categories.CreateCategory;
 using MODManager_v3.UserControls.Controls;
-using MODManager_v3.UserControls.Dialogs.DeleteDialog;
+using static MODManager_v3.UserControls.Dialogs.DeleteDialog;
 using MODManager_v3.UserControls.l10n;
 using MODManager_v3.UserControls.MANAGER_ELEMENTS;
-using MOD_MANAGER.MOD_DATA;
-using XML_WORKER.MODDESC;
-using FAST_LOAD = MOD_MANAGER.MOD_DATA.FAST_LOAD;
+using static MODManager_v3.MOD_MANAGER.MOD_DATA;
+using static MODManager_v3.XML_WORKER.MODDESC;
+using FAST_LOAD = MODManager_v3.MOD_MANAGER.MOD_DATA.FAST_LOAD;
 
 namespace MODManager_v3
 {
@@ -33,9 +33,7 @@ namespace MODManager_v3
             {
                 switch (value)
                 {
-                    case TYPE.Modification.Vehicle:
-                        break;
-                    case TYPE.Modification.Placeable:
+                    case TYPE.Modification.MOD:
                         break;
                 }
             }
@@ -252,7 +250,7 @@ namespace MODManager_v3
                     CategoryManager.LoadNewCategory(listCategory);
                 }
 
-                if (FAST_LOAD_.MOD_DATA.Identificator == TYPE.Modification.Vehicle)
+                if (FAST_LOAD_.MOD_DATA.Identificator == TYPE.Modification.MOD)
                 {
                     UC_BrendEditor = new UC_BrendEditor(this);
                     UC_BrendEditor.SetBrends(listBrend);
@@ -429,7 +427,7 @@ namespace MODManager_v3
                 {
                     compileProcess.StartInfo.FileName = (FAST_LOAD_.MOD_DATA.ModPath + @"\modDesc.xml");
                 }
-                MessageBox.Show(Resources.EDITOR_MESSAGE);
+                MessageBox.Show(Properties.Resources.EDITOR_MESSAGE);
                 // The file is opened with its associated program. WaitForExit blocks this window
                 // until that program closes.
                 compileProcess.Start();
@@ -439,8 +437,8 @@ namespace MODManager_v3
                 {
                     if (
                         MessageBox.Show(
-                            Resources.OVERWRITE_FILE_IN_ARCHIVE,
-                            Resources.EDITING, MessageBoxButton.YesNo) == MessageBoxResult.Yes)
+                            Properties.Resources.OVERWRITE_FILE_IN_ARCHIVE,
+                            Properties.Resources.EDITING, MessageBoxButton.YesNo) == MessageBoxResult.Yes)
                     {
                         NewDialog_DialogSendOk();
                     }
@@ -481,8 +479,8 @@ namespace MODManager_v3
         private void Panel_Button_Delete_Click(object sender, RoutedEventArgs e)
         {
             if (
-                MessageBox.Show(Resources.REMOVE,
-                    Resources.DELETING + " " + Title + "?", MessageBoxButton.YesNo, MessageBoxImage.Exclamation) == MessageBoxResult.Yes)
+                MessageBox.Show(Properties.Resources.REMOVE,
+                    Properties.Resources.DELETING + " " + Title + "?", MessageBoxButton.YesNo, MessageBoxImage.Exclamation) == MessageBoxResult.Yes)
             {
                 DelDialog_Delete();
             }

@@ -404,7 +404,7 @@ namespace MODManager_v3
                         // by the zip branch; the folder branch saves doc itself.
                         string txtDocument = doc.ToString().Replace("&gt;", ">");
 
-                        if (ModTYPE == TYPE.ModTYPE.Zip) //Сохранить Zip
+                        if (ModTYPE == TYPE.ModTYPE.ZIP) //Сохранить Zip
                         {
                             // Encoding.UTF8.GetBytes writes no byte order mark.
                             using (var ms = new MemoryStream(Encoding.UTF8.GetBytes(txtDocument)))

@@ -1,6 +1,4 @@
 using Ionic.Zip;
-using MODManager_v3.Language;
-using MODManager_v3.XML_DATA_READER;
 using System;
 using System.Collections.Generic;
 using System.IO;

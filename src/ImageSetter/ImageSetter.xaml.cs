@@ -1,6 +1,6 @@
 using System.Windows.Controls;
-using IMAGE_CONVERTER;
-using MODManager_v3.TYPE;
+using static MODManager_v3.IMAGE_CONVERTER;
+using static MODManager_v3.TYPE;
 
 namespace MODManager_v3.ImageSetter
 {

@@ -91,7 +91,7 @@ namespace MODManager_v3.MODManager
             try
             {
                 // Выбор всех директорий по указанному пути
-                myQueue.Add(FILE_WORKER.Get_AllDirectory(path_), TYPE.ModTYPE.Directory);
+                myQueue.Add(FILE_WORKER.Get_AllDirectory(path_), TYPE.ModTYPE.DIRECTORY);
 
             }
             catch (Exception e) { GLOBAL.Logger_.Error(e.Message); }
@@ -102,7 +102,7 @@ namespace MODManager_v3.MODManager
             try
             {
                 //Выбор архивов ZIP по указанному пути
-                myQueue.Add(FILE_WORKER.GetFilesByExtension(path_, extension: ".zip", option: SearchOption.TopDirectoryOnly).ToArray(), TYPE.ModTYPE.Zip);
+                myQueue.Add(FILE_WORKER.GetFilesByExtension(path_, extension: ".zip", searchOption: SearchOption.TopDirectoryOnly).ToArray(), TYPE.ModTYPE.ZIP);
             }
             catch (Exception y) { GLOBAL.Logger_.Error(y.Message); }
 
@@ -127,7 +127,7 @@ namespace MODManager_v3.MODManager
                 {
                     try
                     {
-                        myQueue.Add(item, TYPE.ModTYPE.Directory);
+                        myQueue.Add(item, TYPE.ModTYPE.DIRECTORY);
                     }
                     catch (Exception e) { GLOBAL.Logger_.Error(e.Message); }
                 }
@@ -136,7 +136,7 @@ namespace MODManager_v3.MODManager
                 {
                     try
                     {
-                        myQueue.Add(item, TYPE.ModTYPE.Zip);
+                        myQueue.Add(item, TYPE.ModTYPE.ZIP);
                     }
                     catch (Exception e) { GLOBAL.Logger_.Error(e.Message); }
                 }
@@ -216,14 +216,14 @@ namespace MODManager_v3.MODManager
                         }
                         continue;
                     }
-                    else if (Type_load == MOD_MANAGER.MOD_DATA.TYPE_Load.Default)
+                    else if (Type_load == MOD_MANAGER.MOD_DATA.TYPE_Load.Standart)
                     {
                         OnSetMOD_DATA(new MOD_MANAGER.MOD_DATA(PATH));
                     }
                     else
                     {
                         // Any load type other than Default is passed on as Installation.
-                        OnSetMOD_DATA(new MOD_MANAGER.MOD_DATA(PATH, Type_load: MOD_MANAGER.MOD_DATA.TYPE_Load.Installation));
+                        OnSetMOD_DATA(new MOD_MANAGER.MOD_DATA(PATH, type_load_: MOD_MANAGER.MOD_DATA.TYPE_Load.Installation));
                     }
 
                 }

@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using MOD_MANAGER;
+using static MODManager_v3.MOD_MANAGER;
 
 namespace MODManager_v3.UserControls
 {

@@ -4,7 +4,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using XML_WORKER.MODDESC;
+using static MODManager_v3.XML_WORKER.MODDESC;
 
 namespace MODManager_v3.UserControls
 {

@@ -5,7 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using XML_WORKER.MODDESC;
+using static MODManager_v3.XML_WORKER.MODDESC;
 
 namespace MODManager_v3.UserControls
 {

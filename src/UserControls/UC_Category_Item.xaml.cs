@@ -1,5 +1,5 @@
 using MODManager_v3.UserControls.Categories;
-using MOD_MANAGER;
+using static MODManager_v3.MOD_MANAGER;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
@@ -9,7 +9,7 @@ using System.Windows.Media;
 using System.Windows.Threading;
 using System;
 using System.Threading;
-using static MOD_MANAGER.MOD_DATA;
+using static MODManager_v3.MOD_MANAGER.MOD_DATA;
 
 namespace MODManager_v3.UserControls
 {

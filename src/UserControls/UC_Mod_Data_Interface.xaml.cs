@@ -398,7 +398,7 @@ namespace MODManager_v3.UserControls
       {
         // Any modification that is not a child or has no MODEDITOR_ ends the whole child search
         // with false, even if later items would match.
-        if (item_s.PARENT_MOD_DATA.Identificator != MOD_MANAGER.MOD_DATA.Identifier.child || item_s.MODEDITOR_ == null)
+        if (item_s.PARENT_MOD_DATA.Identificator != TYPE.Modification.MOD || item_s.MODEDITOR_ == null)
         {
           return false;
         }

@@ -3,7 +3,7 @@ using System.Windows.Controls;
 using Ionic.Zip;
 using Ionic.Zlib;
 using MODManager_v3.INSTALLER;
-using MODManager_v3.TYPE;
+using static MODManager_v3.TYPE;
 using MOD_DATA = MODManager_v3.MOD_MANAGER.MOD_DATA;
 using static MODManager_v3.SHARED_FUNCTIONS;
 

@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using OnlineManager;
+using static MODManager_v3.ONLINE_MANAGER.OnlineManager;
 
 namespace MODManager_v3.ONLINE_MANAGER.UserElements
 {

@@ -1,4 +1,4 @@
-using MODManager_v3.UserControls.PanelElements.SizeGrid;
+using static MODManager_v3.UserControls.PanelElements.SizeGrid;
 using System;
 using System.Windows;
 using System.Windows.Controls;

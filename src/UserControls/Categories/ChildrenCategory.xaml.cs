@@ -1,5 +1,5 @@
-using MOD_MANAGER;
-using MOD_MANAGER.MOD_DATA;
+using static MODManager_v3.MOD_MANAGER;
+using static MODManager_v3.MOD_MANAGER.MOD_DATA;
 using MODManager_v3.UserControls.PanelElements;
 using System;
 using System.Collections.Generic;

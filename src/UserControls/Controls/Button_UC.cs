@@ -17,6 +17,8 @@ namespace MODManager_v3.UserControls.Controls
             this.MouseEnter += new MouseEventHandler(Button_UC_MouseEnter);
             this.MouseLeave += new MouseEventHandler(Button_UC_MouseLeave);
             this.IsEnabledChanged += new DependencyPropertyChangedEventHandler(Button_UC_IsEnabledChanged);
+            // A blank round placeholder until the markup gives its own Path or Image_Source.
+            this.ContentPath = new Path { Data = new EllipseGeometry(new Point(6, 6), 6, 6), Fill = this.NormalBrush, Margin = new Thickness(2) };
         }
 
         /// <summary>
@@ -28,9 +30,39 @@ namespace MODManager_v3.UserControls.Controls
             set { this.Content = value; }
         }
 
-        public SolidColorBrush MouseEnterBrush { get; set; }
-        public SolidColorBrush NormalBrush { get; set; }
-        public SolidColorBrush DisableBrush { get; set; }
+        /// <summary>
+        /// The image is the shape of the icon: its opaque pixels are painted with the current
+        /// brush.
+        /// </summary>
+        public ImageSource Image_Source
+        {
+            get { return (this.ContentPath?.OpacityMask as ImageBrush)?.ImageSource; }
+            set
+            {
+                this.ContentPath = new Path
+                {
+                    Data = new RectangleGeometry(new Rect(0, 0, 1, 1)),
+                    Stretch = Stretch.Fill,
+                    OpacityMask = new ImageBrush(value),
+                    Fill = this.NormalBrush
+                };
+            }
+        }
+
+        /// <summary>The colour of the icon in its normal state.</summary>
+        public Color ButtonColor
+        {
+            get { return this.NormalBrush.Color; }
+            set
+            {
+                this.NormalBrush = new SolidColorBrush(value);
+                this.ContentPath.Fill = this.NormalBrush;
+            }
+        }
+
+        public SolidColorBrush MouseEnterBrush { get; set; } = Brushes.Orange;
+        public SolidColorBrush NormalBrush { get; set; } = Brushes.LightGray;
+        public SolidColorBrush DisableBrush { get; set; } = Brushes.DimGray;
 
         private void Button_UC_IsEnabledChanged(object sender, DependencyPropertyChangedEventArgs e)
         {

@@ -23,7 +23,7 @@ namespace MODManager_v3.UserControls.ELEMENTS
             InitializeComponent();
             BindXElement = xElement;
             BindingType = BindingType_;
-            if (BindingType_ == TYPE.BindingType.TagValue)
+            if (BindingType_ == TYPE.BindingType.Value)
                 Button_Remove.Visibility = Visibility.Collapsed;
             AttributName = AttributName_;
             TagXElement = tagxElement;
@@ -38,7 +38,7 @@ namespace MODManager_v3.UserControls.ELEMENTS
 
         private System.Xml.Linq.XElement BindXElement { get; set; } = null;
         private System.Xml.Linq.XElement TagXElement { get; set; } = null;
-        private TYPE.BindingType BindingType { get; set; } = TYPE.BindingType.TagValue;
+        private TYPE.BindingType BindingType { get; set; } = TYPE.BindingType.Value;
         private string AttributName { get; set; } = "";
         public TITLE_SETTER TITLE_SETTER_ = new TITLE_SETTER(new L10N.LOCAL_L10N());
 
@@ -74,7 +74,7 @@ namespace MODManager_v3.UserControls.ELEMENTS
                 {
                     // A missing attribute or text that is not a boolean is logged and shown as
                     // unchecked.
-                    if (BindingType == TYPE.BindingType.TagValue)
+                    if (BindingType == TYPE.BindingType.Value)
                         return Convert.ToBoolean(BindXElement.Value);
                     else
                         return Convert.ToBoolean(BindXElement.Attribute(AttributName).Value);
@@ -89,7 +89,7 @@ namespace MODManager_v3.UserControls.ELEMENTS
             // The attribute must already exist.
             set
             {
-                if (BindingType == TYPE.BindingType.TagValue)
+                if (BindingType == TYPE.BindingType.Value)
                     BindXElement.Value = value.ToString().ToLower();
                 else
                     BindXElement.Attribute(AttributName).Value = value.ToString().ToLower();

@@ -1,4 +1,4 @@
-using L10N;
+using static MODManager_v3.L10N;
 using MODManager_v3.UserControls.Controls;
 using MODManager_v3.UserControls.ELEMENTS.FillTypes;
 using MODManager_v3.UserControls.MANAGER_ELEMENTS;
@@ -9,7 +9,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Xml.Linq;
 using static MODManager_v3.GLOBAL;
-using TYPE = MODManager_v3.SHARED_CONTRADDICTION.TYPE;
 
 namespace MODManager_v3.UserControls.ELEMENTS
 {

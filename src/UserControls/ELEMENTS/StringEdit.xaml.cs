@@ -1,4 +1,4 @@
-using L10N;
+using static MODManager_v3.L10N;
 using MODManager_v3.UserControls.MANAGER_ELEMENTS;
 using System;
 using System.ComponentModel;
@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Xml.Linq;
 using static MODManager_v3.GLOBAL;
-using static MODManager_v3.SHARED_CONTRADDICTION;
 
 namespace MODManager_v3.UserControls.ELEMENTS
 {

@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using TYPE;
-using L10N.LOCAL_L10N;
-using L10N;
+using static MODManager_v3.TYPE;
+using static MODManager_v3.L10N.LOCAL_L10N;
+using static MODManager_v3.L10N;
 
 namespace MODManager_v3.UserControls.Functions
 {

@@ -1,5 +1,4 @@
-using MODManager_v3.Windows;
-using MOD_MANAGER;
+using static MODManager_v3.MOD_MANAGER;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -281,15 +280,15 @@ namespace MODManager_v3.UserControls.Installation
                         int compres = String.Compare(found_.Version, Version, StringComparison.OrdinalIgnoreCase);//(Встановити старіше) 0 - однакові, 1 - перший свіжіший, -1 - другий свіжіший
                         if (compres == 0)
                         {
-                            Triagle_Triagle.SetStandartMessage = dublicateClass.Message = Triagle.StandartMessages.Dublikat;
+                            Triagle_Triagle.SetStandartMessage = dublicateClass.Message = Triagle.StandartMessages.Installed;
                         }
                         else if (compres > 0)
                         {
-                            Triagle_Triagle.SetStandartMessage = dublicateClass.Message = Triagle.StandartMessages.RecommendInstall;
+                            Triagle_Triagle.SetStandartMessage = dublicateClass.Message = Triagle.StandartMessages.OldVersion;
                         }
                         else if (compres < 0)
                         {
-                            Triagle_Triagle.SetStandartMessage = dublicateClass.Message = Triagle.StandartMessages.Update;
+                            Triagle_Triagle.SetStandartMessage = dublicateClass.Message = Triagle.StandartMessages.NewVersion;
                             Panelka_Panelka.ToggleSwitchButton_Update.IsChecked = true;
                         }
                     }
@@ -306,7 +305,7 @@ namespace MODManager_v3.UserControls.Installation
             else
             {
 
-                Triagle_Triagle.SetStandartMessage = dublicateClass.Message = Triagle.StandartMessages.FoundMatch;
+                Triagle_Triagle.SetStandartMessage = dublicateClass.Message = Triagle.StandartMessages.Similar;
                 Triagle_Triagle.AddSimilarList(dublicateClass);
             }
         }

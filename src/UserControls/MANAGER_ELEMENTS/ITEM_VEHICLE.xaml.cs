@@ -10,8 +10,6 @@ using System.Windows;
 using MODManager_v3.UserControls.Brend.ComboBox;
 using System.Windows.Controls;
 using System.Windows.Input;
-using MODManager_v3.UserControls.Brend.Data;
-using MODManager_v3.UserControls.Brend.Manager;
 
 namespace MODManager_v3.UserControls.MANAGER_ELEMENTS
 {

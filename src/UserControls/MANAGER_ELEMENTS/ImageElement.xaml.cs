@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using MOD_MANAGER;
+using static MODManager_v3.MOD_MANAGER;
 
 #endregion
 

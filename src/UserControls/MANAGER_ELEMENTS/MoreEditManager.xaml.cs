@@ -5,8 +5,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Xml.Linq;
 using MODManager_v3.MODManager;
-using MODManager_v3.WINDOWS;
-using XML_WORKER;
+using static MODManager_v3.XML_WORKER;
 
 namespace MODManager_v3.UserControls.MANAGER_ELEMENTS
 {
@@ -87,7 +86,7 @@ namespace MODManager_v3.UserControls.MANAGER_ELEMENTS
                 var element = EditDocument.Document.Root.Element(tagElement.Name.LocalName);
                 if (element != null)
                 {
-                    var expander = new ExpanderWorker(element, tagElement, WINDOW_MODIFICATION, this);
+                    var expander = new ExpanderWorker(element, tagElement, WINDOW_MODIFICATION, this, null);
                     StackPanel_Root.Children.Add(expander);
                 }
             }

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Documents;
-using MODManager_v3.UserControls.MOD;
 
 namespace MODManager_v3.UserControls.PanelElements
 {

@@ -65,7 +65,7 @@ namespace MODManager_v3.UserControls.TOOLS
             try
             {
                 DockPanel_Tools.Children.Clear();
-                UserControls.TOOLS.COLOR_DIALOG toolC = new COLOR_DIALOG();
+                UserControls.COLOR_DIALOG toolC = new COLOR_DIALOG();
                 DockPanel_Tools.Children.Add(toolC);
                 // Called after the control is in the panel. A failure here is logged and leaves
                 // that control in place.
@@ -91,7 +91,7 @@ namespace MODManager_v3.UserControls.TOOLS
             DockPanel_Tools.Children.Add(gc);
 
             // In Client mode the categories tool is shown but disabled.
-            if (GLOBAL.DeV_Mode == GLOBAL.DevMode.Client)
+            if (GLOBAL.DeV_Mode == GLOBAL.DevMode.User)
             {
                 gc.IsEnabled = false;
             }

@@ -1,7 +1,3 @@
-using MODManager_v3.BACKEND;
-using MODManager_v3.DATABASE.Base;
-using MODManager_v3.UserControls.DBASE.DBASE;
-using MODManager_v3.UserControls.UTILS;
 using System.Windows;
 using System.Windows.Controls;
 

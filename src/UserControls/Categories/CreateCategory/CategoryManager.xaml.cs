@@ -138,7 +138,7 @@ namespace MODManager_v3.UserControls.Categories.CreateCategory
                 // check and the entry added in SearchAddStoreCategory.
                 StreamResourceInfo strmReader = Application.GetResourceStream(new Uri(@"\RESOURSE\GameScripts\AddStoreCategory.lua", UriKind.RelativeOrAbsolute));
                 // ZIP mods get the script as a new archive entry. Folder mods get a file on disk.
-                if(WINDOW_MODIFICATION.FAST_LOAD_.MOD_DATA.ModTYPE == TYPE.ModType.ZIP)
+                if(WINDOW_MODIFICATION.FAST_LOAD_.MOD_DATA.ModTYPE == TYPE.ModTYPE.ZIP)
                 {
                     return ZIP_WORKER.ZipAddStreamEntry(WINDOW_MODIFICATION.FAST_LOAD_.MOD_DATA.ModPath, strmReader.Stream, @"ScriptMM/", "addStoreCategory.lua");
                 }

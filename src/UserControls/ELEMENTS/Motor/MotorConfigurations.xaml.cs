@@ -8,7 +8,6 @@ using System.Windows.Input;
 
 using Forms = System.Windows.Forms;
 
-using MODManager_v3.Models;
 
 namespace MODManager_v3.UserControls.ELEMENTS.Motor
 {

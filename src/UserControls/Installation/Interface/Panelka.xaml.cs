@@ -1,5 +1,4 @@
-using MODManager_v3.Windows;
-using MOD_MANAGER;
+using static MODManager_v3.MOD_MANAGER;
 using System;
 using System.Collections.Generic;
 using System.Windows;
@@ -47,7 +46,7 @@ namespace MODManager_v3.UserControls.Installation.Interface
                 // nothing.
                 switch (value)
                 {
-                    case TYPE.ModTYPE.ARCHIVE:
+                    case TYPE.ModTYPE.ZIP:
                         StackPanel_Archive.Visibility = Visibility.Collapsed;
                         break;
                     case TYPE.ModTYPE.DIRECTORY:

@@ -1,9 +1,8 @@
 using System.Windows;
 using System.Windows.Controls;
 using System;
-using MODManager_v3.Windows;
 using System.Windows.Media;
-using MOD_MANAGER;
+using static MODManager_v3.MOD_MANAGER;
 
 namespace MODManager_v3.UserControls.Installation.Interface
 {
