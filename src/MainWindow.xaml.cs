@@ -72,7 +72,10 @@ namespace MODManager_v3
 				// goes on.
 				try
 				{
-					new WindowStartDialog().SarchGames();
+					WindowStartDialog windowStartDialog = new WindowStartDialog();
+					windowStartDialog.SarchGames();
+					// Closed also when it was never shown, so it doesn't keep the program running.
+					windowStartDialog.Close();
 					// Each game version puts its own brush under the one key "BrushYellow", which
 					// SelButt uses as the selection accent. An unmatched version adds nothing.
 					switch (GLOBAL.GAME_VERSION)
@@ -284,7 +287,8 @@ namespace MODManager_v3
 		{
 			try
 			{
-				ComboBox_GameVersion.SelectedIndex = Properties.Settings.Default.GameVersion;
+				// GameVersion 1-4 is item 0-3; 0 ("ask at start") selects none.
+				ComboBox_GameVersion.SelectedIndex = Properties.Settings.Default.GameVersion - 1;
 
 				try
 				{
@@ -333,7 +337,8 @@ namespace MODManager_v3
 
 					int x = ComboBox_GameVersion.SelectedIndex;
 					if (x > -1)
-						Properties.Settings.Default.GameVersion = x;
+						Properties.Settings.Default.GameVersion = x + 1;
+					GLOBAL.LangPriority_ = LanPrioritySetting.Get_ListPriorytiAREY();
 					// Marks the language priority as sorted, which stops the constructor from
 					// sorting it again.
 					Properties.Settings.Default.SortLang = true;
@@ -785,7 +790,7 @@ namespace MODManager_v3
 		{
 			try
 			{
-				LanPrioritySetting.SetLanguagePriority((string)((sender as ComboBox).SelectedItem as ComboBoxItem).Tag);
+				LanPrioritySetting.SetLanguagePriority(CultureInfo.GetCultureInfo((string)((sender as ComboBox).SelectedItem as ComboBoxItem).Tag).TwoLetterISOLanguageName);
 			}
 			catch (Exception ex)
 			{

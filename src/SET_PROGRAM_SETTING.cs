@@ -51,9 +51,9 @@ namespace MODManager_v3
                 }
                 catch (Exception ex) { GLOBAL.Logger_.Error(SHARED_FUNCTIONS.LogerMessage("Set Culture ERROR:" + Environment.NewLine + ex.Message)); }
             }
-            // Always overwritten with the two-letter name, e.g. "en-US" gives "en". It is read
-            // from the calling thread, not from the thread argument.
-            GLOBAL.Language_ = System.Threading.Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName;
+            // Always overwritten with the culture name, e.g. "en-US", which the Settings tab's
+            // language tags match. It is read from the calling thread, not from the thread argument.
+            GLOBAL.Language_ = System.Threading.Thread.CurrentThread.CurrentUICulture.Name;
         }
         #endregion
 

@@ -28,7 +28,7 @@ namespace MODManager_v3
         {
           // This raises Checked, which writes 0 and saves the settings again.
           ToggleSwitchButton_ask.IsChecked = true;
-          var list = GLOBAL.GamePathsList.Where(kvp => FILE_WORKER.ExistsFile(kvp.Value.ConfigPath)).Select(kvp => kvp.Key).ToList();
+          var list = GLOBAL.GamePathsList.Where(kvp => FILE_WORKER.ExistsFile(kvp.Value.SettingsPath)).Select(kvp => kvp.Key).ToList();
 
           // Two or more found versions: the user picks; exactly one: taken without asking; none:
           // GAME_VERSION stays unchanged.

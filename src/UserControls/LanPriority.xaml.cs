@@ -137,7 +137,7 @@ namespace MODManager_v3.UserControls
         {
             try
             {
-                string language = GLOBAL.Language_;
+                string language = System.Globalization.CultureInfo.GetCultureInfo(GLOBAL.Language_).TwoLetterISOLanguageName;
                 List<string> _temp = new List<string>() { "en", "ru", "pl", "de", "es", "fr", "it", "cz", "pt", "jp", "hu", "nl", "cs", "ct", "br", "tr", "ro", "kr" };
                 if (_temp.Remove(language))
                     _temp.Insert(0, language);
