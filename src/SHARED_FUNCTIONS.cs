@@ -54,14 +54,14 @@ namespace MODManager_v3
         }
 
         /// <summary>
-        /// Of the language codes given, the one that stands first in GLOBAL.LangPriority_; the
-        /// first code of the list when none stands there.
+        /// Of the language codes given, the one that stands first in the saved priority (the order
+        /// GLOBAL.LangPriority_ shows); the first code of the list when none stands there.
         /// </summary>
         public static string Get_PrioritiLanguage(List<string> codes)
         {
             try
             {
-                foreach (string lang in GLOBAL.LangPriority_)
+                foreach (string lang in Properties.Settings.Default.LangPriority)
                 {
                     string found = codes.FirstOrDefault(x => string.Equals(x, lang, StringComparison.OrdinalIgnoreCase));
                     if (found != null)

@@ -1,0 +1,4 @@
+using Xunit;
+
+// The program keeps its state in statics (GLOBAL, L10N, settings) and reads the working folder.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
