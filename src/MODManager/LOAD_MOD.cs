@@ -222,7 +222,7 @@ namespace MODManager_v3.MODManager
                     }
                     else
                     {
-                        // Any load type other than Default is passed on as Installation.
+                        // Any load type other than Standart is passed on as Installation.
                         OnSetMOD_DATA(new MOD_MANAGER.MOD_DATA(PATH, type_load_: MOD_MANAGER.MOD_DATA.TYPE_Load.Installation));
                     }
 

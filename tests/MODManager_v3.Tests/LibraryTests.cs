@@ -1,0 +1,115 @@
+using System.IO;
+using System.Text;
+using MODManager_v3.MODManager;
+using Xunit;
+using static MODManager_v3.XML_WORKER;
+
+namespace MODManager_v3.Tests
+{
+    public class LibraryTests
+    {
+        private const string ModDesc = "<modDesc descVersion=\"40\"><title><en>Tractor</en></title><storeItems><storeItem xmlFilename=\"tractor.xml\"/></storeItems></modDesc>";
+
+        [Fact]
+        public void PreparationDownload_QueuesFoldersThenZips()
+        {
+            using var folder = new TestFolder();
+            folder.File(Path.Combine("FolderMod", "modDesc.xml"), ModDesc);
+            folder.Zip("ZipMod.zip", ("modDesc.xml", ModDesc));
+            folder.File("readme.txt", "not a mod");
+
+            var queue = new LOAD_MOD(MOD_MANAGER.MOD_DATA.TYPE_Load.Standart).Preparation_Download(folder.Path);
+
+            var first = queue.MultiDequeue();
+            var second = queue.MultiDequeue();
+            Assert.Equal((Path.Combine(folder.Path, "FolderMod"), TYPE.ModTYPE.DIRECTORY), (first.ModPath, first.ModTYPE));
+            Assert.Equal((Path.Combine(folder.Path, "ZipMod.zip"), TYPE.ModTYPE.ZIP), (second.ModPath, second.ModTYPE));
+            Assert.False(queue.HasItems);
+            Assert.Null(queue.MultiDequeue());
+        }
+
+        private static MOD_MANAGER.MOD_DATA Mod(TYPE.ModTYPE type, string path)
+        {
+            var mod = new MOD_MANAGER.MOD_DATA { ModTYPE = type, ModPath = path };
+            mod.XML_Document_ = new XML_Document(Encoding.UTF8.GetBytes(ModDesc));
+            mod.MODDESC_ = new MODDESC(mod.XML_Document_, mod);
+            return mod;
+        }
+
+        [Theory]
+        [InlineData(TYPE.ModTYPE.ZIP)]
+        [InlineData(TYPE.ModTYPE.DIRECTORY)]
+        public void Deactivate_RenamesTheRootAndTheModThenActivateUndoesIt(TYPE.ModTYPE type)
+        {
+            using var folder = new TestFolder();
+            string path = type == TYPE.ModTYPE.ZIP
+                ? folder.Zip("FS19_Tractor.zip", ("modDesc.xml", ModDesc))
+                : Path.GetDirectoryName(folder.File(Path.Combine("FS19_Tractor", "modDesc.xml"), ModDesc));
+            GLOBAL.ModPath_ = folder.Path;
+            var mod = Mod(type, path);
+            var shared = new SHARED_FUNCTIONS();
+
+            Assert.True(mod.Deactivate(false));
+
+            Assert.Equal(Path.Combine(folder.Path, "DEACTIVE_" + Path.GetFileName(path)), mod.ModPath);
+            Assert.False(File.Exists(path) || Directory.Exists(path));
+            string saved = Encoding.UTF8.GetString((byte[])shared.GetXmlAsByte1(type, mod.ModPath, "modDesc.xml").Data);
+            Assert.StartsWith("<modDesc_Deactivate", saved);
+
+            Assert.True(mod.Deactivate(true));
+
+            Assert.Equal(path, mod.ModPath);
+            saved = Encoding.UTF8.GetString((byte[])shared.GetXmlAsByte1(type, mod.ModPath, "modDesc.xml").Data);
+            Assert.StartsWith("<modDesc ", saved);
+        }
+
+        [Fact]
+        public void DeleteFile_RemovesAZipModAndAFolderMod()
+        {
+            using var folder = new TestFolder();
+            string zip = folder.Zip("ZipMod.zip", ("modDesc.xml", ModDesc));
+            string dir = Path.GetDirectoryName(folder.File(Path.Combine("DirMod", "sub", "modDesc.xml"), ModDesc));
+
+            Assert.True(FILE_WORKER.DeleteFile(zip, TYPE.ModTYPE.ZIP));
+            Assert.True(FILE_WORKER.DeleteFile(Path.GetDirectoryName(dir), TYPE.ModTYPE.DIRECTORY));
+            Assert.Empty(Directory.GetFileSystemEntries(folder.Path));
+            Assert.False(FILE_WORKER.DeleteFile(Path.Combine(folder.Path, "gone"), TYPE.ModTYPE.DIRECTORY));
+        }
+
+        [Fact]
+        public void FastPack_WritesTheModsFolderIntoGameSettingsAndBack()
+        {
+            using var folder = new TestFolder();
+            GLOBAL.GameFileSettingPath_ = folder.File("gameSettings.xml",
+                "<gameSettings><modsDirectoryOverride active=\"false\" directory=\"\"/></gameSettings>");
+            GLOBAL.DefoultModPath = Path.Combine(folder.Path, "mods");
+            string pack = Path.Combine(folder.Path, "pack1");
+
+            GAME_FILE_SETTING_EDITOR.Set_ModDirectory(pack);
+
+            Assert.Equal(pack, GLOBAL.ModPath_);
+            Assert.Equal(pack, GAME_FILE_SETTING_EDITOR.Get_modsDirectory());
+
+            GAME_FILE_SETTING_EDITOR.Set_DefoultModPath();
+
+            Assert.Equal(GLOBAL.DefoultModPath, GLOBAL.ModPath_);
+            Assert.True(GAME_FILE_SETTING_EDITOR.DefaultModPath);
+            Assert.Equal("false", XML_WORKER.ReadXML(GLOBAL.GameFileSettingPath_).Root.Element("modsDirectoryOverride").Attribute("active").Value);
+        }
+
+        [Fact]
+        public void SearhImage_FindsTheOtherExtensionInZipAndFolder()
+        {
+            using var folder = new TestFolder();
+            string zip = folder.Zip("Mod.zip", ("store/icon.dds", "dds"));
+            string dir = Path.GetDirectoryName(folder.File(Path.Combine("DirMod", "icon.png"), "png"));
+
+            var fromZip = new ZIP_WORKER().SearhImage(zip, "store/icon.png");
+            var fromDir = new FILE_WORKER().SearhImage(dir, "icon.dds");
+
+            Assert.Equal(("store/icon.dds", "dds"), (fromZip.PathImage_, Encoding.UTF8.GetString(fromZip.ImageByte_)));
+            Assert.Equal(("icon.png", "png"), (fromDir.PathImage_, Encoding.UTF8.GetString(fromDir.ImageByte_)));
+            Assert.Null(new FILE_WORKER().SearhImage(dir, "other.dds").ImageByte_);
+        }
+    }
+}
