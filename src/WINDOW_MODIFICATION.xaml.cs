@@ -356,14 +356,19 @@ namespace MODManager_v3
                     EditMode = TYPE.EditMode.Edit;
                     Path_ButtonEdit.Data = System.Windows.Application.Current.FindResource("saveStyle0") as Geometry;
                     break;
-                // Categories and localisation are pushed into the mod data before Save writes the
-                // file, so they are part of the same write. Category registration and the switch
+                // Categories, brands and localisation are pushed into the mod data before Save
+                // writes the file, so they are part of the same write. Category registration and the switch
                 // back to read mode happen only after a successful save. On failure the window
                 // stays in edit mode with the save icon.
                 default: //Edit
                     if (GLOBAL.GAME_VERSION == GLOBAL.GameVersion.FarmingSimulator2017 && CategoryManager != null)
                     {
                         FAST_LOAD_.MOD_DATA.MODDESC_.GetSet_NewCategory = CategoryManager.SaveNewCategories();
+                    }
+                    if (UC_BrendEditor != null)
+                    {
+                        FAST_LOAD_.MOD_DATA.MODDESC_.SetGet_Brends = UC_BrendEditor.WrapPanel_Brends.Children.OfType<UC_Brend>()
+                            .Select(brend => new BRENDS { Name = brend.NameBrend, Title = brend.Title, Image = brend.ImageName }).ToList();
                     }
                     L10N_EDITOR_.Save();
                     if (Save())
@@ -455,10 +460,12 @@ namespace MODManager_v3
             try
             {
                 // The edited file is parsed first, so malformed XML throws here and the archive is
-                // left untouched.
-                var fileNewText = System.Xml.Linq.XDocument.Load(Path.GetTempPath() + "modDesc.xml");
-                if (ZIP_WORKER.ZipUpdate(FAST_LOAD_.MOD_DATA.ModPath, "modDesc.xml",
-                    File.ReadAllText(Path.GetTempPath() + "modDesc.xml")))
+                // left untouched. A folder mod was edited in place and has nothing to write back.
+                bool zip = FAST_LOAD_.MOD_DATA.ModTYPE == TYPE.ModTYPE.ZIP;
+                string edited = zip ? Path.GetTempPath() + "modDesc.xml" : Path.Combine(FAST_LOAD_.MOD_DATA.ModPath, "modDesc.xml");
+                var fileNewText = System.Xml.Linq.XDocument.Load(edited);
+                if (!zip || ZIP_WORKER.ZipUpdate(FAST_LOAD_.MOD_DATA.ModPath, "modDesc.xml",
+                    File.ReadAllText(edited)))
                 {
                     FAST_LOAD_.MOD_DATA.MODDESC_.Document = fileNewText;
                     // Close raises Closing synchronously, which runs Cleaner before the mod data
@@ -605,8 +612,8 @@ namespace MODManager_v3
         {
             Popup_ZipInstaller.IsOpen = true;
             // For a folder, GetFileNameWithoutExtension drops anything after the last dot, so a
-            // folder named "my.mod" gives "my".
-            var path_ = GLOBAL.ModPath_ + "\\" + (Path.GetFileNameWithoutExtension(FAST_LOAD_.MOD_DATA.ModPath));
+            // folder named "my.mod" gives "my.zip".
+            var path_ = GLOBAL.ModPath_ + "\\" + (Path.GetFileNameWithoutExtension(FAST_LOAD_.MOD_DATA.ModPath)) + ".zip";
             ZIP_Installer_popup.Tag = path_;
             ZIP_Installer_popup.ToZip(FAST_LOAD_.MOD_DATA.ModPath, path_);
         }
@@ -632,13 +639,13 @@ namespace MODManager_v3
                 //Buttons
                 if (arg.NewType == TYPE.ModTYPE.ZIP)
                 {
-                    Panel_Button_UnZip.IsEnabled = false;
-                    Panel_Button_ToZip.IsEnabled = true;
+                    Panel_Button_UnZip.IsEnabled = true;
+                    Panel_Button_ToZip.IsEnabled = false;
                 }
                 else
                 {
-                    Panel_Button_UnZip.IsEnabled = true;
-                    Panel_Button_ToZip.IsEnabled = false;
+                    Panel_Button_UnZip.IsEnabled = false;
+                    Panel_Button_ToZip.IsEnabled = true;
                 }
             }
         }

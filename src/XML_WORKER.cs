@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -702,8 +703,8 @@ namespace MODManager_v3
                             brends = new XElement("brands");
                             Document.Root.Add(brends);
                         }
-                        // Appends and keeps existing <brand> children, so writing back the list
-                        // from the getter doubles them.
+                        // The list replaces the <brand> children that were there.
+                        brends.RemoveAll();
                         foreach (var item in value)
                         {
                             XElement brand = new XElement("brand");
@@ -907,8 +908,8 @@ namespace MODManager_v3
                         var query = Document.Root.Element("extraSourceFiles");
                         if (query != null)
                         {
-                            // Reads the inner text of every child, whatever the child's name.
-                            foreach (XElement item in query.Elements()) { value.Add(item.Value.Trim()); }
+                            // Reads the filename attribute of every child, whatever the child's name.
+                            foreach (XElement item in query.Elements()) { value.Add(((string)item.Attribute("filename") ?? "").Trim()); }
                         }
                         return value;
                     }
@@ -924,8 +925,9 @@ namespace MODManager_v3
                             query = new XElement("extraSourceFiles");
                             Document.Root.Add(query);
                         }
-                        // Appends without clearing existing entries. Each value is stored as the
+                        // The list replaces the existing entries. Each value is stored as the
                         // filename attribute of a sourceFile element.
+                        query.RemoveAll();
                         foreach (var item in value)
                         {
                             query.Add(new XElement("sourceFile", new XAttribute("filename", item)));
@@ -1097,7 +1099,7 @@ namespace MODManager_v3
                     try
                     {
                         var query = XEStoreData.Element("price");
-                        if (query != null) { return Convert.ToDouble(query.Value.Replace('.', ',')); }
+                        if (query != null) { return Convert.ToDouble(query.Value, CultureInfo.InvariantCulture); }
                         return 0;
                     }
                     catch (Exception ex)
@@ -1114,8 +1116,8 @@ namespace MODManager_v3
                         query = new XElement("price");
                         XEStoreData.Add(query);
                     }
-                    // Written in the current culture's number format.
-                    query.Value = value.ToString();
+                    // Written with the "." of the game's files, whatever the UI culture.
+                    query.Value = value.ToString(CultureInfo.InvariantCulture);
                 }
             }
 
@@ -1125,7 +1127,7 @@ namespace MODManager_v3
                 {
                     var query = XEStoreData.Element("dailyUpkeep");
                     // Unlike the price getter, a bad value throws here.
-                    if (query != null) { return Convert.ToDouble(query.Value.Replace('.', ',')); }
+                    if (query != null) { return Convert.ToDouble(query.Value, CultureInfo.InvariantCulture); }
                     return 0;
                 }
                 set
@@ -1136,7 +1138,7 @@ namespace MODManager_v3
                         query = new XElement("dailyUpkeep");
                         XEStoreData.Add(query);
                     }
-                    query.Value = value.ToString();
+                    query.Value = value.ToString(CultureInfo.InvariantCulture);
                 }
             }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Windows;
 using System.Xml.Linq;
@@ -56,9 +57,9 @@ namespace MODManager_v3.UserControls.ELEMENTS
                 string readValue = "";
 
                 if (BindingType == TYPE.BindingType.Attribute)
-                    readValue = XElementBinding.Attribute(AttribytName).Value.Replace('.', ',').Trim();
+                    readValue = XElementBinding.Attribute(AttribytName).Value.Trim();
                 else
-                    readValue = XElementBinding.Value.Replace('.', ',').Trim();
+                    readValue = XElementBinding.Value.Trim();
 
                 // One token is taken as a preset name, three or four as numbers; any other count
                 // keeps the current values, which are still converted and shown.
@@ -73,16 +74,16 @@ namespace MODManager_v3.UserControls.ELEMENTS
                 }
                 else if (data.Count() == 3)
                 {
-                    HR = Convert.ToDouble(data[0]);
-                    HG = Convert.ToDouble(data[1]);
-                    HB = Convert.ToDouble(data[2]);
+                    HR = Convert.ToDouble(data[0], CultureInfo.InvariantCulture);
+                    HG = Convert.ToDouble(data[1], CultureInfo.InvariantCulture);
+                    HB = Convert.ToDouble(data[2], CultureInfo.InvariantCulture);
                 }
                 else if (data.Count() == 4)
                 {
-                    HR = Convert.ToDouble(data[0]);
-                    HG = Convert.ToDouble(data[1]);
-                    HB = Convert.ToDouble(data[2]);
-                    HA = Convert.ToDouble(data[3]);
+                    HR = Convert.ToDouble(data[0], CultureInfo.InvariantCulture);
+                    HG = Convert.ToDouble(data[1], CultureInfo.InvariantCulture);
+                    HB = Convert.ToDouble(data[2], CultureInfo.InvariantCulture);
+                    HA = Convert.ToDouble(data[3], CultureInfo.InvariantCulture);
                     // Intensity is alpha times about 255, rounded to four places: HA 1 gives
                     // 255.0045.
                     Slider_Intensity.Value = Math.Round((HA / 0.0039215),4);

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
@@ -116,10 +117,10 @@ namespace MODManager_v3.UserControls.ELEMENTS
                         // parts is skipped.
                         if (value.Count() == 4)
                         {
-                            double r = Convert.ToDouble(value[0].Replace('.', ','));
-                            double g = Convert.ToDouble(value[1].Replace('.', ','));
-                            double b = Convert.ToDouble(value[2].Replace('.', ','));
-                            double a = Convert.ToDouble(value[3].Replace('.', ','));
+                            double r = Convert.ToDouble(value[0], CultureInfo.InvariantCulture);
+                            double g = Convert.ToDouble(value[1], CultureInfo.InvariantCulture);
+                            double b = Convert.ToDouble(value[2], CultureInfo.InvariantCulture);
+                            double a = Convert.ToDouble(value[3], CultureInfo.InvariantCulture);
                             double[] red = new double[] { r, g, b, a };
 
                             // 0.00392 is about 1/255, which scales a 0..1 channel to 0..255. For

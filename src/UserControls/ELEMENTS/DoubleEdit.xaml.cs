@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows;
@@ -87,11 +88,11 @@ namespace MODManager_v3.UserControls.ELEMENTS
                     if (BindingType == TYPE.BindingType.Value)
                     {
                         // A missing node or unparsable text is logged as a warning and reads as 0.
-                        return Convert.ToDouble(BindXElement.Value.Replace('.', ','));
+                        return Convert.ToDouble(BindXElement.Value, CultureInfo.InvariantCulture);
                     }
                     else
                     {
-                        return Convert.ToDouble(BindXElement.Attribute(AttributName).Value.Replace('.', ','));
+                        return Convert.ToDouble(BindXElement.Attribute(AttributName).Value, CultureInfo.InvariantCulture);
                     }
                 }
                 catch (Exception ex)

@@ -116,6 +116,8 @@ namespace MODManager_v3.UserControls.l10n {
                     if (this.WINDOW_MODIFICATION.FAST_LOAD_.MOD_DATA.MODDESC_.Add_LocalL10n(LOCAL_L10N_ITEM_) == true)
                     {
                         this.LOCAL_L10N.Add(LOCAL_L10N_ITEM_);
+                        // It is in the description now, so a later save doesn't add it again.
+                        Element.New = false;
                     }
 
                 }

@@ -97,6 +97,8 @@ namespace MODManager_v3.UserControls.Categories.CreateCategory
                         // This is safe to call once per new item. After the first call the script
                         // is listed, so later calls return early.
                         SearchAddStoreCategory();
+                        // Its l10n entry is written now, so a later save doesn't add it again.
+                        item.New = false;
                     }
                 }
                 catch (Exception ex)

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Xml.Linq;
@@ -99,13 +100,13 @@ namespace MODManager_v3.UserControls.ELEMENTS.Motor
             var normRpm = Xtorque.Attribute("normRpm");
             if (normRpm != null)
             {
-                NumericUpDown_NormRpm.Value = Convert.ToDouble(normRpm.Value.Replace('.', ','));
+                NumericUpDown_NormRpm.Value = Convert.ToDouble(normRpm.Value, CultureInfo.InvariantCulture);
             }
 
             var torque = Xtorque.Attribute("torque");
             if (torque != null)
             {
-                NumericUpDown_Torque.Value = Convert.ToDouble(torque.Value.Replace('.', ','));
+                NumericUpDown_Torque.Value = Convert.ToDouble(torque.Value, CultureInfo.InvariantCulture);
             }
 
             // Handlers are attached only after loading, so filling the boxes from XML neither

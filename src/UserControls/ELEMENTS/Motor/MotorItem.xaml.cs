@@ -5,6 +5,7 @@ using MODManager_v3.Properties;
 using MODManager_v3.UserControls.Controls;
 using MODManager_v3.UserControls.Dialogs;
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
@@ -269,10 +270,10 @@ namespace MODManager_v3.UserControls.ELEMENTS.Motor
                                 // The hp attribute is captured here, before CreateTourges runs.
                                 // SetPowerLS writes the power computed from the curve into
                                 // NumericUpDown_MaxPower, and CreateBindings has just bound that
-                                // control two-way to this same attribute. The dot is swapped for a
-                                // comma before parsing with the current culture. A value that
-                                // cannot be parsed leaves 0, which turns CheckPower off.
-                                hpSetter_ = Convert.ToDouble(XEMotor.Attribute("hp").Value.Replace('.', ','));
+                                // control two-way to this same attribute. It is read with the "."
+                                // of the game's files. A value that cannot be parsed leaves 0,
+                                // which turns CheckPower off.
+                                hpSetter_ = Convert.ToDouble(XEMotor.Attribute("hp").Value, CultureInfo.InvariantCulture);
                             }
                         }
                         catch
@@ -855,9 +856,9 @@ namespace MODManager_v3.UserControls.ELEMENTS.Motor
                 {
                     if (BindXElement.Attribute(AttributName) != null)
                     {
-                        // A missing attribute reads as 0. Stored dots are swapped for commas
-                        // before parsing with the current culture.
-                        return Convert.ToDouble(BindXElement.Attribute(AttributName).Value.Replace('.', ','));
+                        // A missing attribute reads as 0. Read with the "." of the game's
+                        // files, whatever the UI culture.
+                        return Convert.ToDouble(BindXElement.Attribute(AttributName).Value, CultureInfo.InvariantCulture);
                     }
                     else
                     {
@@ -970,7 +971,7 @@ namespace MODManager_v3.UserControls.ELEMENTS.Motor
                         if (indexatribut != null)
                         {
 
-                            numeric.Value = Convert.ToDouble(indexatribut.Value.Replace('.', ','));
+                            numeric.Value = Convert.ToDouble(indexatribut.Value, CultureInfo.InvariantCulture);
                             numeric.IsReadOnly = true;
                             numeric.BorderBrush = this.FindResource("BrushReadOnly") as SolidColorBrush;
                             // Finds the control with the same name in the first engine so this one
@@ -1045,13 +1046,13 @@ namespace MODManager_v3.UserControls.ELEMENTS.Motor
                 var value = "1";
                 if (numeric.Value != null)
                 {
-                    value = numeric.Value.Value.ToString();
+                    value = numeric.Value.Value.ToString(CultureInfo.InvariantCulture);
                 }
                 SetMotorArtibut(attribut, value);
                 numeric.IsReadOnly = false;
                 numeric.BorderBrush = FindResource("BrushBorderNormal") as SolidColorBrush;
                 var XEMotor_ = XEMotor.Element("motor");
-                if (GLOBAL.GAME_VERSION == GLOBAL.GameVersion.FarmingSimulator2019)
+                if (GLOBAL.GAME_VERSION != GLOBAL.GameVersion.FarmingSimulator2017)
                 {
                     if (attribut == "minForwardGearRatio" ||
                         attribut == "maxForwardGearRatio" ||
@@ -1081,7 +1082,7 @@ namespace MODManager_v3.UserControls.ELEMENTS.Motor
             {
                 XEMotor.Add(XEMotor_ = new XElement("motor"));
             }
-            if (GLOBAL.GAME_VERSION == GLOBAL.GameVersion.FarmingSimulator2019)
+            if (GLOBAL.GAME_VERSION != GLOBAL.GameVersion.FarmingSimulator2017)
             {
 
                 if (attribut == "minForwardGearRatio" ||
@@ -1243,12 +1244,12 @@ namespace MODManager_v3.UserControls.ELEMENTS.Motor
 
                 if (MaxPower != null)
                 {
-                    power.Value = MaxPower.ToString();
+                    power.Value = MaxPower.Value.ToString(CultureInfo.InvariantCulture);
                 }
 
                 if (SpeedLimit != null)
                 {
-                    maxSpeed.Value = SpeedLimit.ToString();
+                    maxSpeed.Value = SpeedLimit.Value.ToString(CultureInfo.InvariantCulture);
                 }
                 Label_ok.Visibility = Visibility.Visible;
             }
