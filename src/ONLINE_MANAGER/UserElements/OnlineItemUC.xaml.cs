@@ -90,9 +90,9 @@ namespace MODManager_v3.ONLINE_MANAGER.UserElements
         private int test = 0;
         private void LoadSourseImage(string link_)
         {
-            // With an empty page link no download starts and the ring is hidden, so the card shows
+            // With an empty logo link no download starts and the ring is hidden, so the card shows
             // no logo.
-            if (Link == "")
+            if (link_ == "")
             {
                 ProgresRing = Visibility.Collapsed;
                 return;

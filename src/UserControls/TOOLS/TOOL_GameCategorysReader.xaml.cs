@@ -147,9 +147,9 @@ namespace MODManager_v3.UserControls.TOOLS
         private string AddSpace(string _str, int _count)
         {
             var str = _str;
-            for (var i = 0; i <= _count; i++)
+            for (var i = 0; i < _count; i++)
             {
-                str = str + ("  ");
+                str = str + (" ");
             }
 
             return str;

@@ -146,8 +146,8 @@ namespace MODManager_v3.UserControls.TOOLS
                     //check null name
                     if (SelectItemExtract.Title == "") SelectItemExtract.Title = Path.GetFileNameWithoutExtension(_filePathToFileModItem);
                     //get new name dir
-                    string _newDirName = SHARED_FUNCTIONS.VALID_NAME.AuditNewDirName(
-                        SHARED_FUNCTIONS.VALID_NAME.Get_Validation_String(SelectItemExtract.Title));
+                    string _newDirName = SHARED_FUNCTIONS.VALID_NAME.AuditNewDirName(Path.Combine(_dialog.SelectedPath,
+                        SHARED_FUNCTIONS.VALID_NAME.Get_Validation_String(SelectItemExtract.Title)));
                     //new dir
                     string _newModDirectoryCreate = Path.Combine(_dialog.SelectedPath, _newDirName);
 
