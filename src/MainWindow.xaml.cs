@@ -73,9 +73,12 @@ namespace MODManager_v3
 				try
 				{
 					WindowStartDialog windowStartDialog = new WindowStartDialog();
+					bool closed = false;
+					windowStartDialog.Closed += (s, a) => closed = true;
 					windowStartDialog.SarchGames();
 					// Closed also when it was never shown, so it doesn't keep the program running.
-					windowStartDialog.Close();
+					if (!closed)
+						windowStartDialog.Close();
 					// Each game version puts its own brush under the one key "BrushYellow", which
 					// SelButt uses as the selection accent. An unmatched version adds nothing.
 					switch (GLOBAL.GAME_VERSION)

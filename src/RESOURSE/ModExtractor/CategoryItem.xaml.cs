@@ -38,7 +38,8 @@ namespace MODManager_v3.RESOURSE.ModExtractor
         public delegate void ItemSelectChanged_EventHandler(SelectEventArgs arg);
         public event ItemSelectChanged_EventHandler ItemSelectChanged;
 
-        private void ListBox_Items_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        /// <summary>Also on a click, so an item still selected in this list is picked again after one of another category.</summary>
+        private void ListBox_Items_SelectionChanged(object sender, System.Windows.RoutedEventArgs e)
         {
             if (ListBox_Items.SelectedItem is ItemExtract itemExtract)
                 ItemSelectChanged?.Invoke(new SelectEventArgs(itemExtract));

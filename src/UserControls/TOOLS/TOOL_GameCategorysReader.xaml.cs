@@ -51,11 +51,11 @@ namespace MODManager_v3.UserControls.TOOLS
                     });
                 }
 
-                int nc = GetBigName(items) + 2;
+                int nc = GetBigName(items) + 3;
                 // "CategoryType." plus the comma add 14 characters, so the longest type yields
                 // exactly tc and gets no padding; only shorter fields are padded.
                 int tc = GetBigType(items) + 14;
-                int hc = GetBigTitle(items) + 2;
+                int hc = GetBigTitle(items) + 3;
 
                 foreach (Item item in items)
                 {
