@@ -592,6 +592,7 @@ namespace MODManager_v3
                             if (PARENT_MOD_DATA.MODDESC_.XML_Document_class.Save_ModDesc(PARENT_MOD_DATA.ModTYPE, PARENT_MOD_DATA.ModPath) == true)
                             {
                                 PARENT_MOD_DATA.ListModification.Remove(this);
+                                if (Category_UC != null) Category_UC.Remove(this);
                                 return true;
                             }
                             else
@@ -790,7 +791,7 @@ namespace MODManager_v3
             /// Data behind one mod's UI control. The text properties read and write MODDESC_
             /// directly, so they throw on an error-status instance, where MODDESC_ is null.
             /// </summary>
-            public class FAST_LOAD
+            public class FAST_LOAD : System.ComponentModel.INotifyPropertyChanged
             {
                 public StatusLoadMod StatusLoad { get; set; } = StatusLoadMod.Good;
 
@@ -805,15 +806,12 @@ namespace MODManager_v3
                     {
                         try
                         {
-                            // When Deactivate reports failure, the opposite value is assigned,
-                            // which runs this setter again with it. PropertyChanged is raised
-                            // afterwards in either case, so the toggle re-reads the getter.
+                            // When Deactivate reports failure, the flag it changed in memory is set
+                            // back. PropertyChanged is raised afterwards in either case, so the
+                            // toggle re-reads the getter.
                             if (MOD_DATA.Deactivate(value) == false) //изменяем 
                             {
-                                if (value == true)
-                                    Activite = false;
-                                else
-                                    Activite = true;
+                                MOD_DATA.MODDESC_.SetGet_ActiveMod = !value;
                             }
                             OnPropetryChanged(new System.ComponentModel.PropertyChangedEventArgs("Activite"));
                         }

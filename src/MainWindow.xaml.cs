@@ -177,6 +177,8 @@ namespace MODManager_v3
 
 			Start();
 			Button_CategoryGroup(Button_AllCategory, null);
+			// The fast-pack tab is the one shown first.
+			TabItem_FastSet_MouseLeftButtonUp(null, null);
 			try
 			{
 				// Versions without an entry in ImagePaths fall back to the default image.

@@ -13,8 +13,8 @@ namespace MODManager_v3
         public string Get_TITLE(string title_)
         {
             // Titles starting with '%' name a resource without the '%'; a missing resource gives
-            // back the title. An empty or null title throws here, outside the try.
-            if (title_[0] == '%')
+            // back the title. A null title throws here, outside the try.
+            if (title_.StartsWith("%"))
             {
                 try
                 {

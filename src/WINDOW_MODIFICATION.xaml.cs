@@ -66,6 +66,7 @@ namespace MODManager_v3
                     Identification = FAST_LOAD_.MOD_DATA.Identificator;
 
                     SetFast();
+                    SetButtonEnable(FAST_LOAD_.MOD_DATA.ModTYPE);
 
                     var descVersion_ = FAST_LOAD_.DescVersion;
                     try
@@ -586,7 +587,8 @@ namespace MODManager_v3
 
             if (FAST_LOAD_.MOD_DATA.ModTYPE == TYPE.ModTYPE.DIRECTORY)
             {
-                FILE_WORKER.CopyDir(FAST_LOAD_.MOD_DATA.ModPath, ((Button)sender).Tag as string);
+                // A folder lands in the chosen folder under its own name, as a file does.
+                FILE_WORKER.CopyDir(FAST_LOAD_.MOD_DATA.ModPath, Path.Combine(((Button)sender).Tag as string, Path.GetFileName(FAST_LOAD_.MOD_DATA.ModPath)));
             }
             else
             {

@@ -408,6 +408,7 @@ namespace MODManager_v3.UserControls
             try
             {
                 //Запускаем функцию что будет отслеживать изменения текста в элементе поля
+                saveTag = true;
                 (sender as MahApps.Metro.Controls.NumericUpDown).ValueChanged += NumericUpDown_HR_ValueChanged;
             }
             catch (Exception excp)
@@ -480,6 +481,7 @@ namespace MODManager_v3.UserControls
             try
             {
                 //Запускаем функцию что будет отслеживать изменения текста в элементе поля цвета по RGB
+                saveTag = true;
                 (sender as MahApps.Metro.Controls.NumericUpDown).ValueChanged += NumericUpDown_R_ValueChanged;
             }
             catch (Exception excp)

@@ -150,13 +150,13 @@ namespace MODManager_v3.UserControls
 
     public string Version
     {
-      get => Label_Version.Content.ToString();
+      get => (Label_Version.Content ?? "").ToString();
       set => Label_Version.Content = value;
     }
 
         public string Avtor
     {
-      get => Label_Avtor.Content.ToString();
+      get => (Label_Avtor.Content ?? "").ToString();
       set => Label_Avtor.Content = value;
     }
 

@@ -50,6 +50,9 @@ namespace MODManager_v3.INSTALLER.Installers
                     zip.ExtractProgress += Zip_ExtractProgress;
                     zip.ExtractAll(ExtractTo_, ExtractExistingFileAction.OverwriteSilently);
                 }
+                // Reported once the archive is closed, so the handler can delete it. Completion
+                // is reported with no mod data and DIRECTORY as the new type.
+                UnZipComplite_(null, ModTYPE.DIRECTORY);
             }
             catch (Exception e) { GLOBAL.Logger_.Error(e.Message); InstallZipError_(null, e, ModTYPE.DIRECTORY); }
         }
@@ -103,11 +106,6 @@ namespace MODManager_v3.INSTALLER.Installers
                     // Percentage of the current entry, matching Maximum="100" on ProgressBar_File;
                     // multiplying first keeps integer precision, e.g. 512 of 2048 bytes gives 25.
                     ProgressBar_File.Value = (int)((e.BytesTransferred * 100) / e.TotalBytesToTransfer);
-                }
-                else if (e.EventType == ZipProgressEventType.Extracting_AfterExtractAll)
-                {                       
-                    // Completion is reported with no mod data and DIRECTORY as the new type.
-                    UnZipComplite_(null, ModTYPE.DIRECTORY);
                 }
             }));
         }

@@ -67,7 +67,7 @@ namespace MODManager_v3.UserControls.Installation
         /// </summary>
         public string Version
         {
-            get { return Label_Version.Content.ToString(); }
+            get { return (Label_Version.Content ?? "").ToString(); }
             set { Label_Version.Content = value; }
         }
 
@@ -76,7 +76,7 @@ namespace MODManager_v3.UserControls.Installation
         /// </summary>
         public string Avtor
         {
-            get { return Label_Avtor.Content.ToString(); }
+            get { return (Label_Avtor.Content ?? "").ToString(); }
             set { Label_Avtor.Content = value; }
         }
 
@@ -148,17 +148,17 @@ namespace MODManager_v3.UserControls.Installation
         private bool CompliteInstal_ = false;
 
         /// <summary>
-        /// Raises the completion event and shows the installed text.
+        /// Shows the installed text and raises the completion event, whose handlers read the flag.
         /// </summary>
         public bool CompliteInstall
         {
             set
             {
-                COMPLETEiNSTAL_();
                 {
                     CompliteInstal_ = value;
                     TextBlock_InstalResult.Text = MODManager_v3.Properties.Resources.INSTALLED + "!";
                 }
+                COMPLETEiNSTAL_();
             }
             get
             {

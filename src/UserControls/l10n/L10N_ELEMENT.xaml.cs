@@ -236,10 +236,10 @@ namespace MODManager_v3.UserControls.l10n {
         {
             try
             {
-                // The steps run in order: the item leaves the window's list, then the document,
-                // then the panel.
+                // The steps run in order: the item leaves the window's list, then the document
+                // (an entry not saved yet is in none), then the panel.
                 WINDOW_MODIFICATION.LOCAL_L10N_.Remove(L10N_ITEM_);
-                Document.Remove();
+                if (Document.Parent != null) Document.Remove();
                 (Parent as StackPanel).Children.Remove(this);
             }
             catch (Exception Ex)

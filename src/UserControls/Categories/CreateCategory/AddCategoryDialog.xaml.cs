@@ -32,6 +32,8 @@ namespace MODManager_v3.UserControls.Categories.CreateCategory
         {
             WINDOW_MODIFICATION = _WINDOW_MODIFICATIOW;
             InitializeComponent();
+            // The parent category is picked here, so its combo box is editable.
+            UC_CategoryComboBox1.EDITmode = TYPE.EditMode.Edit;
         }
 
         /// <summary>

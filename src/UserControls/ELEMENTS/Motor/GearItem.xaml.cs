@@ -328,6 +328,9 @@ namespace MODManager_v3.UserControls.ELEMENTS.Motor
                 // the row keeps its current numbers but stops following the source.
                 NumericUpDown_Torque.Value = NumericUpDown_Torque.Value;
                 NumericUpDown_NormRpm.Value = NumericUpDown_NormRpm.Value;
+                // The row's numbers are written now; the change events come only with later edits.
+                Xtorque.SetAttributeValue("normRpm", NumericUpDown_NormRpm.Value);
+                Xtorque.SetAttributeValue("torque", NumericUpDown_Torque.Value);
 
                 NumericUpDown_Torque.IsReadOnly = false;
                 NumericUpDown_NormRpm.IsReadOnly = false;

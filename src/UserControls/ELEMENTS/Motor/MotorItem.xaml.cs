@@ -1278,10 +1278,12 @@ namespace MODManager_v3.UserControls.ELEMENTS.Motor
 
         private void DelDialog_DeleteResultOK(DeleteDialog.DeleteItemEventArgs arg)
         {
-            // Closes the dialog first, then removes the engine from the document; this control
-            // itself is not removed here.
+            // Closes the dialog first, then removes the engine from the document and this control
+            // from the list.
             DelDialog_DeleteResultCancle(null);
             XEMotor.Remove();
+            MotorConfigurations.RemoveListItem(this);
+            MotorConfigurations.StackPanel_Motors.Children.Remove(this);
         }
 
         private void DelDialog_DeleteResultCancle(DeleteDialog.DeleteResultCancleEventArgs arg)
