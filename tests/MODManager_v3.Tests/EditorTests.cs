@@ -111,6 +111,16 @@ namespace MODManager_v3.Tests
         }
 
         [Fact]
+        public void TitleSetter_ReadsResourceNamesAndLetsAnEmptyTitleThrough()
+        {
+            var titles = new TITLE_SETTER(null);
+
+            Assert.Equal("Remove", titles.Get_TITLE("%REMOVE"));
+            Assert.Equal("%NO_SUCH_KEY", titles.Get_TITLE("%NO_SUCH_KEY"));
+            Assert.Equal("", titles.Get_TITLE(""));
+        }
+
+        [Fact]
         public void XmlDocument_DetectsTheEncoding()
         {
             CodePages.Register();

@@ -64,6 +64,23 @@ namespace MODManager_v3.Tests
         }
 
         [Fact]
+        public void Activite_KeepsTheModActiveWhenTheSaveFails()
+        {
+            using var folder = new TestFolder();
+            GLOBAL.ModPath_ = folder.Path;
+            var mod = Mod(TYPE.ModTYPE.ZIP, Path.Combine(folder.Path, "Missing.zip"));
+            var fastLoad = new MOD_MANAGER.MOD_DATA.FAST_LOAD(mod, MOD_MANAGER.MOD_DATA.StatusLoadMod.Good);
+            bool changed = false;
+            fastLoad.PropertyChanged += (s, e) => changed = true;
+
+            fastLoad.Activite = false;
+
+            Assert.True(fastLoad.Activite);
+            Assert.Equal(Path.Combine(folder.Path, "Missing.zip"), mod.ModPath);
+            Assert.True(changed);
+        }
+
+        [Fact]
         public void DeleteFile_RemovesAZipModAndAFolderMod()
         {
             using var folder = new TestFolder();
