@@ -358,9 +358,9 @@ namespace MODManager_v3
                     Path_ButtonEdit.Data = System.Windows.Application.Current.FindResource("saveStyle0") as Geometry;
                     break;
                 // Categories, brands and localisation are pushed into the mod data before Save
-                // writes the file, so they are part of the same write. Category registration and the switch
-                // back to read mode happen only after a successful save. On failure the window
-                // stays in edit mode with the save icon.
+                // writes the file, so they are part of the same write. Category registration and
+                // the switch back to read mode happen only after a successful save. On failure the
+                // window stays in edit mode with the save icon.
                 default: //Edit
                     if (GLOBAL.GAME_VERSION == GLOBAL.GameVersion.FarmingSimulator2017 && CategoryManager != null)
                     {
