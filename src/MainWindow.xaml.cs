@@ -269,6 +269,9 @@ namespace MODManager_v3
 
 		private void TabItem_Category_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
 		{
+			// Clicks inside the tab's content also bubble here: act only for the header.
+			if (e.Source != sender) return;
+
 			CategorySetRoot();
 
 			if (!firstLoad)
@@ -290,6 +293,8 @@ namespace MODManager_v3
 
 		private void TabItem_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
 		{
+			if (e.Source != sender) return;
+
 			try
 			{
 				// GameVersion 1-4 is item 0-3; 0 ("ask at start") selects none.
