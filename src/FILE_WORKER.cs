@@ -392,7 +392,7 @@ namespace MODManager_v3
             else
             {
                 if (to_MOD_DATA.ModTYPE is TYPE.ModTYPE.ZIP)
-                    return ZIP_WORKER.ZipAddFile(SourseMOD_DATA.ModPath + @"\" + fileInMod, to_MOD_DATA.ModPath, string.Empty + dirInMod);
+                    return ZIP_WORKER.ZipAddFile(SourseMOD_DATA.ModPath + @"\" + fileInMod, to_MOD_DATA.ModPath, string.Empty + dirInMod + Path.GetDirectoryName(fileInMod));
                 else
                     return FileCopy(SourseMOD_DATA.ModPath + @"\" + fileInMod, to_MOD_DATA.ModPath + @"\" + string.Empty + dirInMod + fileInMod);
             }

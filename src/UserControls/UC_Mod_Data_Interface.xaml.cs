@@ -24,6 +24,9 @@ namespace MODManager_v3.UserControls
     /// Деактивируемый список для быстрой деактовации
     /// </summary>
     public static List<UC_Mod_Data_Interface> ListDeactiveMod = new List<UC_Mod_Data_Interface>();
+
+    /// <summary>True for a card that raised the "Mods:" count; an error card never does.</summary>
+    private bool Counted;
     
     /// <summary>
     /// Each card inserts itself into the main install panel and sets its own background, so
@@ -83,8 +86,9 @@ namespace MODManager_v3.UserControls
           }
       }
 
-      // Only this constructor increments the count; Remove decrements it by one.
+      // Only this constructor increments the count; Remove decrements it for these cards only.
       GLOBAL.MainWindow_.SetCount(+1);
+      Counted = true;
     }
 
     public UC_Mod_Data_Interface(MOD_MANAGER.MOD_DATA.FAST_LOAD FAST_LOAD_, MOD_MANAGER.MOD_DATA.StatusLoadMod status_)
@@ -113,7 +117,7 @@ namespace MODManager_v3.UserControls
     {
       // Always returns true.
       GLOBAL.MainWindow_.WrapPanel_Install.Children.Remove(this);
-      GLOBAL.MainWindow_.SetCount(-1);
+      if (Counted) GLOBAL.MainWindow_.SetCount(-1);
 
       return true;
     }
@@ -128,7 +132,7 @@ namespace MODManager_v3.UserControls
         Avtor = FAST_LOAD.Avtor;
         Description = FAST_LOAD.Description;
         Logo = FAST_LOAD.Image;
-        SetGameVersionLogo(FAST_LOAD.DescVersion);
+        SetGameVersionLogo();
 
         // These setters only ever show a label. The labels start collapsed, so false leaves them
         // hidden, and a later false never hides one already shown.
@@ -235,12 +239,13 @@ namespace MODManager_v3.UserControls
         Image_GameVersion.Visibility = Vis;
       }
     }
-    private void SetGameVersionLogo(string _descVersion)
+    private void SetGameVersionLogo()
     {
       try
       {
-        // A null string converts to 0; non-numeric text throws FormatException and ends in the
-        // Error log below.
+        // A missing descVersion throws in the getter and non-numeric text throws FormatException;
+        // both end in the Error log below and the card stays without the logo.
+        string _descVersion = FAST_LOAD.DescVersion;
         int GameVersion_ = Convert.ToInt32(_descVersion);
 
         // Each key is a predicate over the version number, and the first pair whose predicate

@@ -114,10 +114,18 @@ namespace MODManager_v3.Tests
         public void TitleSetter_ReadsResourceNamesAndLetsAnEmptyTitleThrough()
         {
             var titles = new TITLE_SETTER(null);
-
-            Assert.Equal("Remove", titles.Get_TITLE("%REMOVE"));
-            Assert.Equal("%NO_SUCH_KEY", titles.Get_TITLE("%NO_SUCH_KEY"));
-            Assert.Equal("", titles.Get_TITLE(""));
+            var old = CultureInfo.CurrentUICulture;
+            CultureInfo.CurrentUICulture = CultureInfo.GetCultureInfo("en-US");
+            try
+            {
+                Assert.Equal("Remove", titles.Get_TITLE("%REMOVE"));
+                Assert.Equal("%NO_SUCH_KEY", titles.Get_TITLE("%NO_SUCH_KEY"));
+                Assert.Equal("", titles.Get_TITLE(""));
+            }
+            finally
+            {
+                CultureInfo.CurrentUICulture = old;
+            }
         }
 
         [Fact]

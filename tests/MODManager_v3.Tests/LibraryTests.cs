@@ -128,5 +128,26 @@ namespace MODManager_v3.Tests
             Assert.Equal(("icon.png", "png"), (fromDir.PathImage_, Encoding.UTF8.GetString(fromDir.ImageByte_)));
             Assert.Null(new FILE_WORKER().SearhImage(dir, "other.dds").ImageByte_);
         }
+
+        [Fact]
+        public void CopyFileMod_KeepsTheImageSubfolderForEveryPair()
+        {
+            using var folder = new TestFolder();
+            // Folder paths are joined with "\" as on Windows; on this machine it is part of a name.
+            var zip = Mod(TYPE.ModTYPE.ZIP, folder.Zip("Src.zip", ("store/icon.dds", "dds")));
+            folder.File("Src\\store/icon.dds", "dds");
+            var dir = Mod(TYPE.ModTYPE.DIRECTORY, Path.Combine(folder.Path, "Src"));
+
+            foreach (var from in new[] { zip, dir })
+            {
+                var toZip = Mod(TYPE.ModTYPE.ZIP, folder.Zip(from.ModTYPE + "To.zip", ("modDesc.xml", ModDesc)));
+                var toDir = Mod(TYPE.ModTYPE.DIRECTORY, Path.Combine(folder.Path, from.ModTYPE + "To"));
+                Assert.True(FILE_WORKER.CopyFileMod(from, toZip, "ImageManager/Src/", "store/icon.dds"));
+                Assert.True(FILE_WORKER.CopyFileMod(from, toDir, "ImageManager/Src/", "store/icon.dds"));
+                using (var z = Ionic.Zip.ZipFile.Read(toZip.ModPath))
+                    Assert.True(z.ContainsEntry("ImageManager/Src/store/icon.dds"), from.ModTYPE + " to zip");
+                Assert.True(File.Exists(toDir.ModPath + "\\ImageManager/Src/store/icon.dds"), from.ModTYPE + " to folder");
+            }
+        }
     }
 }

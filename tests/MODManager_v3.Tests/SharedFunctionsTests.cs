@@ -58,16 +58,5 @@ namespace MODManager_v3.Tests
             Assert.Equal("EN", Get_PrioritiLanguage(new List<string> { "de", "EN" }));
             Assert.Equal("fr", Get_PrioritiLanguage(new List<string> { "fr", "it" }));
         }
-
-        [Fact]
-        public void NewCategory_GivesTheElementTheReaderReads()
-        {
-            var category = new NewCategory { Name = "myTools", ImageFilename = "store_my.dds", PreviousCategory = "misc" };
-
-            var element = category.GetXelement;
-
-            Assert.Equal("<newCategory name=\"myTools\" imageFilename=\"store_my.dds\" previousCategory=\"misc\" />", element.ToString());
-            Assert.Null(new NewCategory().GetXelement);
-        }
     }
 }

@@ -92,11 +92,14 @@ namespace MODManager_v3.UserControls.AllMod
             try
             {
                 #region BACKUP
-                // Deactivated mods are sorted in the opposite direction. With DeactiveModFirst_,
-                // each one is inserted at index 0, which reverses them again. Example: A_Z with B
-                // and C sorts them C, B; inserting C and then B at 0 gives B, C.
+                // With DeactiveModFirst_, each deactivated mod is inserted at index 0, which reverses
+                // them, so they are sorted in the opposite direction first. Example: A_Z with B and C
+                // sorts them C, B; inserting C and then B at 0 gives B, C. Otherwise they are appended
+                // and keep the direction of arg.
                 Sorting.SortingEventArgs args_bacup = new Sorting.SortingEventArgs(arg.GETSorting, arg.GetAz_Za);
-                if (arg.GetAz_Za == Sorting.Az_Za.A_Z)
+                if (!GLOBAL.DeactiveModFirst_)
+                    args_bacup.GetAz_Za = arg.GetAz_Za;
+                else if (arg.GetAz_Za == Sorting.Az_Za.A_Z)
                     args_bacup.GetAz_Za = Sorting.Az_Za.Z_A;
                 else
                     args_bacup.GetAz_Za = Sorting.Az_Za.A_Z;
