@@ -368,8 +368,11 @@ namespace MODManager_v3
                     }
                     if (UC_BrendEditor != null)
                     {
-                        FAST_LOAD_.MOD_DATA.MODDESC_.SetGet_Brends = UC_BrendEditor.WrapPanel_Brends.Children.OfType<UC_Brend>()
+                        var brends = UC_BrendEditor.WrapPanel_Brends.Children.OfType<UC_Brend>()
                             .Select(brend => new BRENDS { Name = brend.NameBrend, Title = brend.Title, Image = brend.ImageName }).ToList();
+                        // A mod without brands gets no empty <brands/>.
+                        if (brends.Count > 0 || FAST_LOAD_.MOD_DATA.MODDESC_.Document.Root.Element("brands") != null)
+                            FAST_LOAD_.MOD_DATA.MODDESC_.SetGet_Brends = brends;
                     }
                     L10N_EDITOR_.Save();
                     if (Save())
@@ -472,7 +475,14 @@ namespace MODManager_v3
                     // Close raises Closing synchronously, which runs Cleaner before the mod data
                     // is reloaded.
                     Close();
+                    // Load adds the store items and the map or script entry again, so the old ones
+                    // leave their categories first, and the new items read theirs.
+                    foreach (var item in FAST_LOAD_.MOD_DATA.ListModification) item.Remove();
+                    FAST_LOAD_.MOD_DATA.ListModification.Clear();
+                    FAST_LOAD_.MOD_DATA.MAP_?.Remove();
+                    FAST_LOAD_.MOD_DATA.SCRIPT_?.Remove();
                     FAST_LOAD_.MOD_DATA.Load();
+                    foreach (var item in FAST_LOAD_.MOD_DATA.ListModification) item.ReadCategory();
                     // This handler is called directly with null sender and args, so it must not
                     // read them.
                     FAST_LOAD_.MOD_DATA.UC_Mod_Data_Interface_.UserControl_UC_MouseLeftButtonUp(null, null);
@@ -562,6 +572,10 @@ namespace MODManager_v3
 
         private void Panel_Button_Copy_Click(object sender, RoutedEventArgs e)
         {
+            // Each open starts from a fresh list, shown, with the ring of the last copy hidden.
+            StackPanel_CopyPopup.Children.Clear();
+            ScrollViewer_popupCopy.Visibility = Visibility.Visible;
+            ProgressRing_popupCopy.Visibility = Visibility.Collapsed;
             foreach (FAST_SET_ITEM item in GLOBAL.MainWindow_.FastPackDirectory_FastPackDirectory.WrapPanel_FastSet_CelectPath.Children)
             {
                 // The current mods folder is left out, so a mod is never offered a copy onto
@@ -597,6 +611,7 @@ namespace MODManager_v3
                 FILE_WORKER.FileCopy(FAST_LOAD_.MOD_DATA.ModPath,
                     ((Button) sender).Tag as string + "\\" + Path.GetFileName(FAST_LOAD_.MOD_DATA.ModPath));
             }
+            Popup_Copy.IsOpen = false;
         }
 
         private void Panel_Button_UnZip_Click(object sender, RoutedEventArgs e)

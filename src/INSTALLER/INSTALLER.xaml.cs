@@ -184,6 +184,8 @@ namespace MODManager_v3.INSTALLER
 
         private void INSTALLER_COMPLETEiNSTAL(InstalListItem.COMPLETEiNSTAL_EventArgs arg)
         {
+            // Detached at once, so an item installed again in a later run answers only that run.
+            arg.InstalListItem.COMPLETEiNSTAL -= INSTALLER_COMPLETEiNSTAL;
             try
             {
                 GLOBAL.Logger_.Info(">>>>Instalation Mod>>> OK");

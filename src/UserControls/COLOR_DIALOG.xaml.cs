@@ -445,6 +445,8 @@ namespace MODManager_v3.UserControls
                 MahApps.Metro.Controls.NumericUpDown numericUpDown = (sender as MahApps.Metro.Controls.NumericUpDown);
                 if (numericUpDown.Value == null)
                     return;
+                // A typed value is saved as numbers, not as the preset picked before it.
+                DefoultColorClass_DefoultColorClass.SelectedStandartColor = false;
                 HDR_ToRGB();
                 // Only the alpha field moves the intensity slider. Example: HA 0.5 gives 0.5 /
                 // 0.0039215 ≈ 127.5019, and the slider handler then writes HA back as 0.5000.
@@ -517,6 +519,7 @@ namespace MODManager_v3.UserControls
             {
                 if ((sender as MahApps.Metro.Controls.NumericUpDown).Value == null)
                     return;
+                DefoultColorClass_DefoultColorClass.SelectedStandartColor = false;
                 //Конвертация цвета RGB в ускоренный цвет
                 RGB_ToHDR();
                 //Обновление панели результата выбранного цвета

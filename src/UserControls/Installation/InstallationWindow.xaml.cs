@@ -252,12 +252,13 @@ namespace MODManager_v3.UserControls.Installation
         }
 
         /// <summary>
-        /// Static, so the values are shared by every InstallationWindow and outlive it; defaults
-        /// are BestSpeed and both switches off.
+        /// Static, so the values are shared by every InstallationWindow and outlive it; both
+        /// switches start off. The packing level follows the Settings tab's Compression 0, 1, 2:
+        /// BestSpeed, Default, BestCompression.
         /// </summary>
         public static class Setting
         {
-            public static CompressionLevel CompressionLevel { get; set; } = CompressionLevel.BestSpeed;
+            public static CompressionLevel CompressionLevel => GLOBAL.Compresion_ == 2 ? CompressionLevel.BestCompression : GLOBAL.Compresion_ == 1 ? CompressionLevel.Default : CompressionLevel.BestSpeed;
             public static bool? ToggleSwitchButton_Archivation_IsChecked { get; set; } = false;
             public static bool? ToggleSwitchButton_UnZip_IsChecked { get; set; } = false;
         }

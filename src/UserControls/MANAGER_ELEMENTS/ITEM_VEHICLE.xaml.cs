@@ -326,7 +326,8 @@ namespace MODManager_v3.UserControls.MANAGER_ELEMENTS
                 if (this.MODIFICATION.XML_Document_.Save_Document(this.WINDOW_MODIFICATION.FAST_LOAD_.MOD_DATA.ModTYPE,
                     this.WINDOW_MODIFICATION.FAST_LOAD_.MOD_DATA.ModPath, this.MODIFICATION.XmlFile, this.GetMoreEditManager.EditDocument.Document))
                 {
-                    this.MODIFICATION.XML_Document_.Document = this.GetMoreEditManager.EditDocument.Document;
+                    // A copy, so later edits don't reach the saved state that "Cancel" goes back to.
+                    this.MODIFICATION.XML_Document_.Document = new System.Xml.Linq.XDocument(this.GetMoreEditManager.EditDocument.Document);
 
                     this.MODIFICATION.MODEDITOR_.SaveNew(this.MODIFICATION.XML_Document_);
 
