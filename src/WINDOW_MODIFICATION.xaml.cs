@@ -565,13 +565,18 @@ namespace MODManager_v3
             return true;
         }
 
+        // Set by Move: the popup's target then copies and, only if that worked, removes the mod.
+        private bool MoveMod_;
+
         private void Panel_Button_Move_Click(object sender, RoutedEventArgs e)
         {
-
+            Panel_Button_Copy_Click(sender, e);
+            MoveMod_ = true;
         }
 
         private void Panel_Button_Copy_Click(object sender, RoutedEventArgs e)
         {
+            MoveMod_ = false;
             // Each open starts from a fresh list, shown, with the ring of the last copy hidden.
             StackPanel_CopyPopup.Children.Clear();
             ScrollViewer_popupCopy.Visibility = Visibility.Visible;
@@ -599,19 +604,21 @@ namespace MODManager_v3
             ScrollViewer_popupCopy.Visibility = Visibility.Hidden;
             ProgressRing_popupCopy.Visibility = Visibility.Visible;
 
+            bool copied;
             if (FAST_LOAD_.MOD_DATA.ModTYPE == TYPE.ModTYPE.DIRECTORY)
             {
                 // A folder lands in the chosen folder under its own name, as a file does.
-                FILE_WORKER.CopyDir(FAST_LOAD_.MOD_DATA.ModPath, Path.Combine(((Button)sender).Tag as string, Path.GetFileName(FAST_LOAD_.MOD_DATA.ModPath)));
+                copied = FILE_WORKER.CopyDir(FAST_LOAD_.MOD_DATA.ModPath, Path.Combine(((Button)sender).Tag as string, Path.GetFileName(FAST_LOAD_.MOD_DATA.ModPath)));
             }
             else
             {
                 // For a file, the target is the chosen folder plus the file name. For example,
                 // "C:\mods\x.zip" to "D:\fs" gives "D:\fs\x.zip".
-                FILE_WORKER.FileCopy(FAST_LOAD_.MOD_DATA.ModPath,
+                copied = FILE_WORKER.FileCopy(FAST_LOAD_.MOD_DATA.ModPath,
                     ((Button) sender).Tag as string + "\\" + Path.GetFileName(FAST_LOAD_.MOD_DATA.ModPath));
             }
             Popup_Copy.IsOpen = false;
+            if (MoveMod_ && copied) DelDialog_Delete();
         }
 
         private void Panel_Button_UnZip_Click(object sender, RoutedEventArgs e)

@@ -94,6 +94,20 @@ namespace MODManager_v3.Tests
         }
 
         [Fact]
+        public void FileCopy_RefusesAnExistingTargetSoAMoveKeepsTheMod()
+        {
+            using var folder = new TestFolder();
+            string zip = folder.Zip("ZipMod.zip", ("modDesc.xml", ModDesc));
+            string target = Path.Combine(folder.Path, "pack", "ZipMod.zip");
+
+            Assert.True(FILE_WORKER.FileCopy(zip, target));
+            File.WriteAllText(target, "other");
+
+            Assert.False(FILE_WORKER.FileCopy(zip, target));
+            Assert.Equal("other", File.ReadAllText(target));
+        }
+
+        [Fact]
         public void FastPack_WritesTheModsFolderIntoGameSettingsAndBack()
         {
             using var folder = new TestFolder();
