@@ -1,6 +1,7 @@
 using MahApps.Metro.Controls;
 using System;
 using System.ComponentModel;
+using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -69,20 +70,19 @@ namespace MODManager_v3
     {
       get
       {
-        // Conversion uses the current culture, as the setter does, so under German culture 1.5 is
-        // stored as "1,5" and read back as 1.5.
+        // The game's files write numbers with a dot, whatever the culture; the setter does the same.
         if(BindingType == BindingType.Value)
-          return Convert.ToDouble(BindXElement.Value);
+          return Convert.ToDouble(BindXElement.Value, CultureInfo.InvariantCulture);
         else
-          return Convert.ToDouble(BindXElement.Attribute(AttributName).Value);
+          return Convert.ToDouble(BindXElement.Attribute(AttributName).Value, CultureInfo.InvariantCulture);
       }
 
       set
       {
         if(BindingType == BindingType.Value)
-          BindXElement.Value = value.ToString();
+          BindXElement.Value = value.ToString(CultureInfo.InvariantCulture);
         else
-          BindXElement.Attribute(AttributName).Value = value.ToString();
+          BindXElement.Attribute(AttributName).Value = value.ToString(CultureInfo.InvariantCulture);
 
         // Raised after the XML is changed so bound controls re-read the new value.
         OnPropetryChanged(new PropertyChangedEventArgs("Bind_NumericUpDown"));

@@ -266,6 +266,10 @@ namespace MODManager_v3
 				// item is already in ListCategories when true is returned.
 				GLOBAL.MainWindow_.Dispatcher.Invoke(DispatcherPriority.Normal, new ThreadStart(() =>
 				{
+					// Looked up again on the UI thread, where the list is changed: another worker may
+					// have added the same name since the lookup above.
+					if (ListCategories.Exists(el => el.Category.ToLower() == nameCategory.ToLower()))
+						return;
 					GLOBAL.Logger_.Info($"(ID{Thread.CurrentThread.ManagedThreadId}) REGISTRY NEW CATEGORY > '{nameCategory}'");
 
 					// Runtime categories have no localization key, so the raw name is used as both

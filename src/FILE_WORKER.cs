@@ -340,8 +340,8 @@ namespace MODManager_v3
             try
             {
                 // Merges into an existing target, and existing files are overwritten. Files are
-                // copied before recursing into subfolders. The first exception stops everything
-                // and leaves a partial copy.
+                // copied before recursing into subfolders. The first failure, here or in a
+                // subfolder, stops everything, leaves a partial copy and gives false.
                 Directory.CreateDirectory(ToDir);
                 foreach (string s1 in Directory.GetFiles(FromDir))
                 {
@@ -350,7 +350,7 @@ namespace MODManager_v3
                 }
                 foreach (string s in Directory.GetDirectories(FromDir))
                 {
-                    CopyDir(s, ToDir + "\\" + Path.GetFileName(s));
+                    if (!CopyDir(s, ToDir + "\\" + Path.GetFileName(s))) return false;
                 }
                 return true;
             }

@@ -80,15 +80,16 @@ namespace MODManager_v3 {
                 }
                 var NEW_IMAGE_  = Get_Image_byte(MOD_DATA, image);
                 if (NEW_IMAGE_.ImageByte_ != null) {
-                    Bitmap bitmap = Get_Bitmap(NEW_IMAGE_);
-                    if (bitmap != null) {
-                        // Both sides are scaled by QalityDouble, and Convert.ToInt32 rounds to
-                        // nearest with ties to even. For example, 301×200 at 0.5 gives 150×100,
-                        // because 150.5 rounds to 150. A side that rounds to 0 makes the Bitmap
-                        // constructor throw, and nothing in this method catches it.
-                        int height = Convert.ToInt32(Convert.ToDouble(bitmap.Height) * QalityDouble);
-                        int width  = Convert.ToInt32(Convert.ToDouble(bitmap.Width)  * QalityDouble);
-                        return ToBitmapImage(new Bitmap((Image)bitmap, width, height));
+                    using (Bitmap bitmap = Get_Bitmap(NEW_IMAGE_)) {
+                        if (bitmap != null) {
+                            // Both sides are scaled by QalityDouble, and Convert.ToInt32 rounds to
+                            // nearest with ties to even. For example, 301×200 at 0.5 gives 150×100,
+                            // because 150.5 rounds to 150. A side that rounds to 0 makes the Bitmap
+                            // constructor throw, and nothing in this method catches it.
+                            int height = Convert.ToInt32(Convert.ToDouble(bitmap.Height) * QalityDouble);
+                            int width  = Convert.ToInt32(Convert.ToDouble(bitmap.Width)  * QalityDouble);
+                            using (Bitmap scaled = new Bitmap((Image)bitmap, width, height)) return ToBitmapImage(scaled);
+                        }
                     }
                     return GetFailedShowImage();
                 }
@@ -117,13 +118,15 @@ namespace MODManager_v3 {
                 }
                 var NEW_IMAGE_  = Get_Image_byte(MOD_DATA, image);
                 if (NEW_IMAGE_.ImageByte_ != null) {
-                    Bitmap bitmap_Source = Get_Bitmap(NEW_IMAGE_);
-                    if (bitmap_Source != null) {
-                        Bitmap bitmap = new Bitmap((Image)bitmap_Source, newWidth, newHeight);
-                        if (bitmap != null) {
-                            return ToBitmapImage(bitmap);
+                    using (Bitmap bitmap_Source = Get_Bitmap(NEW_IMAGE_)) {
+                        if (bitmap_Source != null) {
+                            using (Bitmap bitmap = new Bitmap((Image)bitmap_Source, newWidth, newHeight)) {
+                                if (bitmap != null) {
+                                    return ToBitmapImage(bitmap);
+                                }
+                            }
+                            return GetErrorImage();
                         }
-                        return GetErrorImage();
                     }
                     return GetFailedShowImage();
                 }
@@ -188,9 +191,9 @@ namespace MODManager_v3 {
                     case ".dds":
                         return DDSDataToBMP(NEW_IMAGE_.ImageByte_);
                     default:
-                        using (var ms = new MemoryStream(NEW_IMAGE_.ImageByte_)) {
-                            return new Bitmap(ms);
-                        }
+                        // GDI+ reads from the stream for as long as the bitmap lives, so the
+                        // stream is left open; a MemoryStream holds nothing that needs disposing.
+                        return new Bitmap(new MemoryStream(NEW_IMAGE_.ImageByte_));
                 }
             }
             catch (Exception e) {
@@ -219,27 +222,33 @@ namespace MODManager_v3 {
                 lock (locker) {
                     int imageID;
                     Il.ilGenImages(1, out imageID);
-                    Il.ilBindImage(imageID);
-                    Il.ilLoadL(Il.IL_DDS, DDSData, DDSData.Length);
+                    // The id is deleted in finally, also when a corrupt DDS leaves width 0 and the
+                    // Bitmap constructor throws.
+                    try {
+                        Il.ilBindImage(imageID);
+                        Il.ilLoadL(Il.IL_DDS, DDSData, DDSData.Length);
 
-                    int width  = Il.ilGetInteger(Il.IL_IMAGE_WIDTH);
-                    int height = Il.ilGetInteger(Il.IL_IMAGE_HEIGHT);
-                    Rectangle rect = new Rectangle(0, 0, width, height);
+                        int width  = Il.ilGetInteger(Il.IL_IMAGE_WIDTH);
+                        int height = Il.ilGetInteger(Il.IL_IMAGE_HEIGHT);
+                        Rectangle rect = new Rectangle(0, 0, width, height);
 
-                    // Format32bppArgb stores each pixel in memory as B, G, R, A bytes, which is
-                    // the layout requested here and in the copy below. At 32 bits per pixel the
-                    // stride is exactly width × 4 (100 pixels gives 400 bytes), so rows written
-                    // back to back line up with the locked buffer.
-                    Il.ilConvertImage(Il.IL_BGRA, Il.IL_UNSIGNED_BYTE);
+                        // Format32bppArgb stores each pixel in memory as B, G, R, A bytes, which is
+                        // the layout requested here and in the copy below. At 32 bits per pixel the
+                        // stride is exactly width × 4 (100 pixels gives 400 bytes), so rows written
+                        // back to back line up with the locked buffer.
+                        Il.ilConvertImage(Il.IL_BGRA, Il.IL_UNSIGNED_BYTE);
 
-                    Bitmap bitmap = new Bitmap(width, height);
-                    BitmapData bitmapdata = bitmap.LockBits(rect, ImageLockMode.WriteOnly, PixelFormat.Format32bppArgb);
+                        Bitmap bitmap = new Bitmap(width, height);
+                        BitmapData bitmapdata = bitmap.LockBits(rect, ImageLockMode.WriteOnly, PixelFormat.Format32bppArgb);
 
-                    Il.ilCopyPixels(0, 0, 0, Il.ilGetInteger(Il.IL_IMAGE_WIDTH), Il.ilGetInteger(Il.IL_IMAGE_HEIGHT), 1, Il.IL_BGRA, Il.IL_UNSIGNED_BYTE, bitmapdata.Scan0);
+                        Il.ilCopyPixels(0, 0, 0, Il.ilGetInteger(Il.IL_IMAGE_WIDTH), Il.ilGetInteger(Il.IL_IMAGE_HEIGHT), 1, Il.IL_BGRA, Il.IL_UNSIGNED_BYTE, bitmapdata.Scan0);
 
-                    Il.ilDeleteImages(1, ref imageID);
-                    bitmap.UnlockBits(bitmapdata);
-                    return bitmap;
+                        bitmap.UnlockBits(bitmapdata);
+                        return bitmap;
+                    }
+                    finally {
+                        Il.ilDeleteImages(1, ref imageID);
+                    }
                 }
             }
             catch (Exception) {

@@ -543,7 +543,7 @@ namespace MODManager_v3
                         {
                             NewCategory = CATEGORY.RegistryNewCategory(this, s.Name, s.PreviousCategory, s.ImageFilename);
                         }
-                        catch (Exception e) { SHARED_FUNCTIONS.LogerMessage(e.Message); }
+                        catch (Exception e) { GLOBAL.Logger_.Error(SHARED_FUNCTIONS.LogerMessage(e.Message)); }
                     }
                 }
             }
@@ -562,7 +562,7 @@ namespace MODManager_v3
                         {
                             ListModification.Add(new MODIFICATION(storeXmlFile, this));
                         }
-                        catch (Exception e) { SHARED_FUNCTIONS.LogerMessage(e.Message); }
+                        catch (Exception e) { GLOBAL.Logger_.Error(SHARED_FUNCTIONS.LogerMessage(e.Message)); }
                     }
                 }
             }

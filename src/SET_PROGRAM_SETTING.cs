@@ -78,16 +78,16 @@ namespace MODManager_v3
 
                 foreach (string path in SoftwarePath)
                 {
-                    RegistryKey rk = Registry.LocalMachine.OpenSubKey(path);
-
-                    if (rk != null)
+                    using (RegistryKey rk = Registry.LocalMachine.OpenSubKey(path))
                     {
-                        // If a key lacks InstallLocation, ToString throws, and the catch returns
-                        // "" without trying the remaining keys.
-                        string new_path = rk.GetValue("InstallLocation").ToString();
-                        if (Verification(new_path))
+                        if (rk != null)
                         {
-                            return new_path;
+                            // A key that lacks InstallLocation is passed over for the next one.
+                            string new_path = rk.GetValue("InstallLocation") as string;
+                            if (new_path != null && Verification(new_path))
+                            {
+                                return new_path;
+                            }
                         }
                     }
                 }

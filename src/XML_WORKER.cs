@@ -170,9 +170,9 @@ namespace MODManager_v3
                     }
                     // Without a mark, the bytes are checked against UTF-8 sequence rules. The
                     // first invalid sequence switches the whole file to code page 1251 and sets
-                    // ErrorEncoding. Bytes below 128 pass unchecked, and the final byte is never
-                    // inspected as a lead byte.
-                    for (int i = 0; i < _byteDocument.Length - 1; i++)
+                    // ErrorEncoding. Bytes below 128 pass unchecked; a lead byte at the very end
+                    // fails its length test.
+                    for (int i = 0; i < _byteDocument.Length; i++)
                     {
                         if (_byteDocument[i] > 127)
                         {
@@ -316,10 +316,10 @@ namespace MODManager_v3
                     string lineContent = lines[lineNumber - 1];
 
                     string temp = " ";
-                    // The first '&' on the reported line is replaced, and that is not necessarily
-                    // the one at linePosition. For example, "<a>Tom & Jerry</a>" becomes "<a>Tom
-                    // &amp; Jerry</a>". A '&' in column 0 fails this test.
-                    int index = lineContent.IndexOf("&");
+                    // The first '&' on the reported line that starts no valid entity is replaced,
+                    // and that is not necessarily the one at linePosition. For example, "<a>Tom &
+                    // Jerry</a>" becomes "<a>Tom &amp; Jerry</a>". A '&' in column 0 fails this test.
+                    int index = Regex.Match(lineContent, "&(?!(?:amp|lt|gt|quot|apos|#[0-9]+|#x[0-9a-fA-F]+);)").Index;
                     if (index > 0) temp = "&amp;";
                     else
                     {
@@ -360,10 +360,10 @@ namespace MODManager_v3
             {
                 try
                 {
-                    // The pattern is greedy, and '.' does not match a newline. On one line,
-                    // everything from the first "<!--" to the last "-->" is removed, including
-                    // markup between two comments. Comments spanning several lines are left alone.
-                    Regex regex = new Regex("<!--.+-->");
+                    // The pattern is lazy, and '.' does not match a newline. On one line, each
+                    // comment is removed up to its own "-->", so markup between two comments stays.
+                    // Comments spanning several lines are left alone.
+                    Regex regex = new Regex("<!--.+?-->");
                     return regex.Replace(textDoc, "");
                 }
                 catch (Exception ex) { GLOBAL.Logger_.Error($"(ID{IdThread}) {ex.Message}"); return textDoc; }

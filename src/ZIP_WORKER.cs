@@ -230,7 +230,7 @@ namespace MODManager_v3
             }
         }
         /// <summary> Полная распаковка архива! </summary>
-        public void Extract(string Zip_, string ExtractTo_)
+        public bool Extract(string Zip_, string ExtractTo_)
         {
             try
             {
@@ -240,10 +240,12 @@ namespace MODManager_v3
                     //Распаковка модификации в указанный каталог
                     z.ExtractAll(ExtractTo_, ExtractExistingFileAction.OverwriteSilently);
                 }
+                return true;
             }
             catch (Exception ex)
             {
                 GLOBAL.Logger_.Error(ex.Message);
+                return false;
             }
         }
 

@@ -11,6 +11,7 @@ namespace MODManager_v3.MODManager
         public int ThreadCount { get; set; } = 1;
 
         private int threadCountComplite = 0;
+        private int threadCountStart = 0;
         private List<Thread> ListThread = new List<Thread>();
         private MOD_MANAGER.MOD_DATA.TYPE_Load Type_load { get; set; }
 
@@ -162,6 +163,8 @@ namespace MODManager_v3.MODManager
                 {
                     ThreadCount = 1;
                 }
+                // Counted before any worker starts, since one may end before the next is added.
+                threadCountStart += ThreadCount;
 
                 for (int i = 0; i < ThreadCount; i++)
                 {
@@ -171,8 +174,7 @@ namespace MODManager_v3.MODManager
                     // Задается язык потока
                     SET_PROGRAM_SETTING.Set_GlobalCulture(auto);
 
-                    // Each thread is added to ListThread before it starts, and the completion
-                    // check compares against that count.
+                    // Each thread is added to ListThread before it starts.
                     GLOBAL.ThreadWorker.Add(auto);
                     ListThread.Add(auto);
                     // All workers share one queue and pull from it until it is empty.
@@ -239,11 +241,11 @@ namespace MODManager_v3.MODManager
         private void CompliteAllTheared()
         {
             // Interlocked.Increment keeps the finish count exact when several workers end at once.
-            // Only the worker whose increment equals the number of threads in ListThread raises
-            // LoadComplite; the others only log.
+            // Only the worker whose increment equals the number of threads started by all runs
+            // raises LoadComplite; the others only log.
             int completed = Interlocked.Increment(ref this.threadCountComplite);
 
-            if (completed == this.ListThread.Count)
+            if (completed == this.threadCountStart)
             {
                 OnLoadComplite();
             }

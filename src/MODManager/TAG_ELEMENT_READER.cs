@@ -202,7 +202,7 @@ namespace MODManager_v3.MODManager
                     throw new FileNotFoundException("Resource file not found: " + selected);
                 }
                 // Load the XDocument from the resource stream
-                return XDocument.Load(resource.Stream);
+                using (Stream stream = resource.Stream) return XDocument.Load(stream);
             }
             catch (Exception e)
             {

@@ -87,6 +87,12 @@ namespace MODManager_v3.Tests
                 editor.SetGet_DailyUpkeep = 20.5;
                 var storeData = document.Document.Root.Element("storeData");
                 Assert.Equal(("2500.75", "20.5"), (storeData.Element("price").Value, storeData.Element("dailyUpkeep").Value));
+
+                var motor = XElement.Parse("<motor rpm=\"1.5\"/>");
+                var binding = new BINDINGS_del(motor, TYPE.BindingType.Attribute, "rpm");
+                Assert.Equal(1.5, binding.Bind_NumericUpDown);
+                binding.Bind_NumericUpDown = 2.25;
+                Assert.Equal("2.25", motor.Attribute("rpm").Value);
             }
             finally
             {

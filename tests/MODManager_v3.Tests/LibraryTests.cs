@@ -1,5 +1,6 @@
 using System.IO;
 using System.Text;
+using System.Threading;
 using MODManager_v3.MODManager;
 using Xunit;
 using static MODManager_v3.XML_WORKER;
@@ -26,6 +27,23 @@ namespace MODManager_v3.Tests
             Assert.Equal((Path.Combine(folder.Path, "ZipMod.zip"), TYPE.ModTYPE.ZIP), (second.ModPath, second.ModTYPE));
             Assert.False(queue.HasItems);
             Assert.Null(queue.MultiDequeue());
+        }
+
+        [Fact]
+        public void LoadManager_RaisesLoadCompliteOnceAfterEveryWorkerOfEachRun()
+        {
+            using var folder = new TestFolder();
+            var load = new LOAD_MOD(MOD_MANAGER.MOD_DATA.TYPE_Load.Installation) { ThreadCount = 4 };
+            int raised = 0;
+            load.LoadComplite += arg => Interlocked.Increment(ref raised);
+
+            for (int run = 1; run <= 2; run++)
+            {
+                load.LoadManager(folder.Path);
+                SpinWait.SpinUntil(() => Volatile.Read(ref raised) >= run, 5000);
+                Thread.Sleep(20);
+                Assert.Equal(run, Volatile.Read(ref raised));
+            }
         }
 
         private static MOD_MANAGER.MOD_DATA Mod(TYPE.ModTYPE type, string path)
@@ -94,7 +112,7 @@ namespace MODManager_v3.Tests
         }
 
         [Fact]
-        public void FileCopy_RefusesAnExistingTargetSoAMoveKeepsTheMod()
+        public void FileCopyAndCopyDir_ReportAFailedCopySoAMoveKeepsTheMod()
         {
             using var folder = new TestFolder();
             string zip = folder.Zip("ZipMod.zip", ("modDesc.xml", ModDesc));
@@ -105,6 +123,12 @@ namespace MODManager_v3.Tests
 
             Assert.False(FILE_WORKER.FileCopy(zip, target));
             Assert.Equal("other", File.ReadAllText(target));
+
+            // A subfolder that can't be copied (a file stands where it goes) fails the whole copy.
+            string dir = Path.GetDirectoryName(Path.GetDirectoryName(folder.File(Path.Combine("DirMod", "sub", "modDesc.xml"), ModDesc)));
+            string to = Path.Combine(folder.Path, "pack", "DirMod");
+            folder.File(to + "\\sub", "file");
+            Assert.False(FILE_WORKER.CopyDir(dir, to));
         }
 
         [Fact]
