@@ -299,6 +299,8 @@ namespace MODManager_v3
 			{
 				// GameVersion 1-4 is item 0-3; 0 ("ask at start") selects none.
 				ComboBox_GameVersion.SelectedIndex = Properties.Settings.Default.GameVersion - 1;
+				// Detached from an earlier click, so it is attached once and preselection doesn't fire it.
+				ComboBox_Language.SelectionChanged -= ComboBox_Language_SelectionChanged;
 
 				try
 				{
@@ -619,8 +621,9 @@ namespace MODManager_v3
 					if (saveFile != null)
 					{
 						StreamResourceInfo sr = Application.GetResourceStream(new Uri(@"\RESOURSE\Localization\" + fileName, UriKind.RelativeOrAbsolute));
+						using (Stream stream = sr.Stream)
 						using (FileStream fileStream = new FileStream(saveFile.FileName, FileMode.Create))
-							sr.Stream.CopyTo(fileStream);
+							stream.CopyTo(fileStream);
 						FILE_WORKER.FileCopy(Path.Combine(Directory.GetCurrentDirectory(), "Tag2019.xml"), Path.GetDirectoryName(saveFile.FileName) + @"\Tag2019.xml");
 						FILE_WORKER.FileCopy(Path.Combine(Directory.GetCurrentDirectory(), "Tag2017.xml"), Path.GetDirectoryName(saveFile.FileName) + @"\Tag2017.xml");
 					}

@@ -410,9 +410,9 @@ namespace MODManager_v3.INSTALLER
             catch (Exception ex)
             {
                 SHARED_FUNCTIONS.TraceMessage(ex.Message, "NewName");
-                // On any failure the result is only a validated bare name without extension. It is
-                // not combined with the mod folder.
-                _r = SHARED_FUNCTIONS.VALID_NAME.Get_Validation_NewNameFile(System.IO.Path.GetFileNameWithoutExtension(InstalListItem.FAST_LOAD.MOD_DATA.ModPath));
+                // On any failure the result is the validated name in the mod folder, with no
+                // search for a free name; an archive target keeps its extension.
+                _r = System.IO.Path.Combine(GLOBAL.ModPath_, SHARED_FUNCTIONS.VALID_NAME.Get_Validation_NewNameFile(System.IO.Path.GetFileNameWithoutExtension(InstalListItem.FAST_LOAD.MOD_DATA.ModPath)) + (_type == TYPE.ModTYPE.ZIP ? ".zip" : ""));
             }
 
             InstalListItem.NewPath = _r;

@@ -226,10 +226,18 @@ namespace MODManager_v3.ONLINE_MANAGER
         {
             if (e.Error == null)
             {
-                XDocument doc = XDocument.Load(new StringReader(e.Result));
-                if (doc != null)
+                // Text that is not XML, such as an error page, is logged like a failed download.
+                try
                 {
-                    ParseTopPage(doc);
+                    XDocument doc = XDocument.Load(new StringReader(e.Result));
+                    if (doc != null)
+                    {
+                        ParseTopPage(doc);
+                    }
+                }
+                catch (Exception _exe)
+                {
+                    GLOBAL.Logger_.Warn("ONLINEManager Load Top ERROR= " + _exe.Message);
                 }
             }
             else

@@ -90,18 +90,23 @@ namespace MODManager_v3.UserControls
         private TextBlock temp;
         /// <summary>
         /// Swaps the two tiles: the tile where the drag started (kept in temp by MouseDown) takes
-        /// the target's old text, and the target takes the dragged text.
+        /// the target's old text, and the target takes the dragged text. A drop that no tile
+        /// drag started, such as text from another program, changes nothing.
         /// </summary>
         private void Lanbutt_Drop(object sender, DragEventArgs e)
         {
+            if (temp == null)
+                return;
             temp.Text = (sender as TextBlock).Text;
             (sender as TextBlock).Text = (string)e.Data.GetData(DataFormats.Text);
         }
         private void Lanbutt_MouseDown(object sender, MouseButtonEventArgs e)
         {
             // Remembers the source tile so Drop can write the target's old text back into it.
+            // DoDragDrop returns when the drag ends, and the tile is forgotten then.
             temp = sender as TextBlock;
             DragDrop.DoDragDrop(temp, temp.Text, DragDropEffects.Copy);
+            temp = null;
         }
         public string Get_ListPriorytiSTRING()
         {

@@ -34,8 +34,8 @@ namespace MODManager_v3.UserControls
             Visibility = Visibility.Collapsed;
             if (GLOBAL.DeV_Mode == GLOBAL.DevMode.Dev)
             {
-                Visibility_();
                 visibility = false;
+                Visibility_();
             }
         }
         public void Load(CATEGORY.CategoryItem _CategoryItem)

@@ -401,11 +401,11 @@ namespace MODManager_v3.UserControls
     {
       foreach (MOD_MANAGER.MOD_DATA.MODIFICATION item_s in FAST_LOAD.MOD_DATA.ListModification)
       {
-        // Any modification that is not a child or has no MODEDITOR_ ends the whole child search
-        // with false, even if later items would match.
+        // A modification that is not a child or has no MODEDITOR_ is skipped, and the search goes
+        // on with the next one.
         if (item_s.PARENT_MOD_DATA.Identificator != TYPE.Modification.MOD || item_s.MODEDITOR_ == null)
         {
-          return false;
+          continue;
         }
 
         if (Searcher_.CHILDSearh == PanelElements.Searcher.ChildSearh.All)

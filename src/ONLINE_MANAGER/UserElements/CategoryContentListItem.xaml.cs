@@ -54,13 +54,18 @@ namespace MODManager_v3.ONLINE_MANAGER.UserElements
         }
 
         /// <summary>
-        /// The title is updated on every open, but items are fetched only while the panel is empty.
-        /// An empty ContentLink loads nothing.
+        /// Set while a download runs, so reopening the category meanwhile starts no second one.
+        /// </summary>
+        private bool Loading_ { get; set; }
+
+        /// <summary>
+        /// The title is updated on every open, but items are fetched only while the panel is empty
+        /// and no download runs. An empty ContentLink loads nothing.
         /// </summary>
         public void LoadCtegory(CategoryUserElement categoryUserElement_)
         {
             NameCategory = categoryUserElement_.NameCategory;
-            if (this.WrapPanel_Items.Children.Count > 0)
+            if (this.WrapPanel_Items.Children.Count > 0 || Loading_)
                 return;
 
             if (categoryUserElement_.ContentLink != "")
@@ -76,6 +81,7 @@ namespace MODManager_v3.ONLINE_MANAGER.UserElements
         public void StartLoad(string link_)
         {
             GLOBAL.Logger_.Info("ONLINEManager Load Category =" + NameCategory);
+            Loading_ = true;
             WebClient request = new WebClient();
             Uri _urlattachment = new Uri(link_);
 
@@ -91,17 +97,25 @@ namespace MODManager_v3.ONLINE_MANAGER.UserElements
 
         /// <summary>
         /// The ring is hidden only on success. On a download error it stays as it was, and the
-        /// failure is only logged.
+        /// failure is only logged; so is text that is not XML.
         /// </summary>
         private void WebClient_DownloadStringCompleted(object sender, DownloadStringCompletedEventArgs e)
         {
+            Loading_ = false;
             if (e.Error == null)
             {
                 ProgresRing = Visibility.Collapsed;
-                XDocument doc = XDocument.Load(new StringReader(e.Result));
-                if (doc != null)
+                try
                 {
-                    ParseStartPage(doc);
+                    XDocument doc = XDocument.Load(new StringReader(e.Result));
+                    if (doc != null)
+                    {
+                        ParseStartPage(doc);
+                    }
+                }
+                catch (Exception _exe)
+                {
+                    GLOBAL.Logger_.Warn("ONLINEManager Load Category ERROR= " + _exe.Message);
                 }
             }
             else

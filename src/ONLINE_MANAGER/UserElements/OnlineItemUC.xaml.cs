@@ -130,18 +130,22 @@ namespace MODManager_v3.ONLINE_MANAGER.UserElements
                 {
                     // test is never reset. A card makes at most six attempts in its lifetime: the
                     // first plus five retries, each with a new WebClient.
+                    // While a retry runs, the ring and the label stay; after the last attempt
+                    // only the ring goes, and the label keeps the error.
                     if (test < 5)
                     {
                         test++;
                         LoadSourseImage(Logo_);
                     }
+                    else
+                        ProgressRing_1.Visibility = Visibility.Collapsed;
                     Label_LoadPresent.Content = e.Error.Message;
                 }
                 else
                 {
                     this.ImageSource = DOWLOADER.GetImage(e.Result);
+                    ProgresRing = Visibility.Collapsed;
                 }
-                ProgresRing = Visibility.Collapsed;
             });
         }
 

@@ -24,8 +24,8 @@ namespace MODManager_v3.UserControls.FastDirectory
         private readonly CustomDialog CustomDialog = new CustomDialog();
 
         /// <summary>
-        /// Filled by SetReadDocument, which must run before Load. Items added later go only into
-        /// the panel, and saving reads the panel.
+        /// Filled by SetReadDocument, which must run before Load. Items added later go into the
+        /// panel and here, so adding the same folder again is skipped; saving reads the panel.
         /// </summary>
         private List<FastItem> PathList { get; set; } = new List<FastItem>();
 
@@ -172,12 +172,13 @@ namespace MODManager_v3.UserControls.FastDirectory
 
         private void FastPackAdd__CllickOk(FastPackAdd.ClickOkEventArgs arg)
         {
-            // Skips paths already read from settings and the default path. The dialog closes
-            // whether or not anything was added.
+            // Skips paths already listed and the default path. The dialog closes whether or not
+            // anything was added.
             if (PathList.Find(x => x.Directory == arg.FastPackAdd.CelectPath) == null &&
                 (arg.FastPackAdd.CelectPath != GLOBAL.DefoultModPath))
             {
                 SetItem(arg.FastPackAdd.CelectPath, arg.FastPackAdd.Title);
+                PathList.Add(new FastItem { Directory = arg.FastPackAdd.CelectPath, Title = arg.FastPackAdd.Title });
                 SaveXml();
                 try
                 {

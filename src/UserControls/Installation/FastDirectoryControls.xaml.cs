@@ -79,7 +79,10 @@ namespace MODManager_v3.UserControls.Installation
                 else if (fileInDirectory == filecount)
                     return;
                 else
+                {
                     WrapPanel_FastDirectory.Children.Clear();
+                    fileInDirectory = filecount;
+                }
                 GLOBAL.Logger_.Info("INSTALLATION READ DIRECTORY(FAST): " + path_);
                 // A new loader for each read, with two worker threads; the handlers below are
                 // called from it.

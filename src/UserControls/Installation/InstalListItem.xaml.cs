@@ -274,10 +274,13 @@ namespace MODManager_v3.UserControls.Installation
                     // to the duplicate list below.
                     if (found_.Version != "" && Version != "")
                     {
-                        // Versions are compared as text, not as numbers. An installed "1.2"
-                        // against a queued "1.3" gives a negative result, so the update message is
-                        // shown and the update switch is turned on.
-                        int compres = String.Compare(found_.Version, Version, StringComparison.OrdinalIgnoreCase);//(Встановити старіше) 0 - однакові, 1 - перший свіжіший, -1 - другий свіжіший
+                        // Versions are compared part by part as numbers, so an installed "1.10" is
+                        // newer than a queued "1.9"; text that is no version number is compared as
+                        // text. An installed "1.2" against a queued "1.3" gives a negative result,
+                        // so the update message is shown and the update switch is turned on.
+                        int compres = System.Version.TryParse(found_.Version, out System.Version installed) && System.Version.TryParse(Version, out System.Version queued)
+                            ? installed.CompareTo(queued)
+                            : String.Compare(found_.Version, Version, StringComparison.OrdinalIgnoreCase);//(Встановити старіше) 0 - однакові, 1 - перший свіжіший, -1 - другий свіжіший
                         if (compres == 0)
                         {
                             Triagle_Triagle.SetStandartMessage = dublicateClass.Message = Triagle.StandartMessages.Installed;

@@ -61,12 +61,12 @@ namespace MODManager_v3.UserControls.PanelElements
 
         /// <summary>
         /// The last checked button. Only Checked is wired, so unchecking it raises no handler, and
-        /// the three buttons act as one radio group.
+        /// the three buttons act as one radio group; checking it again leaves it checked.
         /// </summary>
         private ToggleButton ToggleButtonCheked { get; set; }
         private void ToggleButton_Big_Checked(object sender, RoutedEventArgs e)
         {
-            if (ToggleButtonCheked != null)
+            if (ToggleButtonCheked != null && ToggleButtonCheked != sender)
                 ToggleButtonCheked.IsChecked = false;
 
             ToggleButtonCheked = ToggleButton_Big;
@@ -75,7 +75,7 @@ namespace MODManager_v3.UserControls.PanelElements
 
         private void ToggleButton_Centre_Checked(object sender, RoutedEventArgs e)
         {
-            if (ToggleButtonCheked != null)
+            if (ToggleButtonCheked != null && ToggleButtonCheked != sender)
                 ToggleButtonCheked.IsChecked = false;
 
             ToggleButtonCheked = ToggleButton_Centre;
@@ -84,7 +84,7 @@ namespace MODManager_v3.UserControls.PanelElements
 
         private void ToggleButton_Litle_Checked(object sender, RoutedEventArgs e)
         {
-            if (ToggleButtonCheked != null)
+            if (ToggleButtonCheked != null && ToggleButtonCheked != sender)
                 ToggleButtonCheked.IsChecked = false;
 
             ToggleButtonCheked = ToggleButton_Little;
