@@ -21,6 +21,8 @@ namespace MODManager_v3
 
         private MOD_MANAGER.MOD_DATA MOD_DATA { get; set; }
         private ReturnDataImage ReturnDataImage_ { get; set; }
+        /// <summary>The mod the picture from another mod was picked from; OK copies from it.</summary>
+        private MOD_MANAGER.MOD_DATA SourceMOD_DATA_ { get; set; }
 
         public GET_MOD_IMAGE__WINDOW(MOD_MANAGER.MOD_DATA MOD_DATA_, ReturnDataImage ReturnDataImage)
         {
@@ -61,10 +63,11 @@ namespace MODManager_v3
         {
             try
             {
-                // Convert.ToUInt32 rounds the size and throws on negative or NaN values. That
-                // exception is caught and logged.
-                TextBlock_Height.Text = Convert.ToUInt32(ImageLogo.Height).ToString();
-                TextBlock_Width.Text = Convert.ToUInt32(ImageLogo.Width).ToString();
+                // A bitmap shows its size in pixels, whatever its DPI. Convert.ToUInt32 rounds the
+                // size and throws on negative or NaN values. That exception is caught and logged.
+                var bitmap = ImageLogo as System.Windows.Media.Imaging.BitmapSource;
+                TextBlock_Height.Text = Convert.ToUInt32(bitmap != null ? bitmap.PixelHeight : ImageLogo.Height).ToString();
+                TextBlock_Width.Text = Convert.ToUInt32(bitmap != null ? bitmap.PixelWidth : ImageLogo.Width).ToString();
             }
             catch (Exception ex) { SHARED_FUNCTIONS.TraceMessage(ex.Message, System.Reflection.MethodInfo.GetCurrentMethod().Name); }
         }
@@ -237,6 +240,7 @@ namespace MODManager_v3
                     // The picture is read from the source mod, because it only reaches this mod
                     // when OK copies it.
                     ImageLogo = IMAGE_CONVERTER.Get_BitmapImage(Item_List_ModData.MOD_DATA, ImageSetterItem.ImageName);
+                    SourceMOD_DATA_ = Item_List_ModData.MOD_DATA;
                 }
                 // This is set last, so Button_Ok_Click sees the source of the latest successful
                 // selection.
@@ -313,15 +317,17 @@ namespace MODManager_v3
 
         private bool CopyZipEntries()
         {
-            UserControls.Item_List_ModData Item_List_ModData = (ComboBox_ListMod.SelectedItem as ComboBoxItem).Content as UserControls.Item_List_ModData;
-
+            // The copy reads from the mod the picture was picked from, whatever the combo shows now.
+            MOD_MANAGER.MOD_DATA source = SourceMOD_DATA_;
             string fileName = ImageName;
-            // ImageName is rewritten before the copy runs, into "<DirectoryInZip>/<source mod file
-            // name without extension>/<old name>". For example, "x.png" taken from
+            // ImageName is rewritten after a successful copy, into "<DirectoryInZip>/<source mod
+            // file name without extension>/<old name>". For example, "x.png" taken from
             // "C:\mods\Foo.zip" becomes "<DirectoryInZip>/Foo/x.png". The copy target folder below
-            // is built the same way, so the stored name points at the copied file.
-            ImageName = GLOBAL.DirectoryInZip + "/" + Path.GetFileNameWithoutExtension(Item_List_ModData.MOD_DATA.ModPath) + "/" + ImageName;
-            return FILE_WORKER.CopyFileMod(Item_List_ModData.MOD_DATA, MOD_DATA, GLOBAL.DirectoryInZip + "/" + Path.GetFileNameWithoutExtension(Item_List_ModData.MOD_DATA.ModPath) + "/", fileName);
+            // is built the same way, so the stored name points at the copied file. A failed copy
+            // leaves the name as it was, so OK can be tried again.
+            if (!FILE_WORKER.CopyFileMod(source, MOD_DATA, GLOBAL.DirectoryInZip + "/" + Path.GetFileNameWithoutExtension(source.ModPath) + "/", fileName)) return false;
+            ImageName = GLOBAL.DirectoryInZip + "/" + Path.GetFileNameWithoutExtension(source.ModPath) + "/" + ImageName;
+            return true;
         }
 
         private void Button_Cancle_Click(object sender, RoutedEventArgs e) { this.Close(); }

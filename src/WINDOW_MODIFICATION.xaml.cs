@@ -374,7 +374,7 @@ namespace MODManager_v3
                         if (brends.Count > 0 || FAST_LOAD_.MOD_DATA.MODDESC_.Document.Root.Element("brands") != null)
                             FAST_LOAD_.MOD_DATA.MODDESC_.SetGet_Brends = brends;
                     }
-                    L10N_EDITOR_.Save();
+                    L10N_EDITOR_?.Save();
                     if (Save())
                     {
                         if (GLOBAL.GAME_VERSION == GLOBAL.GameVersion.FarmingSimulator2017 && CategoryManager != null)
@@ -417,7 +417,7 @@ namespace MODManager_v3
         {
             try
             {
-                var compileProcess = new Process();
+                using var compileProcess = new Process();
                 // An archived mod has its modDesc.xml extracted to the temp folder and edited
                 // there. A folder mod is edited in place.
                 if (FAST_LOAD_.MOD_DATA.ModTYPE == TYPE.ModTYPE.ZIP)
@@ -487,10 +487,15 @@ namespace MODManager_v3
                     // read them.
                     FAST_LOAD_.MOD_DATA.UC_Mod_Data_Interface_.UserControl_UC_MouseLeftButtonUp(null, null);
                 }
+                else
+                {
+                    MessageBox.Show(@"ERROR! Read Log file!");
+                }
             }
-            catch
+            catch (Exception error)
             {
-                GLOBAL.Logger_.Error("Error Update!");
+                GLOBAL.Logger_.Error("Error Update! " + error.Message);
+                MessageBox.Show(@"ERROR! Read Log file!");
             }
         }
 

@@ -222,11 +222,12 @@ namespace MODManager_v3.UserControls.Brend
         {
             try
             {
-                // Replacing Text moves the caret, so it is placed one past the index saved before
-                // validation. For example, a saved index of 3 becomes 4.
+                // Replacing Text moves the caret, so it is put back at the index saved before
+                // validation, moved on by any characters validation added (a "_" before a digit).
                 int caretIndex = TextBox_NameBrend.CaretIndex;
+                int length = TextBox_NameBrend.Text.Length;
                 TextBox_NameBrend.Text = VALID_NAME.Get_Validation_String(TextBox_NameBrend.Text);
-                TextBox_NameBrend.CaretIndex = caretIndex + 1;
+                TextBox_NameBrend.CaretIndex = caretIndex + TextBox_NameBrend.Text.Length - length;
             }
             catch(Exception ex)
             {

@@ -54,8 +54,12 @@ namespace MODManager_v3.UserControls.MANAGER_ELEMENTS
         }
 
 
+        // Counts the passes of ReadDocument; an older pass stops when a newer one has begun.
+        private int ReadPass_;
+
         public async void ReadDocument(XDocument doc)
         {
+            int pass = ++ReadPass_;
             XDocument TagDoc = TAG_ELEMENT_READER.GetTagDocument();
             if (TagDoc == null) return;
 
@@ -79,6 +83,7 @@ namespace MODManager_v3.UserControls.MANAGER_ELEMENTS
                 // Yielding to the dispatcher lets the progress bar repaint between elements;
                 // callers do not wait for the method.
                 await Task.Delay(1);
+                if (pass != ReadPass_) return;
                 ITEM_VEHICLE.ProgressBar_loadMore.Value++;
 
                 // Only the first direct child of the root with that local name, in no namespace,

@@ -191,12 +191,16 @@ namespace MODManager_v3.UserControls.l10n {
         }
 
         /// <summary>
-        /// Detaches both the XML element and the row. The owner does this, not the row itself.
+        /// Detaches the XML element and the row, and takes the row off List_TextElement, so its
+        /// language can be added again and the add button is enabled. The owner does this, not
+        /// the row itself.
         /// </summary>
         private void TEXT_ELEMENT__Remove(TEXT_ELEMENT.RemoveEventArgs arg)
         {
             arg.TEXT_ELEMENT.XElement.Remove();
             StackPanel_.Children.Remove(arg.TEXT_ELEMENT);
+            List_TextElement.Remove(arg.TEXT_ELEMENT);
+            Button_Add.IsEnabled = true;
         }
 
         private void Button_addClick(object sender, RoutedEventArgs e)
