@@ -187,7 +187,8 @@ namespace MODManager_v3.UserControls
         //Если пользователь взял ползунок 
         private void Slider_Color_GotFocus(object sender, RoutedEventArgs e)
         {
-            //Запускаем функцию что отрабатывало изменение положения ползунка
+            //Запускаем функцию что отрабатывало изменение положения ползунка (один раз, как бы часто ни брали ползунок)
+            Slider_Color.ValueChanged -= Slider_Color_ValueChanged;
             Slider_Color.ValueChanged += Slider_Color_ValueChanged;
         }
 
@@ -356,8 +357,9 @@ namespace MODManager_v3.UserControls
                     //сохраняем в поток
                     encoder.Save(stream);
                     // This is static, so it holds the last grid rendered by any instance of the
-                    // control.
-                    CelectBitmap = new Bitmap(stream);
+                    // control. The previous grid is released, and the copy no longer needs the stream.
+                    CelectBitmap?.Dispose();
+                    using (Bitmap image = new Bitmap(stream)) CelectBitmap = new Bitmap(image);
                 }
                 ReadColor(CelectBitmap);
             }

@@ -51,9 +51,8 @@ namespace MODManager_v3.UserControls.ELEMENTS
             {
                 if (GetDocument() && DefColor != null)
                 {
-                    // This check matches any name attribute that contains _color as a substring.
-                    // Read then selects only an entry whose name equals _color exactly.
-                    if (DefColor.Root.Descendants().First(t => t.Attribute("name").Value.IndexOf(_color) > -1) == null)
+                    // Only an entry whose name equals _color exactly counts, the one Read selects.
+                    if (DefColor.Root.Descendants().FirstOrDefault(t => t.Attribute("name").Value == _color) == null)
                         return false;
 
                     Read(DefColor, _color);
@@ -105,7 +104,8 @@ namespace MODManager_v3.UserControls.ELEMENTS
             try
             {
                 // On the first fill, items are added one by one to Items. When the list is already
-                // populated, it is bound through ItemsSource instead.
+                // populated, it is bound through ItemsSource instead, unless this control holds the
+                // items already.
                 if (List_DefoultGameColor.Count == 0)
                 {
                     foreach (XElement item in _doc.Root.Elements())
@@ -158,7 +158,8 @@ namespace MODManager_v3.UserControls.ELEMENTS
                 }
                 else
                 {
-                    ComboBox_DefoultColors.ItemsSource = List_DefoultGameColor;
+                    if (ComboBox_DefoultColors.Items.Count == 0)
+                        ComboBox_DefoultColors.ItemsSource = List_DefoultGameColor;
                     foreach (DefoultGameColor item in ComboBox_DefoultColors.Items)
                     {
                         if (item.TextBox_Name.Text == _selectColor)
@@ -169,7 +170,8 @@ namespace MODManager_v3.UserControls.ELEMENTS
                     }
                 }
                 // This is attached after the initial selection is made, so setting SelectedIndex
-                // above does not also run the handler.
+                // above does not also run the handler; an earlier Read's subscription goes first.
+                ComboBox_DefoultColors.SelectionChanged -= ComboBox_DefoultColors_SelectionChanged;
                 ComboBox_DefoultColors.SelectionChanged += ComboBox_DefoultColors_SelectionChanged; ;
             }
             catch (Exception ex)

@@ -188,9 +188,9 @@ namespace MODManager_v3.UserControls.ELEMENTS.Motor
                         // between this point and the next. For example, 0.5/1 and 1/0.5 give (1*1
                         // - 0.5*0.5) / (2*0.5) = 0.75.
                         var xx = (tNorm * NumericUpDown_Torque.Value.Value - NumericUpDown_NormRpm.Value.Value * tPower) / (2 * (NumericUpDown_Torque.Value.Value - tPower));
-                        var normRpm = xx > tNorm ? xx : NumericUpDown_NormRpm.Value.Value;
+                        var normRpm = xx > NumericUpDown_NormRpm.Value.Value ? xx : NumericUpDown_NormRpm.Value.Value;
 
-                        // The result is never above the next point's rpm.
+                        // The result is never below this point's rpm nor above the next point's.
                         return normRpm > tNorm ? tNorm : normRpm;
                     }
                 }

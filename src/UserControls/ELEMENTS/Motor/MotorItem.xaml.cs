@@ -81,13 +81,13 @@ namespace MODManager_v3.UserControls.ELEMENTS.Motor
             }
         }
         /// <summary>
-        /// SpeedLimit
+        /// SpeedLimit; null while the field is empty.
         /// </summary>
         private double? SpeedLimit
         {
             get
             {
-                return NumericUpDown_LimitSpeed.Value.Value;
+                return NumericUpDown_LimitSpeed.Value;
             }
             set
             {
