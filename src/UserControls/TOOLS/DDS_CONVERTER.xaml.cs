@@ -43,10 +43,10 @@ namespace MODManager_v3.UserControls.TOOLS
 
                 if (result == System.Windows.Forms.DialogResult.OK)
                 {
-                    TextBox_SelectedFolder.Text = folderBrowserDialog.SelectedPath;
-
-
+                    // The folder is shown only once it could be read, so a failure keeps the old
+                    // folder and its files.
                     Files = Directory.GetFiles(folderBrowserDialog.SelectedPath, "*.dds", searchOption);
+                    TextBox_SelectedFolder.Text = folderBrowserDialog.SelectedPath;
                     Label_Count.Content = "Count Files: " + Files.Count().ToString();
 
                     
@@ -127,17 +127,22 @@ namespace MODManager_v3.UserControls.TOOLS
                     {
                         Bitmap iii;
 
-                        if (CheckBox_Resol.IsChecked == true)
+                        // The decoded bitmap and the copy are released with each file.
+                        using (Bitmap decoded = IMAGE_CONVERTER.DDSDataToBMP(file_2.ImageByte_))
                         {
-                            // The image is scaled to exactly the given size without keeping its
-                            // aspect ratio. For example, 1024x512 at 512x512 comes out stretched.
-                            iii = new Bitmap(IMAGE_CONVERTER.DDSDataToBMP(file_2.ImageByte_), Convert.ToInt32(numeric_width.Value), Convert.ToInt32(numeric_Height.Value));
-                        }
-                        else
-                        {
-                            iii = new Bitmap(IMAGE_CONVERTER.DDSDataToBMP(file_2.ImageByte_));
+                            if (CheckBox_Resol.IsChecked == true)
+                            {
+                                // The image is scaled to exactly the given size without keeping its
+                                // aspect ratio. For example, 1024x512 at 512x512 comes out stretched.
+                                iii = new Bitmap(decoded, Convert.ToInt32(numeric_width.Value), Convert.ToInt32(numeric_Height.Value));
+                            }
+                            else
+                            {
+                                iii = new Bitmap(decoded);
+                            }
                         }
 
+                        using (iii)
                         if(iii != null)
                         {
                             BitmapImage bi = IMAGE_CONVERTER.ToBitmapImage(iii);

@@ -43,6 +43,8 @@ namespace MODManager_v3.UserControls.TOOLS
                 {
                     files = Directory.GetFiles(browsefolder.SelectedPath, "*.zip", SearchOption.AllDirectories);
                 }
+                // Cancelled before any folder was chosen: nothing to show.
+                if (files == null) return;
                 Label_status.Content = "Celected Files: " + files.Count().ToString();
 
                 if (files.Count() > 0)
@@ -63,9 +65,10 @@ namespace MODManager_v3.UserControls.TOOLS
         /// </summary>
         private async void Button_Start_Click(object sender, RoutedEventArgs e)
         {
-            // Only the name list is reset here. The two element lists keep what earlier runs
-            // added.
+            // Each run starts with empty lists, so its output holds only what it found.
             listFoundXElement = new List<string>();
+            xelHasElement = new List<XElement>();
+            xelNoHasElement = new List<XElement>();
 
             foreach (String f in files)
             {
@@ -97,11 +100,9 @@ namespace MODManager_v3.UserControls.TOOLS
                                             stream.SetLength(0);
                                             entr.Extract(stream);
                                             stream.Position = 0;
-                                            // Read loads the whole document before its first
-                                            // await, so the buffer can be reused once Read
-                                            // returns. Its element loop is not awaited and
-                                            // finishes later on the UI thread.
-                                            Read(stream);
+                                            // Read is awaited, so the buffer is reused and Save
+                                            // runs only after every element has been taken.
+                                            await Read(stream);
                                         }
                                     }
                                 }
@@ -131,7 +132,7 @@ namespace MODManager_v3.UserControls.TOOLS
         /// Takes only the direct children of the root and keys them by local name, so namespaces
         /// are ignored. Unreadable XML is skipped silently.
         /// </summary>
-        private async void Read(MemoryStream stream)
+        private async Task Read(MemoryStream stream)
         {
             try
             {
@@ -211,6 +212,8 @@ namespace MODManager_v3.UserControls.TOOLS
                 {
                     tagFiles = Directory.GetFiles(browsefolder.SelectedPath, "*.xml", SearchOption.AllDirectories);
                 }
+                // Cancelled before any folder was chosen: nothing to show.
+                if (tagFiles == null) return;
 
 
                 Label_BrowsePath.Content = "Count:" + tagFiles.Count().ToString() + " " + browsefolder.SelectedPath;

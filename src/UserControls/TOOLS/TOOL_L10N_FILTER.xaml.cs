@@ -16,7 +16,7 @@ namespace MODManager_v3.UserControls.TOOLS
             InitializeComponent();
         }
         
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private async void Button_Click(object sender, RoutedEventArgs e)
         {
             try
             {
@@ -24,13 +24,16 @@ namespace MODManager_v3.UserControls.TOOLS
                 if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
                     this.TextBox_SavePath.Text = dialog.SelectedPath;
-                    // Only XML files directly in the folder are read; EDIT_ files written here are
-                    // picked up again on a later run.
+                    // Only XML files directly in the folder are read; Get passes over the EDIT_ files
+                    // an earlier run wrote here.
                     string[] files = Directory.GetFiles(dialog.SelectedPath, "*.xml", System.IO.SearchOption.TopDirectoryOnly);
 
                     this.Label_Count.Content = "Files: " + files.Length;
 
-                    this.Get(files);
+                    // The button stays off until every file is done, so runs don't overlap.
+                    (sender as UIElement).IsEnabled = false;
+                    await this.Get(files);
+                    (sender as UIElement).IsEnabled = true;
                 }
                 this.TextBox_Result.Text = "Complete";
             }
@@ -41,14 +44,15 @@ namespace MODManager_v3.UserControls.TOOLS
             
         }
 
-        private async void Get(string[] list)
+        private async Task Get(string[] list)
         {
-            // Prefixes are not trimmed, and an empty box or empty item gives an empty prefix that
-            // matches every key, dropping all entries.
+            // Prefixes are not trimmed; an empty box or empty item gives an empty prefix, which is
+            // passed over.
             string[] delList = TextBox_DelList.Text.Split(',');
 
             foreach (string item in list)
             {
+                if (Path.GetFileName(item).StartsWith("EDIT_")) continue;
                 List<XElement> listNew = new List<XElement>();
                 // Per-file try: a file without an elements node or with an e lacking a k attribute
                 // is logged and gets no EDIT_ copy; the other files continue.
@@ -76,7 +80,7 @@ namespace MODManager_v3.UserControls.TOOLS
                             {
                                 // Ordinal, case-sensitive prefix test; a prefix longer than the
                                 // key cannot match.
-                                if (d.Length <= str.Length)
+                                if (d.Length > 0 && d.Length <= str.Length)
                                 {
                                     if (str.Substring(0, d.Length) == d)
                                     {

@@ -151,6 +151,9 @@ namespace MODManager_v3.UserControls.TOOLS
                     //new dir
                     string _newModDirectoryCreate = Path.Combine(_dialog.SelectedPath, _newDirName);
 
+                    // The modDesc is written and OK shown only when the item file, and in "All files"
+                    // mode the model, were copied.
+                    bool copied = false;
                     if (FILE_WORKER.CreateDirectory(_newModDirectoryCreate))
                     {
                         string _newModLink = Path.Combine(_newModDirectoryCreate,
@@ -161,14 +164,20 @@ namespace MODManager_v3.UserControls.TOOLS
                         if (FILE_WORKER.FileCopy(Path.Combine(GLOBAL.FarmingSimulator_Directory_, _filePathToFileModItem),
                             _newModLink))
                         {
+                            copied = true;
                             // Model files are copied only in "All files" mode. The third argument
                             // is the game folder holding the item, and it reaches CopyDir as its
                             // first argument.
                             if (RadioButton_all.IsChecked.GetValueOrDefault())
-                                Copy_i3d(_newModLink, _newModDirectoryCreate,
+                                copied = Copy_i3d(_newModLink, _newModDirectoryCreate,
                                     Path.GetDirectoryName(Path.Combine(GLOBAL.FarmingSimulator_Directory_,
                                         _filePathToFileModItem)));
                         }
+                    }
+                    if (!copied)
+                    {
+                        Label_status.Content = "ERROR!";
+                        return;
                     }
 
                     // The title here may already be the file-name fallback, because an empty title
@@ -221,7 +230,7 @@ namespace MODManager_v3.UserControls.TOOLS
         /// <param name="_path"></param>
         /// <param name="_selectPath"></param>
         /// <param name="_Moddirectory"></param>
-        private void Copy_i3d(string _path, string _selectPath, string _Moddirectory)
+        private bool Copy_i3d(string _path, string _selectPath, string _Moddirectory)
         {
             try
             {
@@ -230,8 +239,8 @@ namespace MODManager_v3.UserControls.TOOLS
                 XDocument document = XML_WORKER.ReadXML(_path);
                 if (document != null)
                 {
-                    // A missing base or filename element throws here and is only logged, so the
-                    // reference is not rewritten.
+                    // A missing base or filename element throws here and is logged, so the
+                    // reference is not rewritten and false comes back.
                     string _shapesFilename = document.Root.Element("base").Element("filename").Value;
                     //remove first char
                     _shapesFilename = RemoveChar(_shapesFilename);
@@ -243,7 +252,7 @@ namespace MODManager_v3.UserControls.TOOLS
                         document.Root.Element("base").Element("filename").Value =
                             Path.GetFileName(_shapesFilename);
                         document.Save(_path);
-
+                        return true;
                     }
                 }
 
@@ -252,7 +261,7 @@ namespace MODManager_v3.UserControls.TOOLS
             {
                 GLOBAL.Logger_.Error(e1.Message);
             }
-
+            return false;
         }
 
         private string ReturnLink(string _link)

@@ -206,6 +206,8 @@ namespace MODManager_v3.UserControls.TOOLS
                 // Each root element name gets at most one top-level tree item. Selecting a name
                 // already in the tree adds nothing.
                 ListViewItemUser slectL = (ListView_Root.SelectedItem as ListViewItemUser);
+                // A deselection leaves nothing to add.
+                if (slectL == null) return;
 
                 foreach (TagTreeViewItem TV in TreeView_ForSave.Items)
                 {
@@ -319,13 +321,13 @@ namespace MODManager_v3.UserControls.TOOLS
         }
 
         /// <summary>
-        /// Compares shape only: attribute count and names (checked only when primary has
-        /// attributes) and child count, recursively by position. Attribute values and text are
-        /// never compared.
+        /// Compares shape only: attribute count and names (checked when either has attributes)
+        /// and child count, recursively by position (when either has children). Attribute values
+        /// and text are never compared.
         /// </summary>
         public bool XMLCompare(XElement primary, XElement secondary)
         {
-            if (primary.HasAttributes)
+            if (primary.HasAttributes || secondary.HasAttributes)
             {
                 if ((from test in primary.Attributes() select test).Count() != (from test in secondary.Attributes() select test).Count())
                 {
@@ -343,7 +345,7 @@ namespace MODManager_v3.UserControls.TOOLS
                     }
                 }
             }
-            if (primary.HasElements)
+            if (primary.HasElements || secondary.HasElements)
             {
                 if ((from test in primary.Elements() select test).Count() != (from test in secondary.Elements() select test).Count())
                 {
@@ -599,7 +601,8 @@ namespace MODManager_v3.UserControls.TOOLS
                     }
                     else
                     {
-                        AddNewElementTo_TAG_ELEMENT_READER(curEle);
+                        // A failed add stops here with ERROR shown; the element stays for another try.
+                        if (!AddNewElementTo_TAG_ELEMENT_READER(curEle)) return;
                         curEle.Remove();
                         Button_Click(null, null);
                     }
