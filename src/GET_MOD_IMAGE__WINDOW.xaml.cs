@@ -317,16 +317,16 @@ namespace MODManager_v3
 
         private bool CopyZipEntries()
         {
-            // The copy reads from the mod the picture was picked from, whatever the combo shows now.
-            MOD_MANAGER.MOD_DATA source = SourceMOD_DATA_;
             string fileName = ImageName;
+            // The copy reads from the mod the picture was picked from, whatever the combo shows now.
             // ImageName is rewritten after a successful copy, into "<DirectoryInZip>/<source mod
             // file name without extension>/<old name>". For example, "x.png" taken from
-            // "C:\mods\Foo.zip" becomes "<DirectoryInZip>/Foo/x.png". The copy target folder below
-            // is built the same way, so the stored name points at the copied file. A failed copy
-            // leaves the name as it was, so OK can be tried again.
-            if (!FILE_WORKER.CopyFileMod(source, MOD_DATA, GLOBAL.DirectoryInZip + "/" + Path.GetFileNameWithoutExtension(source.ModPath) + "/", fileName)) return false;
-            ImageName = GLOBAL.DirectoryInZip + "/" + Path.GetFileNameWithoutExtension(source.ModPath) + "/" + ImageName;
+            // "C:\mods\Foo.zip" becomes "<DirectoryInZip>/Foo/x.png", the folder the copy writes
+            // to, so the stored name points at the copied file. A failed copy leaves the name as
+            // it was, so OK can be tried again.
+            string dirInMod = GLOBAL.DirectoryInZip + "/" + Path.GetFileNameWithoutExtension(SourceMOD_DATA_.ModPath) + "/";
+            if (!FILE_WORKER.CopyFileMod(SourceMOD_DATA_, MOD_DATA, dirInMod, fileName)) return false;
+            ImageName = dirInMod + fileName;
             return true;
         }
 

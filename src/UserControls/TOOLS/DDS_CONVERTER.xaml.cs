@@ -143,29 +143,31 @@ namespace MODManager_v3.UserControls.TOOLS
                         }
 
                         using (iii)
-                        if(iii != null)
                         {
-                            BitmapImage bi = IMAGE_CONVERTER.ToBitmapImage(iii);
-                            if (bi != null)
+                            if(iii != null)
                             {
-                                Image1.Source = bi;
+                                BitmapImage bi = IMAGE_CONVERTER.ToBitmapImage(iii);
+                                if (bi != null)
+                                {
+                                    Image1.Source = bi;
+                                }
+
+                                // This yield lets the UI draw the preview and stay responsive between
+                                // files.
+                                await Task.Delay(1);
+
+                            
+                            
+
+                                // For example, "rock.dds" with the pattern "<NAME>.png" gives
+                                // "rock.png".
+                                string file = TextBox_NameFile.Text.Replace("<NAME>", Path.GetFileNameWithoutExtension(fullFile));
+                                // Only the base name is passed to ValidNameReturn; the extension from
+                                // the pattern is kept as typed.
+                                file = SHARED_FUNCTIONS.VALID_NAME.ValidNameReturn(Path.GetFileNameWithoutExtension(file)) + Path.GetExtension(file);
+
+                                iii.Save(SHARED_FUNCTIONS.VALID_NAME.AuditNewFileName($"{TextBox_SelectedSaveFolder.Text}\\{file}"));
                             }
-
-                            // This yield lets the UI draw the preview and stay responsive between
-                            // files.
-                            await Task.Delay(1);
-
-                            
-                            
-
-                            // For example, "rock.dds" with the pattern "<NAME>.png" gives
-                            // "rock.png".
-                            string file = TextBox_NameFile.Text.Replace("<NAME>", Path.GetFileNameWithoutExtension(fullFile));
-                            // Only the base name is passed to ValidNameReturn; the extension from
-                            // the pattern is kept as typed.
-                            file = SHARED_FUNCTIONS.VALID_NAME.ValidNameReturn(Path.GetFileNameWithoutExtension(file)) + Path.GetExtension(file);
-
-                            iii.Save(SHARED_FUNCTIONS.VALID_NAME.AuditNewFileName($"{TextBox_SelectedSaveFolder.Text}\\{file}"));
                         }
                     }
                 }
