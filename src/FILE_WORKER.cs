@@ -59,8 +59,7 @@ namespace MODManager_v3
         {
             try
             {
-                var data = File.ReadAllBytes(file);
-                return data;
+                return File.ReadAllBytes(file);
             }
             catch (Exception e)
             {
@@ -90,10 +89,9 @@ namespace MODManager_v3
         {
             try
             {
-                var data = FileReadByte(file);
                 // A failed read yields null, and the MemoryStream constructor rejects null. The
                 // catch covers that too, so the result is null on any failure.
-                return new MemoryStream(data);
+                return new MemoryStream(FileReadByte(file));
             }
             catch (Exception e)
             {
@@ -387,14 +385,14 @@ namespace MODManager_v3
                 if (to_MOD_DATA.ModTYPE is TYPE.ModTYPE.ZIP)
                     return ZIP_WORKER.ZipCopyEntry(SourseMOD_DATA.ModPath, to_MOD_DATA.ModPath, dirInMod, fileInMod);
                 else
-                    return ZIP_WORKER.ZipFileExtract(SourseMOD_DATA.ModPath, fileInMod, to_MOD_DATA.ModPath + @"\" + string.Empty + dirInMod);
+                    return ZIP_WORKER.ZipFileExtract(SourseMOD_DATA.ModPath, fileInMod, to_MOD_DATA.ModPath + @"\" + dirInMod);
             }
             else
             {
                 if (to_MOD_DATA.ModTYPE is TYPE.ModTYPE.ZIP)
-                    return ZIP_WORKER.ZipAddFile(SourseMOD_DATA.ModPath + @"\" + fileInMod, to_MOD_DATA.ModPath, string.Empty + dirInMod + Path.GetDirectoryName(fileInMod));
+                    return ZIP_WORKER.ZipAddFile(SourseMOD_DATA.ModPath + @"\" + fileInMod, to_MOD_DATA.ModPath, dirInMod + Path.GetDirectoryName(fileInMod));
                 else
-                    return FileCopy(SourseMOD_DATA.ModPath + @"\" + fileInMod, to_MOD_DATA.ModPath + @"\" + string.Empty + dirInMod + fileInMod);
+                    return FileCopy(SourseMOD_DATA.ModPath + @"\" + fileInMod, to_MOD_DATA.ModPath + @"\" + dirInMod + fileInMod);
             }
         }
 

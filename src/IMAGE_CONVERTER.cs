@@ -88,7 +88,7 @@ namespace MODManager_v3 {
                             // constructor throw, and nothing in this method catches it.
                             int height = Convert.ToInt32(Convert.ToDouble(bitmap.Height) * QalityDouble);
                             int width  = Convert.ToInt32(Convert.ToDouble(bitmap.Width)  * QalityDouble);
-                            using (Bitmap scaled = new Bitmap((Image)bitmap, width, height)) return ToBitmapImage(scaled);
+                            using (Bitmap scaled = new Bitmap(bitmap, width, height)) return ToBitmapImage(scaled);
                         }
                     }
                     return GetFailedShowImage();
@@ -120,7 +120,7 @@ namespace MODManager_v3 {
                 if (NEW_IMAGE_.ImageByte_ != null) {
                     using (Bitmap bitmap_Source = Get_Bitmap(NEW_IMAGE_)) {
                         if (bitmap_Source != null) {
-                            using (Bitmap bitmap = new Bitmap((Image)bitmap_Source, newWidth, newHeight)) {
+                            using (Bitmap bitmap = new Bitmap(bitmap_Source, newWidth, newHeight)) {
                                 if (bitmap != null) {
                                     return ToBitmapImage(bitmap);
                                 }
@@ -148,7 +148,6 @@ namespace MODManager_v3 {
             /// </summary>
             public static string ReplaceExtension(string path) {
                 string fileName = Path.GetFileName(path);
-                string file     = Path.GetFileNameWithoutExtension(fileName);
                 if (Path.GetExtension(fileName).ToLower() == ".dds") {
                     return Path.ChangeExtension(path, ".png");
                 }

@@ -851,7 +851,7 @@ namespace MODManager_v3
 
                 public string[] Site
                 {
-                    get { return (string[])MOD_DATA.MODDESC_.SetGet_Site; }
+                    get { return MOD_DATA.MODDESC_.SetGet_Site; }
                     set { MOD_DATA.MODDESC_.SetGet_Site = value; }
                 }
                 public string IconName

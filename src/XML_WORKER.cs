@@ -29,7 +29,7 @@ namespace MODManager_v3
             }
             catch (Exception ex)
             {
-                GLOBAL.Logger_.Error($"{ex.Message}");
+                GLOBAL.Logger_.Error(ex.Message);
                 return null;
             }
         }
@@ -679,8 +679,7 @@ namespace MODManager_v3
                             {
                                 try
                                 {
-                                    BRENDS BD = new BRENDS();
-                                    value.Add(BD.SetData(item));
+                                    value.Add(new BRENDS().SetData(item));
                                 }
                                 catch (Exception e) { SHARED_FUNCTIONS.TraceMessage(e.Message, "SetGet_Brends"); }
                             }
@@ -998,8 +997,7 @@ namespace MODManager_v3
                     // Re-adds only the last name passed to DeleteStoreItem, at the end of the list
                     // and with only the xmlFilename attribute. Other attributes of the removed
                     // element are not restored.
-                    XElement stItem = new XElement("storeItem", new XAttribute("xmlFilename", storeItem));
-                    root.Add(stItem);
+                    root.Add(new XElement("storeItem", new XAttribute("xmlFilename", storeItem)));
                 }
             }
             /// <summary>

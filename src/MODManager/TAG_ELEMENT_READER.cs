@@ -127,8 +127,7 @@ namespace MODManager_v3.MODManager
                         root.XMerge(new XElement("marg", _element));
                         // If root is left empty, First throws and false is returned with the
                         // document untouched.
-                        var conte = root.Elements();
-                        oldElement.ReplaceWith(conte.First());
+                        oldElement.ReplaceWith(root.Elements().First());
                         return true;
                     }
                 }
