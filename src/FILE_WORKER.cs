@@ -32,7 +32,7 @@ namespace MODManager_v3
         }
 
         /// <summary>
-        /// The caller's type decides the call. A folder passed as FILE, or a file passed as
+        /// The caller's type decides the call. A folder passed as ZIP, or a file passed as
         /// DIRECTORY, throws and returns false.
         /// </summary>
         public static bool DeleteFile(string path_, TYPE.ModTYPE type_)
@@ -252,7 +252,7 @@ namespace MODManager_v3
             try
             {
                 long totalsize = 0;
-                // A FILE mod is a single archive, so its length is the size. A folder mod sums
+                // A ZIP mod is a single archive, so its length is the size. A folder mod sums
                 // every file under it.
                 if (ModTYPE is TYPE.ModTYPE.ZIP)
                 {
@@ -374,7 +374,7 @@ namespace MODManager_v3
         }
 
         /// <summary>
-        /// Handles all four pairs of archive (FILE) and folder. dirInMod is joined to fileInMod
+        /// Handles all four pairs of archive (ZIP) and folder. dirInMod is joined to fileInMod
         /// with no separator, so it must be empty or end in a backslash. E.g. "textures\" + "a.dds"
         /// gives "textures\a.dds" in the target.
         /// </summary>
