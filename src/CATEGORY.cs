@@ -229,16 +229,16 @@ namespace MODManager_v3
 
 		public void CreateDefoultCategories()
 		{
-			List<CategoryItem> CL = DefoultCategoryList2019;
+			List<CategoryItem> categoryList = DefoultCategoryList2019;
 
 			// Only FarmingSimulator2017 selects the FS17 list. Every other GAME_VERSION value
 			// falls through to the 2019 list.
 			if (GLOBAL.GAME_VERSION == GLOBAL.GameVersion.FarmingSimulator2017)
-				CL = DefoultCategoryListFS17;
+				categoryList = DefoultCategoryListFS17;
 
             // Entries are appended to whatever ListCategories already holds, and the list is never
             // cleared here.
-            foreach (var item in CL)
+            foreach (var item in categoryList)
             {
 				UC_Category_Item uC_Category = new UC_Category_Item();
 

@@ -226,16 +226,16 @@ namespace MODManager_v3
             IMAGE_CONVERTER.NEW_IMAGE_byte result = new IMAGE_CONVERTER.NEW_IMAGE_byte();
             try
             {
-                var NewExt = IMAGE_CONVERTER.NEW_IMAGE_byte.ReplaceExtension(image);
+                var swappedImage = IMAGE_CONVERTER.NEW_IMAGE_byte.ReplaceExtension(image);
                 if (File.Exists(Path.Combine(modPath, image)))
                 {
                     result.PathImage_ = image;
                     result.ImageByte_ = File.ReadAllBytes(Path.Combine(modPath, image));
                 }
-                else if (File.Exists(Path.Combine(modPath, NewExt)))
+                else if (File.Exists(Path.Combine(modPath, swappedImage)))
                 {
-                    result.PathImage_ = NewExt;
-                    result.ImageByte_ = File.ReadAllBytes(Path.Combine(modPath, NewExt));
+                    result.PathImage_ = swappedImage;
+                    result.ImageByte_ = File.ReadAllBytes(Path.Combine(modPath, swappedImage));
                 }
                 return result;
             }
@@ -261,10 +261,10 @@ namespace MODManager_v3
                 }
                 else
                 {
-                    foreach (string fileSneo in Directory.GetFiles(path, "*.*", SearchOption.AllDirectories))
+                    foreach (string file in Directory.GetFiles(path, "*.*", SearchOption.AllDirectories))
                     {
-                        System.IO.FileInfo neoInfo = new System.IO.FileInfo(fileSneo);
-                        totalsize += neoInfo.Length;
+                        System.IO.FileInfo fileInfo = new System.IO.FileInfo(file);
+                        totalsize += fileInfo.Length;
                     }
                 }
                 // Whole megabytes, truncated: 1,572,864 bytes gives 1, and anything under
@@ -341,14 +341,14 @@ namespace MODManager_v3
                 // copied before recursing into subfolders. The first failure, here or in a
                 // subfolder, stops everything, leaves a partial copy and gives false.
                 Directory.CreateDirectory(ToDir);
-                foreach (string s1 in Directory.GetFiles(FromDir))
+                foreach (string file in Directory.GetFiles(FromDir))
                 {
-                    string s2 = ToDir + "\\" + Path.GetFileName(s1);
-                    File.Copy(s1, s2, true);
+                    string target = ToDir + "\\" + Path.GetFileName(file);
+                    File.Copy(file, target, true);
                 }
-                foreach (string s in Directory.GetDirectories(FromDir))
+                foreach (string dir in Directory.GetDirectories(FromDir))
                 {
-                    if (!CopyDir(s, ToDir + "\\" + Path.GetFileName(s))) return false;
+                    if (!CopyDir(dir, ToDir + "\\" + Path.GetFileName(dir))) return false;
                 }
                 return true;
             }
@@ -404,7 +404,7 @@ namespace MODManager_v3
         /// Returns the dialog only on OK. Cancel or any failure gives null. Dialogs need an STA
         /// thread, and a failure there ends up here as null.
         /// </summary>
-        public static System.Windows.Forms.SaveFileDialog GetSaveDirectory(string _file)
+        public static System.Windows.Forms.SaveFileDialog GetSaveFile(string _file)
         {
             try
             {
@@ -423,8 +423,8 @@ namespace MODManager_v3
         {
             try
             {
-                var fileSaveDialog = new System.Windows.Forms.FolderBrowserDialog();
-                if (fileSaveDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK) return fileSaveDialog;
+                var folderDialog = new System.Windows.Forms.FolderBrowserDialog();
+                if (folderDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK) return folderDialog;
                 return null;
             }
             catch (Exception e)
@@ -438,8 +438,8 @@ namespace MODManager_v3
         {
             try
             {
-                var fileSaveDialog = new System.Windows.Forms.OpenFileDialog { Filter = filter_, Multiselect = true };
-                if (fileSaveDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK) return fileSaveDialog;
+                var openFileDialog = new System.Windows.Forms.OpenFileDialog { Filter = filter_, Multiselect = true };
+                if (openFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK) return openFileDialog;
                 return null;
             }
             catch (Exception e)

@@ -198,7 +198,7 @@ namespace MODManager_v3
                             throw new InvalidOperationException("Unsupported game version");
                     }
 
-                    FarmingSimulator_Directory = SET_PROGRAM_SETTING_.Get_FarmingSimulator17_Directory(versionString);
+                    FarmingSimulator_Directory = SET_PROGRAM_SETTING_.Get_FarmingSimulator_Directory(versionString);
                 }
 
                 GameFolderMOD_DATA_ = new MOD_MANAGER.MOD_DATA { ModTYPE = TYPE.ModTYPE.DIRECTORY, ModPath = System.IO.Path.Combine(FarmingSimulator_Directory, @"data\store") };

@@ -20,16 +20,16 @@ namespace MODManager_v3
         public static string Get_Plus_l10n(string paramert_, string l10n_)
         {
             // Example: paramert_ "a_" and l10n_ "b" look up the key "a_b".
-            string s = paramert_ + l10n_;
-            string srt =  Get_GlobalL10N(s);
+            string key = paramert_ + l10n_;
+            string translation =  Get_GlobalL10N(key);
             // A miss returns the key itself, so equality ignoring case means no translation and
             // the bare l10n_ is returned. A translation whose text equals the key ignoring case is
             // treated as a miss too.
-            if (string.Compare(s, srt, StringComparison.OrdinalIgnoreCase) == 0)
+            if (string.Compare(key, translation, StringComparison.OrdinalIgnoreCase) == 0)
             {
                 return l10n_;
             }
-            return srt;
+            return translation;
         }
 
         public static string Get_GlobalL10N(string str)
@@ -56,17 +56,18 @@ namespace MODManager_v3
         /// <summary>
         /// Id_Document is set before loading, so it changes even when the load fails.
         /// </summary>
-        public static bool Preload(string c)
+        public static bool Preload(string language)
         {
-            Id_Document = c;
-            return LoadL10n(c);
+            Id_Document = language;
+            return LoadL10n(language);
         }
         
         /// <summary>
-        /// Unknown game versions fall back to l10n2019.zip. The entry is "l10n_" + c + ".xml", so c
-        /// "de" reads "l10n_de.xml". A missing archive or entry, or bad XML, returns false.
+        /// Unknown game versions fall back to l10n2019.zip. The entry is "l10n_" + language +
+        /// ".xml", so language "de" reads "l10n_de.xml". A missing archive or entry, or bad XML,
+        /// returns false.
         /// </summary>
-        private static bool LoadL10n(string c)
+        private static bool LoadL10n(string language)
         {
             try
             {
@@ -78,7 +79,7 @@ namespace MODManager_v3
                     { GLOBAL.GameVersion.FarmingSimulator2025, "l10n2025.zip" }
                 };
                 string fileName = l10nfilenames.ContainsKey(GLOBAL.GAME_VERSION) ? l10nfilenames[GLOBAL.GAME_VERSION] : "l10n2019.zip";
-                string fileXml = "l10n_" + c + ".xml";
+                string fileXml = "l10n_" + language + ".xml";
 
                 // Resolved against the process working directory, not the executable's folder.
                 string l10nPath = Path.Combine(Directory.GetCurrentDirectory(), "L10N", fileName);
@@ -117,11 +118,11 @@ namespace MODManager_v3
         {
             try
             {
-                foreach (var XE in DocumentL10N.Root.Descendants("e"))
+                foreach (var entry in DocumentL10N.Root.Descendants("e"))
                 {
-                    if (string.Compare(XE.Attribute("k").Value, str, StringComparison.Ordinal) == 0)
+                    if (string.Compare(entry.Attribute("k").Value, str, StringComparison.Ordinal) == 0)
                     {
-                        return XE.Attribute("v").Value;
+                        return entry.Attribute("v").Value;
                     }
                 }
             }

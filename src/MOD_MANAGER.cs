@@ -232,25 +232,25 @@ namespace MODManager_v3
 
                 // "Tractor.zip" becomes "DEACTIVE_Tractor.zip" when deactivated. On activation
                 // every "DEACTIVE_" in the name is removed.
-                string newLocal = Path.GetFileName(ModPath), newLocal2;
+                string newName = Path.GetFileName(ModPath), newPath;
                 if (val_)
                 {
-                    newLocal = newLocal.Replace("DEACTIVE_", "");
+                    newName = newName.Replace("DEACTIVE_", "");
                 }
                 else
                 {
-                    newLocal = "DEACTIVE_" + newLocal;
+                    newName = "DEACTIVE_" + newName;
                 }
 
                 // The new path is built in the configured mods folder, GLOBAL.ModPath_, not in the
                 // folder ModPath currently points to.
-                newLocal2 = Path.Combine(GLOBAL.ModPath_, newLocal);
+                newPath = Path.Combine(GLOBAL.ModPath_, newName);
 
                 // If the rename fails, true is still returned. The modDesc flag has then changed
                 // but the name keeps its old prefix.
-                if (Rename(ModPath, newLocal2))
+                if (Rename(ModPath, newPath))
                 {
-                    ModPath = newLocal2;
+                    ModPath = newPath;
                 }
 
                 return true;
@@ -314,16 +314,16 @@ namespace MODManager_v3
             /// </summary>
             private bool AvtoRename(string modPath_)
             {
-                var UP_String = Get_ValidFileName(modPath_);
+                var validPath = Get_ValidFileName(modPath_);
 
-                if (Rename(modPath_, UP_String))
+                if (Rename(modPath_, validPath))
                 {
                     try
                     {
-                        GLOBAL.Logger_.Info(SHARED_FUNCTIONS.LogerMessage("Mod '" + Path.GetFileName(ModPath) + "' Avto Rename To>" + Path.GetFileName(UP_String)));
+                        GLOBAL.Logger_.Info(SHARED_FUNCTIONS.LogerMessage("Mod '" + Path.GetFileName(ModPath) + "' Avto Rename To>" + Path.GetFileName(validPath)));
                     }
                     catch { }
-                    ModPath = UP_String;
+                    ModPath = validPath;
 
                     return true;
                 }
@@ -338,20 +338,20 @@ namespace MODManager_v3
             /// </summary>
             private string Get_ValidFileName(string modPath_)
             {
-                var Pinfo2 = Path.GetFileNameWithoutExtension(modPath_);
+                var name = Path.GetFileNameWithoutExtension(modPath_);
                 var Extension_ = Path.GetExtension(modPath_);
-                string Files = GLOBAL.ModPath_;
+                string modsFolder = GLOBAL.ModPath_;
 
-                var valid_str = SHARED_FUNCTIONS.VALID_NAME.ValidNameReturn(Pinfo2);
-                var UP_String = Path.Combine(Files, valid_str + Extension_);
+                var valid_str = SHARED_FUNCTIONS.VALID_NAME.ValidNameReturn(name);
+                var validPath = Path.Combine(modsFolder, valid_str + Extension_);
 
                 if (ModTYPE == TYPE.ModTYPE.ZIP)
                 {
-                    return SHARED_FUNCTIONS.VALID_NAME.AuditNewFileName(UP_String);
+                    return SHARED_FUNCTIONS.VALID_NAME.AuditNewFileName(validPath);
                 }
                 else
                 {
-                    return SHARED_FUNCTIONS.VALID_NAME.AuditNewDirName(UP_String);
+                    return SHARED_FUNCTIONS.VALID_NAME.AuditNewDirName(validPath);
                 }
             }
 
@@ -533,15 +533,15 @@ namespace MODManager_v3
             /// </summary>
             private void CheckNewCategory()
             {
-                var sdf = MODDESC_.GetSet_NewCategory;
+                var newCategories = MODDESC_.GetSet_NewCategory;
 
-                if (sdf != null)
+                if (newCategories != null)
                 {
-                    foreach (var s in sdf)
+                    foreach (var category in newCategories)
                     {
                         try
                         {
-                            NewCategory = CATEGORY.RegistryNewCategory(this, s.Name, s.PreviousCategory, s.ImageFilename);
+                            NewCategory = CATEGORY.RegistryNewCategory(this, category.Name, category.PreviousCategory, category.ImageFilename);
                         }
                         catch (Exception e) { GLOBAL.Logger_.Error(SHARED_FUNCTIONS.LogerMessage(e.Message)); }
                     }

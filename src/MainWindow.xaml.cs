@@ -617,7 +617,7 @@ namespace MODManager_v3
 					// overwrites an existing file. The two tag files from the working directory
 					// are copied next to it.
 					string fileName = "Resources." + (ComboBox_lacalize.SelectedItem as ComboBoxItem).Tag + ".resx";
-					var saveFile = FILE_WORKER.GetSaveDirectory(fileName);
+					var saveFile = FILE_WORKER.GetSaveFile(fileName);
 					if (saveFile != null)
 					{
 						StreamResourceInfo sr = Application.GetResourceStream(new Uri(@"\RESOURSE\Localization\" + fileName, UriKind.RelativeOrAbsolute));

@@ -63,7 +63,7 @@ namespace MODManager_v3
         /// </summary>
         /// <param name="game"></param>
         /// <returns></returns>
-        public string Get_FarmingSimulator17_Directory(string game)
+        public string Get_FarmingSimulator_Directory(string game)
         {
             // The 32-bit registry view is checked before the native one, e.g. game "17" opens
             // "...\Uninstall\Farming Simulator 17_is1". The first location passing Verification

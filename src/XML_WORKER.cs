@@ -58,8 +58,8 @@ namespace MODManager_v3
                     }
                     else if (code.Length == 2) { Lang.Add(code); }
                 }
-                string pl = SHARED_FUNCTIONS.Get_PrioritiLanguage(Lang);
-                return Document.Root.Element(tag).Element(pl);
+                string priorityCode = SHARED_FUNCTIONS.Get_PrioritiLanguage(Lang);
+                return Document.Root.Element(tag).Element(priorityCode);
             }
             return xElement;
         }
@@ -84,8 +84,8 @@ namespace MODManager_v3
                     }
                     else if (code.Length == 2) { Lang.Add(code); }
                 }
-                string pl = SHARED_FUNCTIONS.Get_PrioritiLanguage(Lang);
-                return Document.Element(tag).Element(pl);
+                string priorityCode = SHARED_FUNCTIONS.Get_PrioritiLanguage(Lang);
+                return Document.Element(tag).Element(priorityCode);
             }
             return xElement;
         }
@@ -790,16 +790,16 @@ namespace MODManager_v3
                     var req = SetGet_StoreItems;
                     if (req != null)
                     {
-                        List<string> tmp_ = new List<string>();
+                        List<string> xmlFilenames = new List<string>();
                         foreach (var item in req)
                         {
                             try
                             {
-                                tmp_.Add(item.Attribute("xmlFilename").Value);
+                                xmlFilenames.Add(item.Attribute("xmlFilename").Value);
                             }
                             catch { }
                         }
-                        return tmp_.ToArray();
+                        return xmlFilenames.ToArray();
                     }
                     // Null when there is no <storeItems>. Items without xmlFilename are skipped.
                     return null;
@@ -863,21 +863,21 @@ namespace MODManager_v3
                 {
                     // Throws when <storeItems> is missing. Existing categories are removed before
                     // the new ones are written.
-                    XElement storeItems = Document.Root.Element("storeItems").Element("newCategories");
-                    if (storeItems == null)
+                    XElement newCategories = Document.Root.Element("storeItems").Element("newCategories");
+                    if (newCategories == null)
                     {
-                        storeItems = new XElement("newCategories");
-                        Document.Root.Element("storeItems").Add(storeItems);
+                        newCategories = new XElement("newCategories");
+                        Document.Root.Element("storeItems").Add(newCategories);
                     }
                     else
-                        storeItems.RemoveAll();
+                        newCategories.RemoveAll();
 
                     foreach (var item in value)
                     {
                         XElement xElement = item.GetXelement;
                         // Items with no element to write are skipped.
                         if (xElement != null)
-                            storeItems.Add(xElement);
+                            newCategories.Add(xElement);
                     }
                 }
             }

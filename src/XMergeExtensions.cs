@@ -15,9 +15,9 @@ namespace MODManager_v3 {
             foreach (var otherElement in other.Elements()) {
                 // Only names are compared, so every same-named child of other merges into the
                 // first match; attributes and text of matched elements stay unchanged.
-                var element2 = element.Elements().FirstOrDefault(e => e.XEquals(otherElement));
-                if (element2 != null) {
-                    element2.XMerge(otherElement);
+                var match = element.Elements().FirstOrDefault(e => e.XEquals(otherElement));
+                if (match != null) {
+                    match.XMerge(otherElement);
                 } else {
                     if (otherElement.HasElements) {
                         var el = new XElement(otherElement.Name, otherElement.Attributes());

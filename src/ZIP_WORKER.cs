@@ -19,7 +19,7 @@ namespace MODManager_v3
             try
             {
                 image = image.ToLower().Replace("\\", "/");
-                string EXTENSION = IMAGE_CONVERTER.NEW_IMAGE_byte.ReplaceExtension(image).ToLower();
+                string swappedImage = IMAGE_CONVERTER.NEW_IMAGE_byte.ReplaceExtension(image).ToLower();
 
                 using (MemoryStream Stream = new MemoryStream())
                 {
@@ -37,10 +37,10 @@ namespace MODManager_v3
                                 break;
                             }
 
-                            if (item_FileName == EXTENSION)
+                            if (item_FileName == swappedImage)
                             {
                                 entry = item;
-                                OUT.PathImage_ = EXTENSION;
+                                OUT.PathImage_ = swappedImage;
                                 break;
                             }
                         }

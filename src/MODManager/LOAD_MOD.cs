@@ -105,7 +105,7 @@ namespace MODManager_v3.MODManager
                 //Выбор архивов ZIP по указанному пути
                 myQueue.Add(FILE_WORKER.GetFilesByExtension(path_, extension: ".zip", searchOption: SearchOption.TopDirectoryOnly).ToArray(), TYPE.ModTYPE.ZIP);
             }
-            catch (Exception y) { GLOBAL.Logger_.Error(y.Message); }
+            catch (Exception e) { GLOBAL.Logger_.Error(e.Message); }
 
             return myQueue;
         }
@@ -169,17 +169,17 @@ namespace MODManager_v3.MODManager
                 for (int i = 0; i < ThreadCount; i++)
                 {
                     //Создание потока
-                    var auto = new Thread(LoadMod);
+                    var thread = new Thread(LoadMod);
 
                     // Задается язык потока
-                    SET_PROGRAM_SETTING.Set_GlobalCulture(auto);
+                    SET_PROGRAM_SETTING.Set_GlobalCulture(thread);
 
                     // Each thread is added to ListThread before it starts.
-                    GLOBAL.ThreadWorker.Add(auto);
-                    ListThread.Add(auto);
+                    GLOBAL.ThreadWorker.Add(thread);
+                    ListThread.Add(thread);
                     // All workers share one queue and pull from it until it is empty.
-                    auto.Start(myQueue_);
-                    GLOBAL.Logger_.Info("RUN Thread #{0} ID{1}", i, auto.ManagedThreadId);
+                    thread.Start(myQueue_);
+                    GLOBAL.Logger_.Info("RUN Thread #{0} ID{1}", i, thread.ManagedThreadId);
                 }
             }
             catch (Exception e) { GLOBAL.Logger_.Error("(ID" + Thread.CurrentThread.ManagedThreadId + ") " + e.Message); }
@@ -199,14 +199,14 @@ namespace MODManager_v3.MODManager
             {
                 try
                 {
-                    MyQueue.ITEM_LOAD PATH = myQueue_.MultiDequeue();
+                    MyQueue.ITEM_LOAD item = myQueue_.MultiDequeue();
 
-                    try { GLOBAL.Logger_.Info("(ID" + Thread.CurrentThread.ManagedThreadId + ") Load mod>>>>" + PATH.ModPath + " /" + PATH.ModTYPE.ToString()); }
+                    try { GLOBAL.Logger_.Info("(ID" + Thread.CurrentThread.ManagedThreadId + ") Load mod>>>>" + item.ModPath + " /" + item.ModTYPE.ToString()); }
                     catch (Exception e) { SHARED_FUNCTIONS.TraceMessage(e.Message, nameof(LoadMod)); }
 
                     // A null item means another worker took the last entry between the HasItems
                     // check and the dequeue.
-                    if (PATH == null)
+                    if (item == null)
                     {
                         // If the queue is now empty, the worker reports its completion and
                         // returns, so it is counted only once. Otherwise it goes back for the next
@@ -220,12 +220,12 @@ namespace MODManager_v3.MODManager
                     }
                     else if (Type_load == MOD_MANAGER.MOD_DATA.TYPE_Load.Standart)
                     {
-                        OnSetMOD_DATA(new MOD_MANAGER.MOD_DATA(PATH));
+                        OnSetMOD_DATA(new MOD_MANAGER.MOD_DATA(item));
                     }
                     else
                     {
                         // Any load type other than Standart is passed on as Installation.
-                        OnSetMOD_DATA(new MOD_MANAGER.MOD_DATA(PATH, type_load_: MOD_MANAGER.MOD_DATA.TYPE_Load.Installation));
+                        OnSetMOD_DATA(new MOD_MANAGER.MOD_DATA(item, type_load_: MOD_MANAGER.MOD_DATA.TYPE_Load.Installation));
                     }
 
                 }
@@ -288,7 +288,7 @@ namespace MODManager_v3.MODManager
                     {
                         LIST.Add(new ITEM_LOAD() { ModPath = item, ModTYPE = type_ });
                     }
-                    catch (Exception y) { SHARED_FUNCTIONS.TraceMessage(y.Message, "Add"); }
+                    catch (Exception e) { SHARED_FUNCTIONS.TraceMessage(e.Message, "Add"); }
                 }
                 // Adding an empty array leaves HasItems unchanged.
                 if (LIST.Count > 0) { HasItems = true; }
@@ -301,7 +301,7 @@ namespace MODManager_v3.MODManager
                 {
                     LIST.Add(new ITEM_LOAD() { ModPath = path_, ModTYPE = type_ });
                 }
-                catch (Exception y) { SHARED_FUNCTIONS.TraceMessage(y.Message, "Add"); }
+                catch (Exception e) { SHARED_FUNCTIONS.TraceMessage(e.Message, "Add"); }
                 if (LIST.Count > 0) { HasItems = true; }
             }
 
