@@ -347,9 +347,9 @@ namespace MODManager_v3
 					if (ComboBox_Language.SelectedIndex > -1)
 						Properties.Settings.Default.Language = (ComboBox_Language.SelectedItem as ComboBoxItem).Tag as string;
 
-					int x = ComboBox_GameVersion.SelectedIndex;
-					if (x > -1)
-						Properties.Settings.Default.GameVersion = x + 1;
+					int gameVersionIndex = ComboBox_GameVersion.SelectedIndex;
+					if (gameVersionIndex > -1)
+						Properties.Settings.Default.GameVersion = gameVersionIndex + 1;
 					GLOBAL.LangPriority_ = LanPrioritySetting.Get_ListPriorytiAREY();
 					// Marks the language priority as sorted, which stops the constructor from
 					// sorting it again.

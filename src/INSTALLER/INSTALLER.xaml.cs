@@ -462,18 +462,18 @@ namespace MODManager_v3.INSTALLER
 
         public class Complite_EventArgs : System.EventArgs
         {
-            private INSTALLER InstalListItem_;
+            private INSTALLER Instaler_;
 
             public INSTALLER Instaler
             {
                 get
                 {
-                    return InstalListItem_;
+                    return Instaler_;
                 }
             }
             public Complite_EventArgs(INSTALLER instaler_)
             {
-                InstalListItem_ = instaler_;
+                Instaler_ = instaler_;
             }
         } 
         #endregion

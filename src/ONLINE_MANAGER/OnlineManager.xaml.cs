@@ -178,25 +178,25 @@ namespace MODManager_v3.ONLINE_MANAGER
                     CreateTop(top_.Attribute("ContentLink").Value);
                 }
 
-                XElement Cat_ = doc_.Root.Element("ListCategory");
-                if (Cat_ != null)
+                XElement listCategory_ = doc_.Root.Element("ListCategory");
+                if (listCategory_ != null)
                 {
-                    var cat_ = Cat_.Elements();
-                    if (cat_ != null)
+                    var categories_ = listCategory_.Elements();
+                    if (categories_ != null)
                     {
-                        foreach (var _Item in cat_)
+                        foreach (var _Item in categories_)
                         {
                             // Attributes missing on the element read as empty strings, not null.
                             var _ONLINE_Category_Data = new ONLINE_Category_Data(_Item);
                             if (_ONLINE_Category_Data != null)
                             {
-                                var oUE = new CategoryUserElement(_ONLINE_Category_Data);
-                                oUE.OpenCategory += CategoryUserElement_OpenCategory;
-                                this.WrapPanel_Category.Children.Add(oUE);
+                                var categoryElement = new CategoryUserElement(_ONLINE_Category_Data);
+                                categoryElement.OpenCategory += CategoryUserElement_OpenCategory;
+                                this.WrapPanel_Category.Children.Add(categoryElement);
                             }
                         }
 
-                        GLOBAL.Logger_.Info("ONLINEManager ParseStartPage Cat.Count =" + cat_.Count().ToString());
+                        GLOBAL.Logger_.Info("ONLINEManager ParseStartPage Cat.Count =" + categories_.Count().ToString());
                     }
                     else
                         GLOBAL.Logger_.Warn("ONLINEManager ParseStartPage = 0");
@@ -218,11 +218,11 @@ namespace MODManager_v3.ONLINE_MANAGER
             Uri _urlattachment = new Uri(url_);
             request.DownloadStringAsync(_urlattachment);
             request.DownloadStringCompleted += new DownloadStringCompletedEventHandler((sender, e) =>
-                WebClient_DownloadStringCompleted1(sender, e));
+                WebClient_DownloadStringCompletedTop(sender, e));
         }
 
 
-        private void WebClient_DownloadStringCompleted1(object sender, DownloadStringCompletedEventArgs e)
+        private void WebClient_DownloadStringCompletedTop(object sender, DownloadStringCompletedEventArgs e)
         {
             if (e.Error == null)
             {

@@ -47,7 +47,7 @@ namespace MODManager_v3.UserControls
             try
             {
                 int c = 0;
-                foreach (string i in _LanPriority)
+                foreach (string lang in _LanPriority)
                 {
                     // Shows at most 18 tiles, which is the length of the default code list.
                     if (c >= 18)
@@ -55,7 +55,7 @@ namespace MODManager_v3.UserControls
                     c++;
                     TextBlock t = new TextBlock
                     {
-                        Text = i,
+                        Text = lang,
                         Width = 35,
                         Height = 33,
                         Padding = new Thickness(10),
@@ -87,26 +87,26 @@ namespace MODManager_v3.UserControls
             (sender as TextBlock).Background = new SolidColorBrush(System.Windows.Media.Color.FromRgb(86, 86, 86));
         }
 
-        private TextBlock temp;
+        private TextBlock dragSource;
         /// <summary>
-        /// Swaps the two tiles: the tile where the drag started (kept in temp by MouseDown) takes
-        /// the target's old text, and the target takes the dragged text. A drop that no tile
-        /// drag started, such as text from another program, changes nothing.
+        /// Swaps the two tiles: the tile where the drag started (kept in dragSource by MouseDown)
+        /// takes the target's old text, and the target takes the dragged text. A drop that no
+        /// tile drag started, such as text from another program, changes nothing.
         /// </summary>
         private void Lanbutt_Drop(object sender, DragEventArgs e)
         {
-            if (temp == null)
+            if (dragSource == null)
                 return;
-            temp.Text = (sender as TextBlock).Text;
+            dragSource.Text = (sender as TextBlock).Text;
             (sender as TextBlock).Text = (string)e.Data.GetData(DataFormats.Text);
         }
         private void Lanbutt_MouseDown(object sender, MouseButtonEventArgs e)
         {
             // Remembers the source tile so Drop can write the target's old text back into it.
             // DoDragDrop returns when the drag ends, and the tile is forgotten then.
-            temp = sender as TextBlock;
-            DragDrop.DoDragDrop(temp, temp.Text, DragDropEffects.Copy);
-            temp = null;
+            dragSource = sender as TextBlock;
+            DragDrop.DoDragDrop(dragSource, dragSource.Text, DragDropEffects.Copy);
+            dragSource = null;
         }
         public string Get_ListPriorytiSTRING()
         {

@@ -205,9 +205,9 @@ namespace MODManager_v3.UserControls
             {
                 get { return FAST_SET_ITEM_; }
             }
-            public ClickCelectEventArgs(FAST_SET_ITEM fastPackAdd_)
+            public ClickCelectEventArgs(FAST_SET_ITEM fastSetItem_)
             {
-                FAST_SET_ITEM_ = fastPackAdd_;
+                FAST_SET_ITEM_ = fastSetItem_;
             }
         }
     }

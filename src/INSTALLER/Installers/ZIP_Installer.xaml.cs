@@ -34,8 +34,8 @@ namespace MODManager_v3.INSTALLER.Installers
 
         void ThreadRun(object obj)
         {
-            string[] arr2 = obj as string[];
-            Extract(arr2[0], arr2[1]);
+            string[] paths = obj as string[];
+            Extract(paths[0], paths[1]);
         }
 
         public void Extract(string Zip_, string ExtractTo_)
@@ -121,8 +121,8 @@ namespace MODManager_v3.INSTALLER.Installers
 
         void ThreadRunTO(object obj)
         {
-            string[] arr2 = obj as string[];
-            Zip(arr2[0], arr2[1]);
+            string[] paths = obj as string[];
+            Zip(paths[0], paths[1]);
         }
 
         public void Zip(string filePath_, string Zip_)

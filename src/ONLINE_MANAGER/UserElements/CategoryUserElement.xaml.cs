@@ -11,7 +11,7 @@ namespace MODManager_v3.ONLINE_MANAGER.UserElements
     public partial class CategoryUserElement : UserControl
     {
         string Logo_;
-        int test;
+        int retryCount;
 
         public CategoryUserElement(ONLINE_Category_Data oNLINE_Category_Data_)
         {
@@ -162,11 +162,11 @@ namespace MODManager_v3.ONLINE_MANAGER.UserElements
             {
                 if (e.Error != null)
                 {
-                    // test counts failed attempts over this element's lifetime, so at most 5
+                    // retryCount counts failed attempts over this element's lifetime, so at most 5
                     // retries (6 downloads) happen.
-                    if (test < 5)
+                    if (retryCount < 5)
                     {
-                        test++;
+                        retryCount++;
                         // Each retry builds a new WebClient; the failed one is disposed below.
                         LoadSourseImage(Logo_);
                     }

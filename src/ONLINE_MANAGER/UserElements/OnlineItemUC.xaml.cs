@@ -87,7 +87,7 @@ namespace MODManager_v3.ONLINE_MANAGER.UserElements
 
             set { this.Image_Logo.Source = value; }
         }
-        private int test = 0;
+        private int retryCount = 0;
         private void LoadSourseImage(string link_)
         {
             // With an empty logo link no download starts and the ring is hidden, so the card shows
@@ -128,13 +128,13 @@ namespace MODManager_v3.ONLINE_MANAGER.UserElements
             {
                 if (e.Error != null)
                 {
-                    // test is never reset. A card makes at most six attempts in its lifetime: the
-                    // first plus five retries, each with a new WebClient.
+                    // retryCount is never reset. A card makes at most six attempts in its lifetime:
+                    // the first plus five retries, each with a new WebClient.
                     // While a retry runs, the ring and the label stay; after the last attempt
                     // only the ring goes, and the label keeps the error.
-                    if (test < 5)
+                    if (retryCount < 5)
                     {
-                        test++;
+                        retryCount++;
                         LoadSourseImage(Logo_);
                     }
                     else

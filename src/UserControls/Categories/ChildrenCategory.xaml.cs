@@ -59,7 +59,7 @@ namespace MODManager_v3.UserControls.Categories
 
         private void CreateColections()
         {
-            SizeGrid.GridModeChanged += SizeGrid_VolumeLevelChanged;
+            SizeGrid.GridModeChanged += SizeGrid_GridModeChanged;
 
             // Only the first non-empty list is shown: modifications win over maps and maps over
             // scripts. A null item or all-empty lists leave the panel empty.
@@ -78,7 +78,7 @@ namespace MODManager_v3.UserControls.Categories
         /// Applies the newly chosen size to every tile already shown; the panel is expected to hold
         /// only ChildItem tiles.
         /// </summary>
-        private void SizeGrid_VolumeLevelChanged(SizeGrid.GridModeEventArgs arg)
+        private void SizeGrid_GridModeChanged(SizeGrid.GridModeEventArgs arg)
         {
             foreach (ChildItem item in this.WrapPanel_Items.Children)
                 item.GridMode = arg.GETGridMode;

@@ -249,11 +249,11 @@ namespace MODManager_v3.UserControls.FastDirectory
 
             try
             {
-                var path = GLOBAL.FastPackDirectory_;
-                if (path == null)
+                var fastPackList = GLOBAL.FastPackDirectory_;
+                if (fastPackList == null)
                     return;
 
-                foreach (XElement em in path.Elements())
+                foreach (XElement em in fastPackList.Elements())
                 {
                     FastItem FI = new FastItem();
                     try

@@ -55,13 +55,13 @@ namespace MODManager_v3.UserControls.Installation
             var Directory_ = FILE_WORKER.GetDirectory();
             if (Directory_ != null)
             {
-                string str = Directory_.SelectedPath;
-                TextBlock_FastPath.Text = GLOBAL.FastSet_SelectDirectory_ = str;
+                string selectedPath = Directory_.SelectedPath;
+                TextBlock_FastPath.Text = GLOBAL.FastSet_SelectDirectory_ = selectedPath;
                 MMCONFIG_Serialization.SaveSerelization(false);
                 WrapPanel_FastDirectory.Children.Clear();
                 // Reset so the new folder is read even if it holds as many files as the old one.
                 fileInDirectory = -1;
-                Load(str);
+                Load(selectedPath);
             }
 
         }

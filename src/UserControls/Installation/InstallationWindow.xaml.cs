@@ -52,15 +52,15 @@ namespace MODManager_v3.UserControls.Installation
                 var Files = FILE_WORKER.GetFiles("ZIP|*.zip|ModDesc.xml|ModDesc.xml");
                 if (Files != null)
                 {
-                    string[] fileName = Files.FileNames;
+                    string[] fileNames = Files.FileNames;
                     List<string> files = new List<string>();
-                    for (int i = 0; i < fileName.Length; i++)
+                    for (int i = 0; i < fileNames.Length; i++)
                     {
                         // ToLower lets ".XML" match too.
-                        if (Path.GetExtension(fileName[i]).ToLower() == ".xml")
-                            files.Add(Path.GetDirectoryName(fileName[i]));
+                        if (Path.GetExtension(fileNames[i]).ToLower() == ".xml")
+                            files.Add(Path.GetDirectoryName(fileNames[i]));
                         else
-                            files.Add(fileName[i]);
+                            files.Add(fileNames[i]);
                     }
 
                     LOAD_MOD_.LoadManager(files.ToArray());
@@ -187,18 +187,18 @@ namespace MODManager_v3.UserControls.Installation
         {
             // Titles are compared ordinally, ignoring case; every installed match is reported, not
             // just the first.
-            foreach (UC_Mod_Data_Interface item0 in GLOBAL.MainWindow_.WrapPanel_Install.Children)
+            foreach (UC_Mod_Data_Interface installedMod in GLOBAL.MainWindow_.WrapPanel_Install.Children)
                 foreach (InstalListItem item in StackPanel_InstallList.Children)
-                    if (String.Compare(item0.Title, item.Title, StringComparison.OrdinalIgnoreCase) == 0)
-                        item.MatchFoundInInstall(item0);
+                    if (String.Compare(installedMod.Title, item.Title, StringComparison.OrdinalIgnoreCase) == 0)
+                        item.MatchFoundInInstall(installedMod);
 
         }
 
         public void SearhInInstall(InstalListItem _InstalListItem)
         {
-            foreach (UC_Mod_Data_Interface item0 in GLOBAL.MainWindow_.WrapPanel_Install.Children)
-                    if (String.Compare(item0.Title, _InstalListItem.Title, StringComparison.OrdinalIgnoreCase) == 0)
-                        _InstalListItem.MatchFoundInInstall(item0);
+            foreach (UC_Mod_Data_Interface installedMod in GLOBAL.MainWindow_.WrapPanel_Install.Children)
+                    if (String.Compare(installedMod.Title, _InstalListItem.Title, StringComparison.OrdinalIgnoreCase) == 0)
+                        _InstalListItem.MatchFoundInInstall(installedMod);
 
         }
 

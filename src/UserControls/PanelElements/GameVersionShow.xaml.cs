@@ -38,14 +38,14 @@ namespace MODManager_v3.UserControls.PanelElements
             Properties.Settings.Default.ShowGameVersion = true;
             // Saved on each toggle, so the choice persists without any later save.
             Properties.Settings.Default.Save();
-            OnSortingChange();
+            OnGameVersionShowChange();
         }
 
         private void ToggleSwitchButton_ShowHide_Unchecked(object sender, RoutedEventArgs e)
         {
             Properties.Settings.Default.ShowGameVersion = false;
             Properties.Settings.Default.Save();
-            OnSortingChange();
+            OnGameVersionShowChange();
         }
 
         #region Событие
@@ -59,7 +59,7 @@ namespace MODManager_v3.UserControls.PanelElements
         /// <summary>
         /// вызов события
         /// </summary>
-        private void OnSortingChange()
+        private void OnGameVersionShowChange()
         {
             // The args are empty; a handler reads ShowGameVersion or the setting for the new
             // state.

@@ -24,7 +24,7 @@ namespace MODManager_v3.UserControls.PanelElements
 
             // Handlers are attached only after the saved choice is restored, so restoring the
             // radio buttons neither re-saves the settings nor raises SortingChanged.
-            CheckBox_Name.Checked += new System.Windows.RoutedEventHandler(CheckBox_Checked);
+            CheckBox_Name.Checked += new System.Windows.RoutedEventHandler(CheckBox_Name_Checked);
             CheckBox_Avtor.Checked += new System.Windows.RoutedEventHandler(CheckBox_Avtor_Checked);
             CheckBox_Type.Checked += new System.Windows.RoutedEventHandler(CheckBox_Type_Checked);
             CheckBox_DateCreate.Checked += new System.Windows.RoutedEventHandler(CheckBox_DateCreate_Checked);
@@ -34,7 +34,7 @@ namespace MODManager_v3.UserControls.PanelElements
 
         private void CheckBox_DateCreate_Checked(object sender, System.Windows.RoutedEventArgs e) => Sort = Sortings.DataCreate;
 
-        private void CheckBox_Checked(object sender, System.Windows.RoutedEventArgs e) => Sort = Sortings.Name;
+        private void CheckBox_Name_Checked(object sender, System.Windows.RoutedEventArgs e) => Sort = Sortings.Name;
         
         private void CheckBox_Avtor_Checked(object sender, System.Windows.RoutedEventArgs e) => Sort = Sortings.Avtor;
 

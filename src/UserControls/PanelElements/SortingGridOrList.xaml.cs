@@ -22,9 +22,9 @@ namespace MODManager_v3.UserControls.PanelElements
         {
             private SortListOrGrid Sorting_;
             public SortListOrGrid Sorting { get { return Sorting_; } }
-            public SortListOrGridEventArgs(SortListOrGrid mod_Data_)
+            public SortListOrGridEventArgs(SortListOrGrid sorting_)
             {
-                Sorting_ = mod_Data_;
+                Sorting_ = sorting_;
             }
         }
         public delegate void SortListOrGrid_EventHandler(SortListOrGridEventArgs arg);

@@ -140,15 +140,15 @@ namespace MODManager_v3.UserControls.Installation.Interface
 
         private void AddTriagleDoubleItem(DublicateClass dublicateClass_)
         {
-            TriagleDoubleItem uconetr = new TriagleDoubleItem()
+            TriagleDoubleItem doubleItem = new TriagleDoubleItem()
             {
                 Version = dublicateClass_.UC_Mod_Data_Interface.Version,
                 SetLogo = dublicateClass_.UC_Mod_Data_Interface.Logo,
                 DublicateClass = dublicateClass_,
                 SetStandartMessage = dublicateClass_.Message
             };
-            uconetr.Celect += TriagleDoubleItem_Celect;
-            StackPanel_TriagleDoubleItems.Children.Add(uconetr);
+            doubleItem.Celect += TriagleDoubleItem_Celect;
+            StackPanel_TriagleDoubleItems.Children.Add(doubleItem);
         }
 
         private void TriagleDoubleItem_Celect(TriagleDoubleItem.Select_EventArgs arg)
