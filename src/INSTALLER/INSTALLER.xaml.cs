@@ -382,9 +382,7 @@ namespace MODManager_v3.INSTALLER
                     }
                 }
 
-                string test12 = SHARED_FUNCTIONS.VALID_NAME.Get_Validation_NewNameFile(System.IO.Path.GetFileName(InstalListItem.FAST_LOAD.MOD_DATA.ModPath));
-
-                string path = System.IO.Path.Combine(GLOBAL.ModPath_, test12);
+                string path = System.IO.Path.Combine(GLOBAL.ModPath_, SHARED_FUNCTIONS.VALID_NAME.Get_Validation_NewNameFile(System.IO.Path.GetFileName(InstalListItem.FAST_LOAD.MOD_DATA.ModPath)));
 
                 if (_type == TYPE.ModTYPE.ZIP)
                 {

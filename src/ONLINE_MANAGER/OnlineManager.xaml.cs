@@ -95,9 +95,7 @@ namespace MODManager_v3.ONLINE_MANAGER
             {
                 GLOBAL.Logger_.Info("ONLINEManager Conecting to Server...");
                 WebClient request = new WebClient();
-                Uri _urlattachment = new Uri(url_);
-
-                request.DownloadStringAsync(_urlattachment);
+                request.DownloadStringAsync(new Uri(url_));
 
                 request.DownloadStringCompleted += new DownloadStringCompletedEventHandler((sender, e) =>
                     WebClient_DownloadStringCompleted(sender, e));
@@ -215,8 +213,7 @@ namespace MODManager_v3.ONLINE_MANAGER
         private void CreateTop(string url_)
         {
             WebClient request = new WebClient();
-            Uri _urlattachment = new Uri(url_);
-            request.DownloadStringAsync(_urlattachment);
+            request.DownloadStringAsync(new Uri(url_));
             request.DownloadStringCompleted += new DownloadStringCompletedEventHandler((sender, e) =>
                 WebClient_DownloadStringCompletedTop(sender, e));
         }
@@ -346,9 +343,7 @@ namespace MODManager_v3.ONLINE_MANAGER
                 GLOBAL.Logger_.Info("ONLINEManager Conecting to Server..." + i.ToString());
 
                 WebClient request = new WebClient();
-                Uri _urlattachment = new Uri(url_);
-
-                request.DownloadStringAsync(_urlattachment);
+                request.DownloadStringAsync(new Uri(url_));
 
                 request.DownloadStringCompleted += new DownloadStringCompletedEventHandler((sender, e) =>
                     WebClient_DownloadStringCompletedGetURL(sender, e));

@@ -68,15 +68,12 @@ namespace MODManager_v3.UserControls
             // An empty image name keeps the current logo.
             if (img != "")
             {
-                BitmapImage temp = IMAGE_CONVERTER.Get_BitmapImage($"\\CategoryImages\\{img}");
-                Set_Image = temp;
-                temp = null;
+                Set_Image = IMAGE_CONVERTER.Get_BitmapImage($"\\CategoryImages\\{img}");
             }
         }
         public void Set_Image_ModData(MOD_DATA MOD_DATA_, string nameImage)
         {
-            BitmapImage img = GLOBAL.IMAGE_CONVERTER_.Get_BitmapImage(MOD_DATA_, nameImage, 255, 170);
-            Set_Image = img;
+            Set_Image = GLOBAL.IMAGE_CONVERTER_.Get_BitmapImage(MOD_DATA_, nameImage, 255, 170);
         }
         public string Tite
         {

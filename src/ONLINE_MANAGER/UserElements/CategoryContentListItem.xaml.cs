@@ -83,9 +83,7 @@ namespace MODManager_v3.ONLINE_MANAGER.UserElements
             GLOBAL.Logger_.Info("ONLINEManager Load Category =" + NameCategory);
             Loading_ = true;
             WebClient request = new WebClient();
-            Uri _urlattachment = new Uri(link_);
-
-            request.DownloadStringAsync(_urlattachment);
+            request.DownloadStringAsync(new Uri(link_));
 
             request.DownloadStringCompleted += new DownloadStringCompletedEventHandler((sender, e) =>
                 WebClient_DownloadStringCompleted(sender, e));

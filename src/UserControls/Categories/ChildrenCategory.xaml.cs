@@ -95,8 +95,7 @@ namespace MODManager_v3.UserControls.Categories
                     if(item.MODEDITOR_ != null)
                     {
                         // New tiles take the size currently chosen in SizeGrid.
-                        ChildItem uc = new ChildItem(item) { GridMode = this.SizeGrid.GRID_MODE };
-                        this.WrapPanel_Items.Children.Add(uc);
+                        this.WrapPanel_Items.Children.Add(new ChildItem(item) { GridMode = this.SizeGrid.GRID_MODE });
                     }                      
                 }
                 catch (Exception e)
@@ -112,8 +111,7 @@ namespace MODManager_v3.UserControls.Categories
             {
                 try
                 {
-                    ChildItem uc = new ChildItem(item) { GridMode = this.SizeGrid.GRID_MODE };
-                    this.WrapPanel_Items.Children.Add(uc);
+                    this.WrapPanel_Items.Children.Add(new ChildItem(item) { GridMode = this.SizeGrid.GRID_MODE });
                 }
                 catch (Exception e)
                 {
@@ -128,8 +126,7 @@ namespace MODManager_v3.UserControls.Categories
             {
                 try
                 {
-                    ChildItem uc = new ChildItem(item) { GridMode = this.SizeGrid.GRID_MODE };
-                    this.WrapPanel_Items.Children.Add(uc);
+                    this.WrapPanel_Items.Children.Add(new ChildItem(item) { GridMode = this.SizeGrid.GRID_MODE });
                 }
                 catch (Exception e)
                 {

@@ -223,10 +223,9 @@ namespace MODManager_v3.UserControls.FastDirectory
             {
                 if (!item.Defoult)
                 {
-                    XElement el = new XElement("Item",
+                    root.Add(new XElement("Item",
                         new XElement("Title", item.Title),
-                        new XElement("Directory", item.Directory));
-                    root.Add(el);
+                        new XElement("Directory", item.Directory)));
                 }
             }
             try

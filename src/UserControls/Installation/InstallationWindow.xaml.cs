@@ -79,8 +79,7 @@ namespace MODManager_v3.UserControls.Installation
                 var Directory_ = FILE_WORKER.GetDirectory();
                 if (Directory_ != null)
                 {
-                    string str = Directory_.SelectedPath;
-                    LOAD_MOD_.LoadManager(str);
+                    LOAD_MOD_.LoadManager(Directory_.SelectedPath);
                 }
             }
             catch (Exception ex)

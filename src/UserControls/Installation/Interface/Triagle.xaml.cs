@@ -75,12 +75,12 @@ namespace MODManager_v3.UserControls.Installation.Interface
         public TriagleColor SetColor
         {
             get { return SetColor_; }
-            set { Polygon_Triagle.Fill = ListColor[(int)value.GetHashCode()]; SetColor_ = value; }
+            set { Polygon_Triagle.Fill = ListColor[value.GetHashCode()]; SetColor_ = value; }
         }
 
         public void SetStandartColorINT(int i)
         {            
-            Polygon_Triagle.Fill = ListColor[(int)i];
+            Polygon_Triagle.Fill = ListColor[i];
         }
 
         StandartMessages SetStandartMessage_;

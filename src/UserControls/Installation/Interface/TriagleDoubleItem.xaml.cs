@@ -16,15 +16,14 @@ namespace MODManager_v3.UserControls.Installation.Interface
             set
             {
                 // The message's GetHashCode() value is the index into Triagle.ListColor, so every
-                // message needs an index holding a Brush. An index out of range or a non-Brush
-                // entry throws.
+                // message needs an index holding a Brush. An index out of range throws.
                 SetStandartColorINT(value.GetHashCode());
             }
         }
 
         public void SetStandartColorINT(Int32 i)
         {
-            StackPanel_Version.Background = (Brush)Triagle.ListColor[i];
+            StackPanel_Version.Background = Triagle.ListColor[i];
         }
         #region [ДЛЯ ВЫЗОВА СОБЫТИЯ ПЕРЕДАЧИ МОДА В ИНСТАЛЛЯЦИУ]
         public delegate void Celect_EventHandler(Select_EventArgs arg);
