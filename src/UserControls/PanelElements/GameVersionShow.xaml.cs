@@ -23,7 +23,7 @@ namespace MODManager_v3.UserControls.PanelElements
         {
             get
             {
-                // IsChecked.Value throws if IsChecked is null. The shown code only assigns true or
+                // IsChecked.Value throws if IsChecked is null. This control only assigns true or
                 // false.
                 return ToggleSwitchButton_ShowHide.IsChecked.Value;
             }

@@ -14,8 +14,8 @@ namespace MODManager_v3.UserControls.PanelElements
         {
 
             // Any stored value other than 0, 1 or 2 selects Date created.
-            if(Properties.Settings.Default.Sorting == 0) GLOBAL.MainWindow_.AllMod_All.Sortings_sort.CheckBox_Name.IsChecked = true;
-            else if (Properties.Settings.Default.Sorting == 1) GLOBAL.MainWindow_.AllMod_All.Sortings_sort.CheckBox_Avtor.IsChecked = true;
+            if(Properties.Settings.Default.Sorting == (int)Sortings.Name) GLOBAL.MainWindow_.AllMod_All.Sortings_sort.CheckBox_Name.IsChecked = true;
+            else if (Properties.Settings.Default.Sorting == (int)Sortings.Avtor) GLOBAL.MainWindow_.AllMod_All.Sortings_sort.CheckBox_Avtor.IsChecked = true;
             else if (Properties.Settings.Default.Sorting == (int)Sortings.Type) GLOBAL.MainWindow_.AllMod_All.Sortings_sort.CheckBox_Type.IsChecked = true;
             else GLOBAL.MainWindow_.AllMod_All.Sortings_sort.CheckBox_DateCreate.IsChecked = true;
 
@@ -54,9 +54,9 @@ namespace MODManager_v3.UserControls.PanelElements
         {
             get 
             {
-                if (Properties.Settings.Default.Sorting == 0) return Sortings.Name;
-                else if (Properties.Settings.Default.Sorting == 1) return Sortings.Avtor;
-                else if (Properties.Settings.Default.Sorting == 2) return Sortings.Type;
+                if (Properties.Settings.Default.Sorting == (int)Sortings.Name) return Sortings.Name;
+                else if (Properties.Settings.Default.Sorting == (int)Sortings.Avtor) return Sortings.Avtor;
+                else if (Properties.Settings.Default.Sorting == (int)Sortings.Type) return Sortings.Type;
                 else return Sortings.DataCreate;
             }
             set
