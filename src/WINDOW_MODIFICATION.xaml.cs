@@ -417,14 +417,14 @@ namespace MODManager_v3
         {
             try
             {
-                using var compileProcess = new Process();
+                using var editorProcess = new Process();
                 // An archived mod has its modDesc.xml extracted to the temp folder and edited
                 // there. A folder mod is edited in place.
                 if (FAST_LOAD_.MOD_DATA.ModTYPE == TYPE.ModTYPE.ZIP)
                 {
                     if (ZIP_WORKER.ZipFileExtract(FAST_LOAD_.MOD_DATA.ModPath, "modDesc.xml", Path.GetTempPath()))
                     {
-                        compileProcess.StartInfo.FileName = (Path.GetTempPath() + @"\modDesc.xml");
+                        editorProcess.StartInfo.FileName = (Path.GetTempPath() + @"\modDesc.xml");
                     }
                     else
                     {
@@ -434,15 +434,15 @@ namespace MODManager_v3
                 }
                 else
                 {
-                    compileProcess.StartInfo.FileName = (FAST_LOAD_.MOD_DATA.ModPath + @"\modDesc.xml");
+                    editorProcess.StartInfo.FileName = (FAST_LOAD_.MOD_DATA.ModPath + @"\modDesc.xml");
                 }
                 MessageBox.Show(Properties.Resources.EDITOR_MESSAGE);
                 // The file is opened with its associated program. WaitForExit blocks this window
                 // until that program closes.
-                compileProcess.Start();
-                compileProcess.WaitForExit();
+                editorProcess.Start();
+                editorProcess.WaitForExit();
 
-                if (compileProcess.HasExited)
+                if (editorProcess.HasExited)
                 {
                     if (
                         MessageBox.Show(

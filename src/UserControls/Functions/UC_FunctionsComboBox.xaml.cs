@@ -35,9 +35,9 @@ namespace MODManager_v3.UserControls.Functions
         /// <param name="LIST_L10N">Alle L10n-Werte die zur verfügung stehen</param>
         public void CreateList(List<string> list, List<L10N_ITEM> LIST_L10N)
         {
-            List<StandartGameFunktions> listStandardGameCulture = new List<StandartGameFunktions>();
+            List<StandartGameFunktions> listFunctions = new List<StandartGameFunktions>();
             foreach (StandartGameFunktions id in L10N.Get_StandartGameFunktionsList)
-            { listStandardGameCulture.Add(id); }
+            { listFunctions.Add(id); }
 
             foreach (L10N_ITEM culture in LIST_L10N)
             {
@@ -45,27 +45,27 @@ namespace MODManager_v3.UserControls.Functions
                 {
                     // Localized names come after the standard names. An entry that throws is
                     // traced and skipped, and the rest still load.
-                    listStandardGameCulture.Add(new StandartGameFunktions { L10nFun = culture.Get_L10n(), TitleFun = culture.Get_TitleCulture() });
+                    listFunctions.Add(new StandartGameFunktions { L10nFun = culture.Get_L10n(), TitleFun = culture.Get_TitleCulture() });
                 }
                 catch (Exception ex)
                 { SHARED_FUNCTIONS.TraceMessage(ex.Message, "CreateList"); }
             }
 
-            foreach (StandartGameFunktions culture in listStandardGameCulture)
+            foreach (StandartGameFunktions function in listFunctions)
             {
                 try
                 {
-                    UC_FunctionsComboBoxItem matches = new UC_FunctionsComboBoxItem { TitleText = culture.TitleFun, L10n = culture.L10nFun };
-                    ComboBoxItem NewItemInCombobox = new ComboBoxItem { Content = matches };
+                    UC_FunctionsComboBoxItem functionItem = new UC_FunctionsComboBoxItem { TitleText = function.TitleFun, L10n = function.L10nFun };
+                    ComboBoxItem NewItemInCombobox = new ComboBoxItem { Content = functionItem };
 
-                    if (list.IndexOf(culture.L10nFun) > -1)
+                    if (list.IndexOf(function.L10nFun) > -1)
                     {
-                        matches.Checked = true;
+                        functionItem.Checked = true;
                         // This changes the caller's list. Whatever is left in it afterwards is
                         // added below as extra checked rows. Remove takes only the first
                         // occurrence, so a duplicated name also comes back as an extra row.
-                        list.Remove(culture.L10nFun);
-                        this.SetText = matches.TitleText;
+                        list.Remove(function.L10nFun);
+                        this.SetText = functionItem.TitleText;
                     }
 
                     this.ComboBox_Funktions.Items.Add(NewItemInCombobox);
@@ -80,10 +80,10 @@ namespace MODManager_v3.UserControls.Functions
             {
                 foreach (string id in list)
                 {
-                    UC_FunctionsComboBoxItem matches = new UC_FunctionsComboBoxItem { TitleText = id, L10n = id, Checked = true };
-                    this.ComboBox_Funktions.Items.Add(new ComboBoxItem { Content = matches });
+                    UC_FunctionsComboBoxItem functionItem = new UC_FunctionsComboBoxItem { TitleText = id, L10n = id, Checked = true };
+                    this.ComboBox_Funktions.Items.Add(new ComboBoxItem { Content = functionItem });
 
-                    this.SetText = matches.TitleText;
+                    this.SetText = functionItem.TitleText;
                 }
             }
         }
@@ -101,18 +101,18 @@ namespace MODManager_v3.UserControls.Functions
 
             foreach (ComboBoxItem item in this.ComboBox_Funktions.Items)
             {
-                UC_FunctionsComboBoxItem NewItemInCombobox = item.Content as UC_FunctionsComboBoxItem;
-                if (NewItemInCombobox.Checked)
+                UC_FunctionsComboBoxItem functionItem = item.Content as UC_FunctionsComboBoxItem;
+                if (functionItem.Checked)
                 {//eingeben
                     // Index 0 is the Edit row added by the constructor. Its typed text is returned
                     // as is, while every other checked row gets the "$l10n_" prefix, e.g. L10n
                     // "abc" gives "$l10n_abc".
                     if (this.ComboBox_Funktions.Items.IndexOf(item) != 0)
-                        list_L10nFunction.Add("$l10n_" + NewItemInCombobox.L10n);
+                        list_L10nFunction.Add("$l10n_" + functionItem.L10n);
                     else
-                        list_L10nFunction.Add(NewItemInCombobox.L10n);
+                        list_L10nFunction.Add(functionItem.L10n);
 
-                    this.SetText = NewItemInCombobox.TitleText;
+                    this.SetText = functionItem.TitleText;
                 }
             }
             return list_L10nFunction;

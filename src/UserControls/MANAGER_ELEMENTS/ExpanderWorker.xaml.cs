@@ -351,11 +351,11 @@ namespace MODManager_v3.UserControls.MANAGER_ELEMENTS
                 {
                     Background = new SolidColorBrush(Color.FromRgb(143, 143, 143))
                 };
-                Creator_Add editOn = new Creator_Add();
-                editOn.Cancle += AddTagDialog_Cancle;
-                editOn.Add += AddTagDialog_Add;
-                AddTagCustomDialog.Content = editOn;
-                editOn.LoadTagXElement(TagElement);
+                Creator_Add creatorAdd = new Creator_Add();
+                creatorAdd.Cancle += AddTagDialog_Cancle;
+                creatorAdd.Add += AddTagDialog_Add;
+                AddTagCustomDialog.Content = creatorAdd;
+                creatorAdd.LoadTagXElement(TagElement);
 
                 await this.WINDOW_MODIFICATION.ShowMetroDialogAsync(AddTagCustomDialog);
             }

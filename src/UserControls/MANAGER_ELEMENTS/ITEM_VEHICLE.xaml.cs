@@ -63,20 +63,20 @@ namespace MODManager_v3.UserControls.MANAGER_ELEMENTS
 
         private void ErrorLoad()
         {
-            string textNah = "ERROR READ ;(";
+            string errorText = "ERROR READ ;(";
             try
             {
                 TextBox_Title.Text = MODIFICATION.XmlFile;
 
                 if (MODIFICATION.ResultGetByteModDesc != null && MODIFICATION.ResultGetByteModDesc.Exception != null)
                 {
-                    textNah += Environment.NewLine + MODIFICATION.ResultGetByteModDesc.Exception.Message;
+                    errorText += Environment.NewLine + MODIFICATION.ResultGetByteModDesc.Exception.Message;
                 }
                 if (MODIFICATION.XML_Document_ != null && MODIFICATION.XML_Document_.ListXmlExceptionMessage.Count > 0)
                 {
                     // Shows the first and last XML error messages. With a single message, it
                     // appears twice.
-                    textNah += Environment.NewLine + MODIFICATION.XML_Document_.ListXmlExceptionMessage[0]
+                    errorText += Environment.NewLine + MODIFICATION.XML_Document_.ListXmlExceptionMessage[0]
                                 + Environment.NewLine + MODIFICATION.XML_Document_.ListXmlExceptionMessage[MODIFICATION.XML_Document_.ListXmlExceptionMessage.Count - 1];
                 }
             }
@@ -85,7 +85,7 @@ namespace MODManager_v3.UserControls.MANAGER_ELEMENTS
                 GLOBAL.Logger_.Error(e.Message);
             }
 
-            TextBox_Error.Text = textNah;
+            TextBox_Error.Text = errorText;
             TextBox_Error.Visibility = Visibility.Visible;
             Panel_Button_Edit.Visibility = Visibility.Collapsed;
         }

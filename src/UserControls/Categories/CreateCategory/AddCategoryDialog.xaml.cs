@@ -96,12 +96,12 @@ namespace MODManager_v3.UserControls.Categories.CreateCategory
             // returns.
             GET_MOD_IMAGE__WINDOW.ReturnDataImage RDI = new GET_MOD_IMAGE__WINDOW.ReturnDataImage();
 
-            GET_MOD_IMAGE__WINDOW GET_MOD_IMAGE__WINDOW_1 = new GET_MOD_IMAGE__WINDOW(WINDOW_MODIFICATION.FAST_LOAD_.MOD_DATA, RDI);
+            GET_MOD_IMAGE__WINDOW getModImage = new GET_MOD_IMAGE__WINDOW(WINDOW_MODIFICATION.FAST_LOAD_.MOD_DATA, RDI);
             // The picker starts from the current logo and name.
-            GET_MOD_IMAGE__WINDOW_1.ImageLogo = SetImage;
-            GET_MOD_IMAGE__WINDOW_1.ImageName = ImageName;
+            getModImage.ImageLogo = SetImage;
+            getModImage.ImageName = ImageName;
 
-            GET_MOD_IMAGE__WINDOW_1.ShowDialog();
+            getModImage.ShowDialog();
 
             if(RDI != null) 
             {

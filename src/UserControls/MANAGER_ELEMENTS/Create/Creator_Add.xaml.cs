@@ -73,7 +73,7 @@ namespace MODManager_v3.UserControls.MANAGER_ELEMENTS.Create
             {
                 // Each list entry wraps a ListBoxItemElemen. Its text comes from the entry name,
                 // its localized title and its value.
-                var TILE_XML = new ListViewItem();
+                var listItem = new ListViewItem();
                 var element = new ListBoxItemElemen
                 {
                     Title = _xE.Name.LocalName,
@@ -81,8 +81,8 @@ namespace MODManager_v3.UserControls.MANAGER_ELEMENTS.Create
                     Value = _xE.Value
                 };
 
-                TILE_XML.Content = element;
-                _ListView.Items.Add(TILE_XML);
+                listItem.Content = element;
+                _ListView.Items.Add(listItem);
             }
             catch (Exception _Exception)
             {
@@ -96,9 +96,9 @@ namespace MODManager_v3.UserControls.MANAGER_ELEMENTS.Create
 
         public class Creator_AddDialogEventArgs : EventArgs
         {
-            public Creator_AddDialogEventArgs(Creator_Add _DIALOG_Dublicate)
+            public Creator_AddDialogEventArgs(Creator_Add _DIALOG_Creator)
             {
-                DIALOG_Creator = _DIALOG_Dublicate;
+                DIALOG_Creator = _DIALOG_Creator;
             }
 
             public Creator_Add DIALOG_Creator { get; set; }
