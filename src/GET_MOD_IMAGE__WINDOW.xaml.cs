@@ -86,8 +86,7 @@ namespace MODManager_v3
                 // another type ends the loop through the catch.
                 foreach (UserControls.UC_Mod_Data_Interface item in GLOBAL.MainWindow_.WrapPanel_Install.Children)
                 {
-                    var UserControl_ListMod = new UserControls.Item_List_ModData(item.FAST_LOAD.MOD_DATA) { Title = item.Title, SetImage = item.Logo };
-                    ComboBox_ListMod.Items.Add(UserControl_ListMod.GetComboBoxItem);
+                    ComboBox_ListMod.Items.Add(new UserControls.Item_List_ModData(item.FAST_LOAD.MOD_DATA) { Title = item.Title, SetImage = item.Logo }.GetComboBoxItem);
                 }
             }
             catch (Exception ex) { SHARED_FUNCTIONS.TraceMessage(ex.Message, System.Reflection.MethodInfo.GetCurrentMethod().Name); }
@@ -154,8 +153,7 @@ namespace MODManager_v3
         {
             try
             {
-                System.Threading.Thread thread = new System.Threading.Thread(CreateItems);
-                thread.Start(new DataLoad()
+                new System.Threading.Thread(CreateItems).Start(new DataLoad()
                 {
                     MOD_DATA_ = modData,
                     WrapPanel_ = wrapPanel,
@@ -270,8 +268,7 @@ namespace MODManager_v3
                     bool result = false;
                     if (MOD_DATA.ModTYPE == TYPE.ModTYPE.ZIP) // Zip
                     {
-                        MemoryStream memoryStream = FILE_WORKER.GetFileMemoryStream(OpenFileDialog.FileName);
-                        result = ZIP_WORKER.ZipAddStreamEntry(MOD_DATA.ModPath, memoryStream, GLOBAL.DirectoryInZip + "/", FileName);
+                        result = ZIP_WORKER.ZipAddStreamEntry(MOD_DATA.ModPath, FILE_WORKER.GetFileMemoryStream(OpenFileDialog.FileName), GLOBAL.DirectoryInZip + "/", FileName);
                     }
                     else // Directory
                         result = FILE_WORKER.FileCopy(OpenFileDialog.FileName, MOD_DATA.ModPath + "\\" + GLOBAL.DirectoryInZip + "\\" + FileName);

@@ -75,8 +75,7 @@ namespace MODManager_v3
                         // the catch below shows it in red. A value of 999 or more means the format
                         // is newer than this window reads, so the extra data is never loaded. For
                         // example, "40" goes on to load, while "999" only shows the update label.
-                        var ii = Convert.ToInt32(descVersion_);
-                        if (ii >= 999)
+                        if (Convert.ToInt32(descVersion_) >= 999)
                         {
                             Label_pleaseUpdate.Visibility = Visibility.Visible;
                         }
@@ -85,8 +84,7 @@ namespace MODManager_v3
                             // Reading the modDesc, the archive size and the brand images is done
                             // off the UI thread. Every control update from that work has to go
                             // through the Dispatcher.
-                            var getOthersData = new Thread(GetOthersData);
-                                getOthersData.Start();
+                            new Thread(GetOthersData).Start();
                         }
                     }
                     catch (Exception error)

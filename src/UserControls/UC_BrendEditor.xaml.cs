@@ -79,11 +79,10 @@ namespace MODManager_v3.UserControls
             {
                 CustomDialog customDialog = new CustomDialog();
 
-                UC_BrendDialog uC_BrendDialog = new UC_BrendDialog(WINDOW_MODIFICATION, this)
+                customDialog.Content = new UC_BrendDialog(WINDOW_MODIFICATION, this)
                 {
                     AddNew = true,
                 };
-                customDialog.Content = uC_BrendDialog;
                 SHARED_FUNCTIONS.ShowMessage(WINDOW_MODIFICATION, customDialog);
             }
             catch (Exception ex)
@@ -98,14 +97,13 @@ namespace MODManager_v3.UserControls
                 CustomDialog customDialog = new CustomDialog();
                 // With no selection, CelectBrend is null, so this throws and the dialog is not
                 // shown.
-                UC_BrendDialog uC_BrendDialog = new UC_BrendDialog(WINDOW_MODIFICATION, this)
+                customDialog.Content = new UC_BrendDialog(WINDOW_MODIFICATION, this)
                 {
                     Title = CelectBrend.Title,
                     NameBrend = CelectBrend.NameBrend,
                     SetImage = CelectBrend.SetImage,
                     ImageName = CelectBrend.ImageName,
                 };
-                customDialog.Content = uC_BrendDialog;
                 SHARED_FUNCTIONS.ShowMessage(WINDOW_MODIFICATION, customDialog);
             }
             catch (Exception ex)

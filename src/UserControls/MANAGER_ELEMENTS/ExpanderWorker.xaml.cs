@@ -179,8 +179,7 @@ namespace MODManager_v3.UserControls.MANAGER_ELEMENTS
                             // nested section, which receives this one as its parent. Repeated
                             // child elements all share the first matching tag, and unlisted ones
                             // are skipped.
-                            ExpanderWorker XO = new ExpanderWorker(xe, _tag, this.WINDOW_MODIFICATION, MoreEditManager_, this);
-                            StackPanel_Childs.Children.Add(XO);
+                            StackPanel_Childs.Children.Add(new ExpanderWorker(xe, _tag, this.WINDOW_MODIFICATION, MoreEditManager_, this));
                         }
                     }
                 }
@@ -409,8 +408,7 @@ namespace MODManager_v3.UserControls.MANAGER_ELEMENTS
                 }
                 // The new attribute gets a default taken from its type name. For example, "color"
                 // gives "0.0000 0.0000 0.0000 1", and an unknown type gives "0".
-                XAttribute xAttribute = new XAttribute(_item.Title, GetValue(_item.Value));
-                EditElement.Add(xAttribute);
+                EditElement.Add(new XAttribute(_item.Title, GetValue(_item.Value)));
             }
             catch (Exception ex)
             {
@@ -422,8 +420,7 @@ namespace MODManager_v3.UserControls.MANAGER_ELEMENTS
         {
             // Children are added empty and may repeat. They get a section on rebuild only if the
             // tag lists them under "Children".
-            XElement xElement = new XElement(_item.Title);
-            EditElement.Add(xElement);
+            EditElement.Add(new XElement(_item.Title));
         }
 
         private string GetValue(string _valueData)

@@ -140,7 +140,7 @@ namespace MODManager_v3.UserControls.MANAGER_ELEMENTS
             get { return (Double)TextBox_BindingTextBox.Value; }
             set
             {
-                TextBox_BindingTextBox.Value = (Double)value;
+                TextBox_BindingTextBox.Value = value;
             }
         }
         public double DailyUpkeep
@@ -148,7 +148,7 @@ namespace MODManager_v3.UserControls.MANAGER_ELEMENTS
             get { return (Double)TextBox_dailyUpkeep.Value; }
             set
             {
-                TextBox_dailyUpkeep.Value = (Double)value;
+                TextBox_dailyUpkeep.Value = value;
             }
         }
         public string Brend

@@ -69,8 +69,7 @@ namespace MODManager_v3.UserControls.MANAGER_ELEMENTS
             // instance and by GetTitle.
             if (TitleDocument == null)
             {
-                var title = TagDoc.Root.Element("Titles");
-                TitleDocument = new XDocument(title);
+                TitleDocument = new XDocument(TagDoc.Root.Element("Titles"));
             }
 
 
@@ -91,8 +90,7 @@ namespace MODManager_v3.UserControls.MANAGER_ELEMENTS
                 var element = EditDocument.Document.Root.Element(tagElement.Name.LocalName);
                 if (element != null)
                 {
-                    var expander = new ExpanderWorker(element, tagElement, WINDOW_MODIFICATION, this, null);
-                    StackPanel_Root.Children.Add(expander);
+                    StackPanel_Root.Children.Add(new ExpanderWorker(element, tagElement, WINDOW_MODIFICATION, this, null));
                 }
             }
 

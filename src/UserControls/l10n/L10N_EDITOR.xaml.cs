@@ -54,8 +54,7 @@ namespace MODManager_v3.UserControls.l10n {
             {
                 CustomDialog customDialog = new CustomDialog();
 
-                L10N_ADD_ELEMENT_DAILOG L10N_ADD_ELEMENT_DAILOG_ = new L10N_ADD_ELEMENT_DAILOG(this);
-                customDialog.Content = L10N_ADD_ELEMENT_DAILOG_;
+                customDialog.Content = new L10N_ADD_ELEMENT_DAILOG(this);
 
                 SHARED_FUNCTIONS.ShowMessage(this.WINDOW_MODIFICATION, customDialog);
             }

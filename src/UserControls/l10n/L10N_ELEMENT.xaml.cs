@@ -227,8 +227,7 @@ namespace MODManager_v3.UserControls.l10n {
             {
                 // The culture string becomes the element name. A value that is not a valid XML
                 // name throws, is logged, and no text is added.
-                XElement textelement = new XElement(arg.Culture, arg.Value);
-                AddTextElement(textelement);
+                AddTextElement(new XElement(arg.Culture, arg.Value));
             }
             catch (Exception Ex)
             {
