@@ -72,14 +72,14 @@ namespace MODManager_v3.UserControls
         {
             // Preset colours set both the byte and the normalised fields directly, with no
             // conversion between them.
-            DefoultGameColor _Color2 = arg.DefoultGameColor;
-            this.R = _Color2.RGBColor[0];
-            this.G = _Color2.RGBColor[1];
-            this.B = _Color2.RGBColor[2];
-            this.HR = _Color2.HDColor[0];
-            this.HG = _Color2.HDColor[1];
-            this.HB = _Color2.HDColor[2];
-            this.HA = _Color2.HDColor[3];
+            DefoultGameColor defoultGameColor = arg.DefoultGameColor;
+            this.R = defoultGameColor.RGBColor[0];
+            this.G = defoultGameColor.RGBColor[1];
+            this.B = defoultGameColor.RGBColor[2];
+            this.HR = defoultGameColor.HDColor[0];
+            this.HG = defoultGameColor.HDColor[1];
+            this.HB = defoultGameColor.HDColor[2];
+            this.HA = defoultGameColor.HDColor[3];
             PanelResult();
         }
 

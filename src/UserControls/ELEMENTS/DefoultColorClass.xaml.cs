@@ -121,7 +121,7 @@ namespace MODManager_v3.UserControls.ELEMENTS
                             double g = Convert.ToDouble(value[1], CultureInfo.InvariantCulture);
                             double b = Convert.ToDouble(value[2], CultureInfo.InvariantCulture);
                             double a = Convert.ToDouble(value[3], CultureInfo.InvariantCulture);
-                            double[] red = new double[] { r, g, b, a };
+                            double[] hdColor = new double[] { r, g, b, a };
 
                             // 0.00392 is about 1/255, which scales a 0..1 channel to 0..255. For
                             // example, 0.5 / 0.00392 = 127.55, which rounds to 128. A channel that
@@ -140,7 +140,7 @@ namespace MODManager_v3.UserControls.ELEMENTS
                                 A = Convert.ToByte(aa);
                             }
 
-                            DefoultGameColor DefoultGameColor_ = new DefoultGameColor(name, fullvalue, red, R, G, B, A);
+                            DefoultGameColor DefoultGameColor_ = new DefoultGameColor(name, fullvalue, hdColor, R, G, B, A);
 
                             List_DefoultGameColor.Add(DefoultGameColor_);
                             ComboBox_DefoultColors.Items.Add(DefoultGameColor_);

@@ -83,12 +83,12 @@ namespace MODManager_v3.UserControls.ELEMENTS
                 // A known category that appears in the value is checked. It is then removed from
                 // items, so only unknown names remain afterwards. The box text ends up showing the
                 // last checked title.
-                var l = items.IndexOf(item.TypeCategory);
-                if (l > -1)
+                var index = items.IndexOf(item.TypeCategory);
+                if (index > -1)
                 {
                     ci_.Check = true;
                     ComboBox_FillTypeCategory.Text = ci_.Title;
-                    items.RemoveAt(l);
+                    items.RemoveAt(index);
                 }
             }
 

@@ -174,12 +174,12 @@ namespace MODManager_v3.UserControls.ELEMENTS.Motor
 
                     if (_MotorItem.StackPanel_GearBox.Children[GetIndex + 1] is GearItem gearSourse)
                     {
-                        var tNorm = gearSourse?.NumericUpDown_NormRpm.Value ?? 0;
-                        var tPower = gearSourse?.NumericUpDown_Torque.Value ?? 0;
+                        var nextNormRpm = gearSourse?.NumericUpDown_NormRpm.Value ?? 0;
+                        var nextTorque = gearSourse?.NumericUpDown_Torque.Value ?? 0;
 
                         // Equal torques would make the denominator below zero, so the own rpm is
                         // returned first.
-                        if (tPower == NumericUpDown_Torque.Value.Value)
+                        if (nextTorque == NumericUpDown_Torque.Value.Value)
                         {
                             return NumericUpDown_NormRpm.Value.Value;
                         }
@@ -187,11 +187,11 @@ namespace MODManager_v3.UserControls.ELEMENTS.Motor
                         // This is the rpm where rpm times torque peaks on the straight torque line
                         // between this point and the next. For example, 0.5/1 and 1/0.5 give (1*1
                         // - 0.5*0.5) / (2*0.5) = 0.75.
-                        var xx = (tNorm * NumericUpDown_Torque.Value.Value - NumericUpDown_NormRpm.Value.Value * tPower) / (2 * (NumericUpDown_Torque.Value.Value - tPower));
-                        var normRpm = xx > NumericUpDown_NormRpm.Value.Value ? xx : NumericUpDown_NormRpm.Value.Value;
+                        var peakNormRpm = (nextNormRpm * NumericUpDown_Torque.Value.Value - NumericUpDown_NormRpm.Value.Value * nextTorque) / (2 * (NumericUpDown_Torque.Value.Value - nextTorque));
+                        var normRpm = peakNormRpm > NumericUpDown_NormRpm.Value.Value ? peakNormRpm : NumericUpDown_NormRpm.Value.Value;
 
                         // The result is never below this point's rpm nor above the next point's.
-                        return normRpm > tNorm ? tNorm : normRpm;
+                        return normRpm > nextNormRpm ? nextNormRpm : normRpm;
                     }
                 }
             }
@@ -213,11 +213,11 @@ namespace MODManager_v3.UserControls.ELEMENTS.Motor
 
                     if (_MotorItem.StackPanel_GearBox.Children[GetIndex + 1] is GearItem gearSourse)
                     {
-                        var tNorm = gearSourse?.NumericUpDown_NormRpm.Value ?? 0;
-                        var tPower = gearSourse?.NumericUpDown_Torque.Value ?? 0;
+                        var nextNormRpm = gearSourse?.NumericUpDown_NormRpm.Value ?? 0;
+                        var nextTorque = gearSourse?.NumericUpDown_Torque.Value ?? 0;
 
-                        return NumericUpDown_Torque.Value.Value + ((_RpmInterpolate - NumericUpDown_NormRpm.Value.Value) / (tNorm - NumericUpDown_NormRpm.Value.Value)) *
-                            (tPower - NumericUpDown_Torque.Value.Value);
+                        return NumericUpDown_Torque.Value.Value + ((_RpmInterpolate - NumericUpDown_NormRpm.Value.Value) / (nextNormRpm - NumericUpDown_NormRpm.Value.Value)) *
+                            (nextTorque - NumericUpDown_Torque.Value.Value);
                     }
                 }
             }
@@ -304,24 +304,24 @@ namespace MODManager_v3.UserControls.ELEMENTS.Motor
         {
             try
             {
-                var xMemo = _MotorItem.XEMotor.Element("motor");
+                var xMotor = _MotorItem.XEMotor.Element("motor");
 
-                if (xMemo == null)
+                if (xMotor == null)
                 {
-                    XElement memo = new XElement("motor");
-                    _MotorItem.XEMotor.Add(memo);
-                    xMemo = memo;
+                    XElement motor = new XElement("motor");
+                    _MotorItem.XEMotor.Add(motor);
+                    xMotor = motor;
                 }
 
                 if (_new)
                 {
                     // New rows go to the front of the motor element, and existing ones go to the
                     // end, so the XML order follows this flag.
-                    xMemo.AddFirst(Xtorque);
+                    xMotor.AddFirst(Xtorque);
                 }
                 else
                 {
-                    xMemo.Add(Xtorque);
+                    xMotor.Add(Xtorque);
                 }
 
                 // Assigning a local value replaces the one-way binding from the neighbour row, so

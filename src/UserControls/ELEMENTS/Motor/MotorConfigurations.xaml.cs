@@ -51,11 +51,11 @@ namespace MODManager_v3.UserControls.ELEMENTS.Motor
         {
             // Every child element becomes an entry; each has its own try, so one bad element is
             // skipped without losing the rest.
-            foreach (XElement ObValue in DocMotor.Elements())
+            foreach (XElement xMotorConfiguration in DocMotor.Elements())
             {
                 try
                 {
-                    MotorItem _MotorItem = new MotorItem(ObValue, this);
+                    MotorItem _MotorItem = new MotorItem(xMotorConfiguration, this);
 
                     ListMotorItems.Add(_MotorItem);
                     StackPanel_Motors.Children.Add(_MotorItem);

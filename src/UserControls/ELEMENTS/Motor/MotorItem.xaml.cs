@@ -327,22 +327,22 @@ namespace MODManager_v3.UserControls.ELEMENTS.Motor
         {
             try
             {
-                var values1 = new ChartValues<double>();
-                var values2 = new ChartValues<double>();
-                var gearRatio = new List<string>();
+                var powerValues = new ChartValues<double>();
+                var torqueValues = new ChartValues<double>();
+                var rpmLabels = new List<string>();
                 foreach (GearItem gearItem in StackPanel_GearBox.Children)
                 {
-                    gearRatio.Add(gearItem.NumericUpDown_RPM.Value.Value.ToString());
-                    values1.Add(gearItem.NumericUpDown_Ls.Value.Value);
+                    rpmLabels.Add(gearItem.NumericUpDown_RPM.Value.Value.ToString());
+                    powerValues.Add(gearItem.NumericUpDown_Ls.Value.Value);
                     // Torque in Nm from the row's hp and rpm: hp * 0.7457 gives kW, then 9.5488 *
                     // 1000 * kW / rpm gives Nm. For example, 100 hp at 2000 rpm gives 74.57 kW and
                     // 356 Nm. An rpm of 0 gives infinity, Convert.ToInt32 throws, and the empty
                     // catch leaves the chart as it was.
-                    values2.Add(Convert.ToInt32((9.5488 * (gearItem.NumericUpDown_Ls.Value.Value * 0.7457) * 1000) / (gearItem.NumericUpDown_RPM.Value.Value)));
+                    torqueValues.Add(Convert.ToInt32((9.5488 * (gearItem.NumericUpDown_Ls.Value.Value * 0.7457) * 1000) / (gearItem.NumericUpDown_RPM.Value.Value)));
 
                 }
-                LiveChartsControl_.SetAxisXLabels = gearRatio;
-                LiveChartsControl_.CreateSeries(values1, values2);
+                LiveChartsControl_.SetAxisXLabels = rpmLabels;
+                LiveChartsControl_.CreateSeries(powerValues, torqueValues);
             }
             catch
             {
@@ -407,7 +407,7 @@ namespace MODManager_v3.UserControls.ELEMENTS.Motor
         /// </summary>
         private GearItem CalculationGearBox()
         {
-            GearItem vrat = null;
+            GearItem bestGear = null;
             var MaxPower = 0d;
             foreach (GearItem gearItem in StackPanel_GearBox.Children)
             {
@@ -417,7 +417,7 @@ namespace MODManager_v3.UserControls.ELEMENTS.Motor
                     if (value > MaxPower)
                     {
                         MaxPower = value;
-                        vrat = gearItem;
+                        bestGear = gearItem;
                     }
                 }
                 catch (Exception ex)
@@ -425,7 +425,7 @@ namespace MODManager_v3.UserControls.ELEMENTS.Motor
                     GLOBAL.Logger_.Warn(ex.Message);
                 }
             }
-            return vrat;
+            return bestGear;
         }
 
         public void SetPowerLS()
@@ -608,17 +608,17 @@ namespace MODManager_v3.UserControls.ELEMENTS.Motor
         /// </summary>
         private GearItem CalculationMaxSpeed()
         {
-            GearItem vrat = null;
-            var MaxPower = 0d;
+            GearItem bestGear = null;
+            var maxSpeed = 0d;
             foreach (GearItem gearItem in StackPanel_GearBox.Children)
             {
                 try
                 {
                     var value = gearItem.MaxCpeed();
-                    if (value > MaxPower)
+                    if (value > maxSpeed)
                     {
-                        MaxPower = value;
-                        vrat = gearItem;
+                        maxSpeed = value;
+                        bestGear = gearItem;
                     }
                 }
                 catch (Exception ex)
@@ -627,7 +627,7 @@ namespace MODManager_v3.UserControls.ELEMENTS.Motor
                     TextBlockMesage.Text = "MaxSpeed " + ex.Message;
                 }
             }
-            return vrat;
+            return bestGear;
         }
 
         private double? MaxSpeed
@@ -1222,24 +1222,24 @@ namespace MODManager_v3.UserControls.ELEMENTS.Motor
             {
                 // Writes power and speed into storeData/specs, creating specs, power and maxSpeed
                 // as needed. A missing storeData element throws, and the label shows "error".
-                var storeData = this.MotorConfigurations.MoreEditManager_.EditDocument.Document.Root.Element("storeData").Element("specs");
-                if (storeData == null)
+                var specs = this.MotorConfigurations.MoreEditManager_.EditDocument.Document.Root.Element("storeData").Element("specs");
+                if (specs == null)
                 {
-                    storeData = new XElement("specs");
-                    this.MotorConfigurations.MoreEditManager_.EditDocument.Document.Root.Element("storeData").Add(storeData);
+                    specs = new XElement("specs");
+                    this.MotorConfigurations.MoreEditManager_.EditDocument.Document.Root.Element("storeData").Add(specs);
                 }
-                var power = storeData.Element("power");
+                var power = specs.Element("power");
                 if (power == null)
                 {
                     power = new XElement("power");
-                    storeData.Add(power);
+                    specs.Add(power);
                 }
 
-                var maxSpeed = storeData.Element("maxSpeed");
+                var maxSpeed = specs.Element("maxSpeed");
                 if (maxSpeed == null)
                 {
                     maxSpeed = new XElement("maxSpeed");
-                    storeData.Add(maxSpeed);
+                    specs.Add(maxSpeed);
                 }
 
                 if (MaxPower != null)
