@@ -154,8 +154,7 @@ namespace MODManager_v3.UserControls
                     // Loaded once into a static field and shared by every instance of the control.
                     Uri UriPalitre = new Uri("\\RESOURSE\\palitre.png", UriKind.RelativeOrAbsolute);
                     System.IO.Stream stream = System.Windows.Application.GetResourceStream(UriPalitre).Stream;
-                    System.Drawing.Image _Image = System.Drawing.Image.FromStream(stream);
-                    BitmapPalitre = new Bitmap(_Image);
+                    BitmapPalitre = new Bitmap(System.Drawing.Image.FromStream(stream));
                 }
             }
             catch (Exception excp)
@@ -266,9 +265,9 @@ namespace MODManager_v3.UserControls
             {
                 // 0.0039215 is close to 1/255, rounded to four places. Example: 128 × 0.0039215 =
                 // 0.501952, which rounds to 0.502. Also 255 gives 0.9999825, which rounds to 1.
-                HR = System.Math.Round((double)R * 0.0039215, 4);
-                HG = System.Math.Round((double)G * 0.0039215, 4);
-                HB = System.Math.Round((double)B * 0.0039215, 4);
+                HR = System.Math.Round(R * 0.0039215, 4);
+                HG = System.Math.Round(G * 0.0039215, 4);
+                HB = System.Math.Round(B * 0.0039215, 4);
             }
             catch (Exception excp)
             {
@@ -305,7 +304,7 @@ namespace MODManager_v3.UserControls
                 // HA's handler is attached only while HA has focus, so dragging the slider does
                 // not re-enter the alpha conversion.
                 NumericUpDown_HA.Value = System.Math.Round(Slider_Intensity.Value * 0.0039215, 4);
-                TextBox_OKColor.Opacity = Convert.ToDouble((Slider_Intensity.Value * 0.39215) / 100);
+                TextBox_OKColor.Opacity = (Slider_Intensity.Value * 0.39215) / 100;
             }
             catch (Exception excp)
             {
@@ -377,10 +376,8 @@ namespace MODManager_v3.UserControls
                 //Если левая кнопка мыши нажата
                 if (e.LeftButton == MouseButtonState.Pressed)
                 {
-                    int _Left = Convert.ToInt32(e.GetPosition(Canvas_ColorPanel).X);
-                    PathLeft = _Left;//Устанавливаем позицию точки выбранного цвета по щолонатали
-                    int _Top = Convert.ToInt32(e.GetPosition(Canvas_ColorPanel).Y);
-                    PathTop = _Top;//Устанавливаем позицию точки выбранного цвета по вертикали
+                    PathLeft = Convert.ToInt32(e.GetPosition(Canvas_ColorPanel).X);//Устанавливаем позицию точки выбранного цвета по щолонатали
+                    PathTop = Convert.ToInt32(e.GetPosition(Canvas_ColorPanel).Y);//Устанавливаем позицию точки выбранного цвета по вертикали
                     ReadColor(CelectBitmap);
                 }
             }
@@ -454,7 +451,7 @@ namespace MODManager_v3.UserControls
                 // 0.0039215 ≈ 127.5019, and the slider handler then writes HA back as 0.5000.
                 if (numericUpDown.Name == "NumericUpDown_HA")
                 {
-                    Slider_Intensity.Value = System.Math.Round((double)HA / 0.0039215, 4);
+                    Slider_Intensity.Value = System.Math.Round(HA / 0.0039215, 4);
                 }
                 PanelResult();
                 // A typed colour has no palette position, so the marker returns to its start

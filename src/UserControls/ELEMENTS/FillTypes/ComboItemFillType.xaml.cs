@@ -52,12 +52,11 @@ namespace MODManager_v3.UserControls.ELEMENTS.FillTypes
 
         public ComboBoxItem GetComboBoxItem()
         {
-            ComboBoxItem comboBoxItem = new ComboBoxItem
+            return new ComboBoxItem
             {
                 Background = this.FindResource("Combo_Background") as SolidColorBrush,
                 Content = this
             };
-            return comboBoxItem;
         }
 
         public string FillType { get; set; }

@@ -521,10 +521,9 @@ namespace MODManager_v3.UserControls.ELEMENTS.Motor
         {
             try
             {
-                var Ls = KW_MaxPower;
                 // Multiplying by 1.3596 gives metric horsepower, rounded to whole units; 100 kW
                 // shows as 136.
-                return Math.Round((double)(Ls * 1.3596));
+                return Math.Round((double)(KW_MaxPower * 1.3596));
             }
             catch (Exception ex)
             {
@@ -539,15 +538,14 @@ namespace MODManager_v3.UserControls.ELEMENTS.Motor
             {
                 if (MaxPowerGear != null)
                 {
-                    var MaxRpmTorgue_ = (double)MaxRpmTorgue();
+                    var MaxRpmTorgue_ = MaxRpmTorgue();
                     // MaxRpmTorgue returns 0 when the panel is empty or every row yields zero or
                     // less. Clamping to 1 keeps the divisor positive and non-zero.
                     if (MaxRpmTorgue_ <= 0)
                     {
                         MaxRpmTorgue_ = 1;
                     }
-                    var v = ((((double)MaxPower * 30) / (4.271377261651804 * MaxRpmTorgue_ * (double)RpmMax)).ToString("#.###"));
-                    TorqueScale = Convert.ToDouble(v);
+                    TorqueScale = Convert.ToDouble((((double)MaxPower * 30) / (4.271377261651804 * MaxRpmTorgue_ * (double)RpmMax)).ToString("#.###"));
                 }
             }
             catch (Exception ex)
@@ -663,7 +661,7 @@ namespace MODManager_v3.UserControls.ELEMENTS.Motor
             // its handler, so this does not call back into MaxSpeed. The speed limit then follows
             // the new maximum speed.
             MinForwardGearRatio();
-            SpeedLimit = (double)MaxSpeed;
+            SpeedLimit = MaxSpeed;
             CalculationMaxSpeed();
         }
 
@@ -680,8 +678,7 @@ namespace MODManager_v3.UserControls.ELEMENTS.Motor
                         // 2200 rpm and 40 km/h give 24880.68 / 1200 = 20.73. The "#.##" string
                         // round-trips through the current culture. A result under 0.005 becomes an
                         // empty string and the conversion throws into the catch below.
-                        var MinTransmissionGearForwardRatio = ((3.6 * (double)(RpmMax * 3.1415) / ((double)30 * (double)MaxSpeed)).ToString("#.##"));
-                        ForwardGearRatioMin = Convert.ToDouble(MinTransmissionGearForwardRatio);
+                        ForwardGearRatioMin = Convert.ToDouble((3.6 * (double)(RpmMax * 3.1415) / ((double)30 * (double)MaxSpeed)).ToString("#.##"));
                     }
                 }
             }
@@ -727,7 +724,6 @@ namespace MODManager_v3.UserControls.ELEMENTS.Motor
             {
                 try
                 {
-                    var v = NumericUpDown_RpmMax.Value;
                     return NumericUpDown_RpmMax.Value.Value;
                 }
                 catch (Exception ex)
