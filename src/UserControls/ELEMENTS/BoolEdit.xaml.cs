@@ -14,7 +14,7 @@ namespace MODManager_v3.UserControls.ELEMENTS
     public partial class BoolEdit : UserControl, INotifyPropertyChanged
     {
         /// <summary>
-        /// TagValue binds the element's text and hides the remove button, since only an attribute
+        /// Value binds the element's text and hides the remove button, since only an attribute
         /// can be removed. Other types bind the attribute named AttributName. The title comes from
         /// tagxElement. Errors in binding or title are logged, and the control is still built.
         /// </summary>

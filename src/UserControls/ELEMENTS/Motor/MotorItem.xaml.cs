@@ -1069,7 +1069,7 @@ namespace MODManager_v3.UserControls.ELEMENTS.Motor
 
         /// <summary>
         /// Creates the motor element when it is missing, and also the transmission element for
-        /// FarmingSimulator2019 ratio attributes. Returns the element that received the attribute.
+        /// ratio attributes outside FarmingSimulator2017. Returns the element that received the attribute.
         /// </summary>
         private XElement SetMotorArtibut(string attribut, string value)
         {
