@@ -119,34 +119,34 @@ namespace MODManager_v3.UserControls.TOOLS
             {
                 try
                 {
-                    IMAGE_CONVERTER.NEW_IMAGE_byte file_2 = GLOBAL.FILE_WORKER_.SearhImage(Path.GetDirectoryName(fullFile), Path.GetFileName(fullFile));
+                    IMAGE_CONVERTER.NEW_IMAGE_byte imageData = GLOBAL.FILE_WORKER_.SearhImage(Path.GetDirectoryName(fullFile), Path.GetFileName(fullFile));
 
                     // Files whose data comes back null are skipped silently and do not show in any
                     // message.
-                    if (file_2.ImageByte_ != null)
+                    if (imageData.ImageByte_ != null)
                     {
-                        Bitmap iii;
+                        Bitmap bitmap;
 
                         // The decoded bitmap and the copy are released with each file.
-                        using (Bitmap decoded = IMAGE_CONVERTER.DDSDataToBMP(file_2.ImageByte_))
+                        using (Bitmap decoded = IMAGE_CONVERTER.DDSDataToBMP(imageData.ImageByte_))
                         {
                             if (CheckBox_Resol.IsChecked == true)
                             {
                                 // The image is scaled to exactly the given size without keeping its
                                 // aspect ratio. For example, 1024x512 at 512x512 comes out stretched.
-                                iii = new Bitmap(decoded, Convert.ToInt32(numeric_width.Value), Convert.ToInt32(numeric_Height.Value));
+                                bitmap = new Bitmap(decoded, Convert.ToInt32(numeric_width.Value), Convert.ToInt32(numeric_Height.Value));
                             }
                             else
                             {
-                                iii = new Bitmap(decoded);
+                                bitmap = new Bitmap(decoded);
                             }
                         }
 
-                        using (iii)
+                        using (bitmap)
                         {
-                            if(iii != null)
+                            if(bitmap != null)
                             {
-                                BitmapImage bi = IMAGE_CONVERTER.ToBitmapImage(iii);
+                                BitmapImage bi = IMAGE_CONVERTER.ToBitmapImage(bitmap);
                                 if (bi != null)
                                 {
                                     Image1.Source = bi;
@@ -166,7 +166,7 @@ namespace MODManager_v3.UserControls.TOOLS
                                 // the pattern is kept as typed.
                                 file = SHARED_FUNCTIONS.VALID_NAME.ValidNameReturn(Path.GetFileNameWithoutExtension(file)) + Path.GetExtension(file);
 
-                                iii.Save(SHARED_FUNCTIONS.VALID_NAME.AuditNewFileName($"{TextBox_SelectedSaveFolder.Text}\\{file}"));
+                                bitmap.Save(SHARED_FUNCTIONS.VALID_NAME.AuditNewFileName($"{TextBox_SelectedSaveFolder.Text}\\{file}"));
                             }
                         }
                     }

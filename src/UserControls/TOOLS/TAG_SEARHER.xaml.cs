@@ -251,20 +251,20 @@ namespace MODManager_v3.UserControls.TOOLS
                             // A missing element or attribute gives null, and the resulting
                             // exception skips that file. A file that fails to load is skipped the
                             // same way.
-                            XElement x1 = XDocument.Load(s).Root.Element(tags[0]);
+                            XElement element = XDocument.Load(s).Root.Element(tags[0]);
                             if(tags.Count() == 2)
                             {
-                                x1 = x1.Element(tags[1]);
+                                element = element.Element(tags[1]);
                             }
                             if (tags.Count() == 3)
                             {
-                                x1 = x1.Element(tags[1]).Element(tags[2]);
+                                element = element.Element(tags[1]).Element(tags[2]);
                             }
 
                             // Consecutive spaces give an empty value, which is listed once as a
                             // blank line. For example, "red  blue" yields "red", "" and "blue".
-                            String[] e1 = x1.Attribute(TextBox_Attribute.Text).Value.Split(' ');
-                            foreach(String str in e1)
+                            String[] values = element.Attribute(TextBox_Attribute.Text).Value.Split(' ');
+                            foreach(String str in values)
                             {
                                 // Duplicates are checked on the trimmed value across all files of
                                 // one search. The result box is not cleared, so a new search

@@ -61,14 +61,14 @@ namespace MODManager_v3.UserControls.TOOLS
                     var xdoc = XDocument.Load(item);
                     // Nested e elements at any depth are collected, then written flat under the
                     // new elements node.
-                    IEnumerable<XElement> old_req = xdoc.Root.Element("elements").Descendants("e");
-                    foreach (XElement el in old_req)
+                    IEnumerable<XElement> entries = xdoc.Root.Element("elements").Descendants("e");
+                    foreach (XElement el in entries)
                     {
                         // Yields so the UI thread can repaint the progress text; the continuation
                         // resumes on the UI thread, so setting TextBox_Result is allowed.
                         await Task.Delay(1);
                         TextBox_Result.Text = item + "> " + el.FirstAttribute.Value;
-                        string str = el.Attribute("k").Value;
+                        string key = el.Attribute("k").Value;
                         if (!IsInDelList()) 
                         {
                             listNew.Add(el);
@@ -80,9 +80,9 @@ namespace MODManager_v3.UserControls.TOOLS
                             {
                                 // Ordinal, case-sensitive prefix test; a prefix longer than the
                                 // key cannot match.
-                                if (d.Length > 0 && d.Length <= str.Length)
+                                if (d.Length > 0 && d.Length <= key.Length)
                                 {
-                                    if (str.Substring(0, d.Length) == d)
+                                    if (key.Substring(0, d.Length) == d)
                                     {
                                         return true;
                                     }
@@ -94,11 +94,11 @@ namespace MODManager_v3.UserControls.TOOLS
                     }
 
                     XDocument NewDoc = new XDocument(new XElement("l10n", new XElement("elements")));
-                    foreach (XElement opi in listNew)
+                    foreach (XElement keptElement in listNew)
                     {
                         // Kept elements still have a parent in xdoc, so Add attaches copies of
                         // them.
-                        NewDoc.Root.Element("elements").Add(opi);
+                        NewDoc.Root.Element("elements").Add(keptElement);
                     }
 
                     NewDoc.Save(Path.GetDirectoryName(item) + "\\" + "EDIT_" + Path.GetFileName(item));

@@ -44,7 +44,7 @@ namespace MODManager_v3.UserControls.TOOLS
                     {
                         CategoryName = xElement.Attribute("name").Value
                     };
-                    _category.ItemSelectChanged += CategoryItem1_ItemSelectChanged;
+                    _category.ItemSelectChanged += CategoryItem_ItemSelectChanged;
                     this.StackPanel_Colections.Children.Add(_category);
                     SearchColention(xElement, _category);
                 }
@@ -64,7 +64,7 @@ namespace MODManager_v3.UserControls.TOOLS
         /// Изменение выбранного итема
         /// </summary>
         /// <param name="arg"></param>
-        private void CategoryItem1_ItemSelectChanged(RESOURSE.ModExtractor.CategoryItem.SelectEventArgs arg)
+        private void CategoryItem_ItemSelectChanged(RESOURSE.ModExtractor.CategoryItem.SelectEventArgs arg)
         {
             try
             {
@@ -146,10 +146,10 @@ namespace MODManager_v3.UserControls.TOOLS
                     //check null name
                     if (SelectItemExtract.Title == "") SelectItemExtract.Title = Path.GetFileNameWithoutExtension(_filePathToFileModItem);
                     //get new name dir
-                    string _newDirName = SHARED_FUNCTIONS.VALID_NAME.AuditNewDirName(Path.Combine(_dialog.SelectedPath,
+                    string _newDirPath = SHARED_FUNCTIONS.VALID_NAME.AuditNewDirName(Path.Combine(_dialog.SelectedPath,
                         SHARED_FUNCTIONS.VALID_NAME.Get_Validation_String(SelectItemExtract.Title)));
                     //new dir
-                    string _newModDirectoryCreate = Path.Combine(_dialog.SelectedPath, _newDirName);
+                    string _newModDirectoryCreate = Path.Combine(_dialog.SelectedPath, _newDirPath);
 
                     // The modDesc is written and OK shown only when the item file, and in "All files"
                     // mode the model, were copied.
@@ -228,9 +228,9 @@ namespace MODManager_v3.UserControls.TOOLS
         /// Копирует i3d и зависимости 
         /// </summary>
         /// <param name="_path"></param>
-        /// <param name="_selectPath"></param>
-        /// <param name="_Moddirectory"></param>
-        private bool Copy_i3d(string _path, string _selectPath, string _Moddirectory)
+        /// <param name="_newModDirectory"></param>
+        /// <param name="_gameItemDirectory"></param>
+        private bool Copy_i3d(string _path, string _newModDirectory, string _gameItemDirectory)
         {
             try
             {
@@ -245,7 +245,7 @@ namespace MODManager_v3.UserControls.TOOLS
                     //remove first char
                     _shapesFilename = RemoveChar(_shapesFilename);
                     //CopyDir
-                    if (FILE_WORKER.CopyDir(_Moddirectory, _selectPath))
+                    if (FILE_WORKER.CopyDir(_gameItemDirectory, _newModDirectory))
                     {
                         // After the folder copy the model is referenced by its file name alone, so
                         // it resolves beside the item file in the mod folder.

@@ -264,10 +264,10 @@ namespace MODManager_v3.UserControls.TOOLS
                 {
                     // This is the index of the previous sibling. For children a, b, b the third
                     // element gets 2 - 1 = 1, the second b.
-                    int e = (from tes in element.ElementsBeforeSelf() select tes).Count() - 1;
-                    if (e > -1)
+                    int previousIndex = (from tes in element.ElementsBeforeSelf() select tes).Count() - 1;
+                    if (previousIndex > -1)
                     {
-                        XElement xElement = (_eX.Elements()).ToArray()[e];
+                        XElement xElement = (_eX.Elements()).ToArray()[previousIndex];
                         if (xElement.Name.LocalName == element.Name.LocalName)
                         {
                             skip = XMLCompare(xElement, element);
@@ -484,10 +484,10 @@ namespace MODManager_v3.UserControls.TOOLS
                     XNode AddingXElment = ChildNode.LastNode as XNode;
                     // Index of the element just before the newest one. With three outputs this is
                     // 1.
-                    int e = (from tes in AddingXElment.ElementsBeforeSelf() select tes).Count() - 1;
-                    if (e > -1)
+                    int previousIndex = (from tes in AddingXElment.ElementsBeforeSelf() select tes).Count() - 1;
+                    if (previousIndex > -1)
                     {
-                        if (XNode.DeepEquals((ChildNode.Elements().ToArray()[e] as XNode), AddingXElment))
+                        if (XNode.DeepEquals((ChildNode.Elements().ToArray()[previousIndex] as XNode), AddingXElment))
                         {
                             AddingXElment.Remove();
                         }
@@ -632,9 +632,9 @@ namespace MODManager_v3.UserControls.TOOLS
                 {
                     RemoveTreeItem(xE.Name.LocalName);
                 }
-                catch (Exception a)
+                catch (Exception ex)
                 {
-                    SHARED_FUNCTIONS.TraceMessage(a.Message, "AddNewElementTo_TAG_ELEMENT_READER");
+                    SHARED_FUNCTIONS.TraceMessage(ex.Message, "AddNewElementTo_TAG_ELEMENT_READER");
                 }
                 Label_Status.Content = "OK";
                 return true;
