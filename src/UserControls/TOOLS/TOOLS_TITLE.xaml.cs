@@ -44,8 +44,7 @@ namespace MODManager_v3.UserControls.TOOLS
         public void Button_Click_2(object sender, RoutedEventArgs e)
         {
             DockPanel_Tools.Children.Clear();
-            TOOL_TAGCREATOR20 toolTag2 = new TOOL_TAGCREATOR20();
-            DockPanel_Tools.Children.Add(toolTag2);
+            DockPanel_Tools.Children.Add(new TOOL_TAGCREATOR20());
         }
 
         private void Button_Click(object sender, RoutedEventArgs e)
@@ -100,8 +99,7 @@ namespace MODManager_v3.UserControls.TOOLS
         private void Button_Click_7(object sender, RoutedEventArgs e)
         {
             DockPanel_Tools.Children.Clear();
-            UserControls.TOOLS.TOOL_Standart_Mod_Extractor std = new UserControls.TOOLS.TOOL_Standart_Mod_Extractor();
-            DockPanel_Tools.Children.Add(std);
+            DockPanel_Tools.Children.Add(new TOOL_Standart_Mod_Extractor());
         }
     }
 }

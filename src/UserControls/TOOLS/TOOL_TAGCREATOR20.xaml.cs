@@ -481,13 +481,13 @@ namespace MODManager_v3.UserControls.TOOLS
                 Creator(TreeItem, AttribNode, ChildNode);
                 if ((from test in ChildNode.Elements() select test).Count() >= 2)
                 {
-                    XNode AddingXElment = ChildNode.LastNode as XNode;
+                    XNode AddingXElment = ChildNode.LastNode;
                     // Index of the element just before the newest one. With three outputs this is
                     // 1.
                     int previousIndex = (from tes in AddingXElment.ElementsBeforeSelf() select tes).Count() - 1;
                     if (previousIndex > -1)
                     {
-                        if (XNode.DeepEquals((ChildNode.Elements().ToArray()[previousIndex] as XNode), AddingXElment))
+                        if (XNode.DeepEquals(ChildNode.Elements().ToArray()[previousIndex], AddingXElment))
                         {
                             AddingXElment.Remove();
                         }
