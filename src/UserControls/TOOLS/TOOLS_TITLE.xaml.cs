@@ -89,7 +89,7 @@ namespace MODManager_v3.UserControls.TOOLS
             UserControls.TOOLS.TOOL_GameCategorysReader gc = new UserControls.TOOLS.TOOL_GameCategorysReader();
             DockPanel_Tools.Children.Add(gc);
 
-            // In Client mode the categories tool is shown but disabled.
+            // In User mode the categories tool is shown but disabled.
             if (GLOBAL.DeV_Mode == GLOBAL.DevMode.User)
             {
                 gc.IsEnabled = false;
